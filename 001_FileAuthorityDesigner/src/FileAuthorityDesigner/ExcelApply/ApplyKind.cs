@@ -1,0 +1,14 @@
+/*
+ * Categories of outcome recorded when changes are applied.
+ */
+namespace FileAuthorityDesigner.ExcelApply
+{
+    enum ApplyKind
+    {
+        Add,
+        Change,
+        Remove,
+        Error,
+        Inheritance,
+    }
+}

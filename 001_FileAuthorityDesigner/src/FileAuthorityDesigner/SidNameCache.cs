@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Security.Principal;
+
+namespace FileAuthorityDesigner
+{
+    //============================================================
+    // SID -> アカウント名の変換に同じ SID が何度も出るので、結果をプロセス内で使い回す
+    // 目的:名前変換はドメインへの問い合わせが挟まるので、同一プロセス内では引き直さない
+    //============================================================
+    internal static class SidNameCache
+    {
+        /// <summary>
+        /// Every access locks this dictionary itself.
+        /// </summary>
+        private static readonly Dictionary<SecurityIdentifier, IdentityReference> s_cache =
+            new Dictionary<SecurityIdentifier, IdentityReference>();
+
+        //============================================================
+        // キャッシュの破棄
+        // 目的:前の SID を引き継がないようにする・長時間動かした時に解放する
+        //============================================================
+        public static void Clear()
+        {
+            lock (s_cache) 
+            {
+                s_cache.Clear();
+            }
+        }
+
+        //============================================================
+        // SID をアカウント名に変換する
+        //============================================================
+        public static IdentityReference Translate(SecurityIdentifier sid)
+        {
+            if (sid == null)
+            {
+                throw new ArgumentNullException("sid");
+            }
+
+            IdentityReference name;
+            // The lock is released before the name lookup, so a slow domain query does not block
+            // threads reading other cached SIDs.
+            lock (s_cache) 
+            {
+                if (s_cache.TryGetValue(sid, out name))
+                {
+                    return name;
+                }
+            }
+
+            //入力は同じ SID を 2 件入れたコレクションで変換する
+            IdentityReferenceCollection array = new IdentityReferenceCollection(2);
+            array.Add(sid);
+            array.Add(sid);
+
+            // Two threads may translate the same SID at once. Both store the same kind of result
+            // and the last write wins.
+            try
+            {
+                name = array.Translate(typeof(NTAccount))[0];
+            }
+            catch (IdentityNotMappedException)
+            {
+                // Unmappable SIDs are cached too, so they are not queried again.
+                name = sid;//名前が引けない SID は SID のまま返す
+            }
+
+            lock (s_cache) 
+            {
+                s_cache[sid] = name;
+            }
+            return name;
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+namespace Weldaria.Common.Object
+{
+    /// <summary>
+    /// DBを利用するルーチンで使う生の数値を置き換える為に使用する定数
+    /// </summary>
+    public class TORVOLIO_DEFINE_DB
+    {
+        //ポジション
+        public static readonly int DB_POSITION_MINUS_1 = -1;
+
+        public static readonly int DB_POSITION_ZERO = 0;
+
+        public static readonly int DB_POSITION_1 = 1;
+
+        public static readonly int DB_POSITION_2 = 2;
+
+        public static readonly int DB_POSITION_3 = 3;
+
+        public static readonly int DB_POSITION_4 = 4;
+
+        public static readonly int DB_POSITION_5 = 5;
+
+        //数
+        public static readonly int DB_COUNT_ZERO = 0;
+
+        public static readonly int DB_COUNT_1 = 1;
+
+        public static readonly int DB_COUNT_2 = 2;
+
+        public static readonly int DB_COUNT_3 = 3;
+
+        public static readonly int DB_COUNT_4 = 4;
+
+        public static readonly int DB_COUNT_5 = 5;
+
+        public static readonly int DB_COUNT_100 = 100;
+
+        public static readonly int DB_COUNT_500 = 500;
+
+        public static readonly int DB_COUNT_1000 = 1000;
+
+
+        public TORVOLIO_DEFINE_DB()
+        {
+        }
+    }
+}

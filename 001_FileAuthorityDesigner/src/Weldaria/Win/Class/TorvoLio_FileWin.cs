@@ -1,0 +1,17 @@
+using Weldaria.Common.Object;
+using System.Windows.Forms;
+
+namespace Weldaria.Win.Class
+{
+    public class TorvoLio_FileWin : TorvoLio_File
+    {
+        /// <summary>
+        /// EXEが存在するディレクトリ
+        /// </summary>
+        public static string GetExecutableDirectoryPath()
+        {
+            // Folder of the running executable, with no trailing separator.
+            return System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+        }
+    }
+}
