@@ -5,7 +5,7 @@ using System.IO;
 using System.Security.AccessControl; 
 using System.Security.Principal; 
 
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 using System.DirectoryServices;
 
 namespace FileAuthorityDesigner
@@ -71,7 +71,7 @@ namespace FileAuthorityDesigner
                         }
                         catch (Exception ex)
                         {
-                            TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("AccessFile(Constructor)",ex);
+                            FADLog.Error("AccessFile(Constructor)",ex);
                         }
                         finally
                         {
@@ -273,7 +273,7 @@ namespace FileAuthorityDesigner
                     {
                         // Failures here are logged and swallowed, so Owner never throws and
                         // returns whatever value was reached.
-                        TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex );
+                        FADLog.Error("", ex );
                     }
                 }
                 return retOwner;

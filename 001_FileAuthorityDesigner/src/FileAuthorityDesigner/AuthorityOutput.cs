@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 using SpreadsheetGear;
 
 namespace FileAuthorityDesigner
@@ -125,7 +125,7 @@ namespace FileAuthorityDesigner
             }
             if ( worksheet == null )
             {
-                throw new Exception( TorvoLio_MessageManager.Message( 10120 ) + strFilePath );
+                throw new Exception( Messages.Message( 10120 ) + strFilePath );
             }
 
             // the output date

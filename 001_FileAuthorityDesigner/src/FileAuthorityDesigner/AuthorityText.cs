@@ -66,13 +66,13 @@ namespace FileAuthorityDesigner
             switch ( grant )
             {
                 case Grant.Explicit:
-                    return TorvoLio_MessageManager.Message( 10106 );
+                    return Lib.Messages.Message( 10106 );
 
                 case Grant.Inherited:
-                    return TorvoLio_MessageManager.Message( 10107 );
+                    return Lib.Messages.Message( 10107 );
 
                 default:
-                    return TorvoLio_MessageManager.Message( 10108 );
+                    return Lib.Messages.Message( 10108 );
             }
         }
 

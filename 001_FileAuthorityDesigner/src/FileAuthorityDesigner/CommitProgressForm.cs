@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Runtime;
 using System.Threading;
 using System.Windows.Forms;
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 
 namespace FileAuthorityDesigner
 {
@@ -31,7 +31,7 @@ namespace FileAuthorityDesigner
             m_counter = counter;
             m_dRate = dRate;
 
-            Text = TorvoLio_MessageManager.Message(10302);
+            Text = Messages.Message(10302);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             // Without the control box the user cannot close the dialog; it closes only from code.
@@ -49,7 +49,7 @@ namespace FileAuthorityDesigner
             m_labelStatus.Bounds = new Rectangle(14, 40, 492, 20);
             Controls.Add(m_labelStatus);
 
-            UIStyle.AddDescription(this, TorvoLio_MessageManager.Message(10304), new Rectangle(14, 66, 492, 40));
+            UIStyle.AddDescription(this, Messages.Message(10304), new Rectangle(14, 66, 492, 40));
 
             UIStyle.ApplyToDialog(this);
 
@@ -73,16 +73,16 @@ namespace FileAuthorityDesigner
             string strElapsed = (int)elapsed.TotalMinutes + ":" + elapsed.Seconds.ToString("00");
             if (m_counter == null)
             {
-                m_labelStatus.Text = string.Format(TorvoLio_MessageManager.Message(10306), strElapsed);
+                m_labelStatus.Text = string.Format(Messages.Message(10306), strElapsed);
                 return;
             }
 
-            string strText = string.Format(TorvoLio_MessageManager.Message(10303), strElapsed, m_counter.Count.ToString("#,0"));
+            string strText = string.Format(Messages.Message(10303), strElapsed, m_counter.Count.ToString("#,0"));
 
             //概算は項目数と処理速度から出す。数え終わるまでは出さない
             if (!m_counter.IsComplete)
             {
-                strText += TorvoLio_MessageManager.Message(10305);
+                strText += Messages.Message(10305);
             }
             else if (m_dRate > 0)
             {
@@ -92,8 +92,8 @@ namespace FileAuthorityDesigner
                 // Five seconds or less, including negative values when the work runs slower than
                 // the rate, shows the fixed near-finished message.
                 string strEstimatedText = dSeconds > 5 ? 
-                    string.Format(TorvoLio_MessageManager.Message(10309), DurationText(dSeconds)) :
-                    TorvoLio_MessageManager.Message(10310);
+                    string.Format(Messages.Message(10309), DurationText(dSeconds)) :
+                    Messages.Message(10310);
                 strText += strEstimatedText;
             }
             m_labelStatus.Text = strText;
@@ -108,15 +108,15 @@ namespace FileAuthorityDesigner
             if (dSeconds < 60)
             {
                 // Seconds round up with a floor of 1, so 0.2 s shows as 1 s.
-                return string.Format(TorvoLio_MessageManager.Message(10311), Math.Max(1, (int)Math.Ceiling(dSeconds)));
+                return string.Format(Messages.Message(10311), Math.Max(1, (int)Math.Ceiling(dSeconds)));
             }
             // Minutes round up: 61 s shows 2 min, and 3700 s is 62 min, which shows as 1 h 2 min.
             int nMinute = (int)Math.Ceiling(dSeconds / 60);
             if (nMinute < 60)
             {
-                return string.Format(TorvoLio_MessageManager.Message(10312), nMinute);
+                return string.Format(Messages.Message(10312), nMinute);
             }
-            return string.Format(TorvoLio_MessageManager.Message(10313),  nMinute / 60, nMinute % 60);
+            return string.Format(Messages.Message(10313),  nMinute / 60, nMinute % 60);
         }
 
         //============================================================

@@ -4,7 +4,7 @@ using System.DirectoryServices;
 using System.Drawing;
 using System.IO;
 using System.Security.Principal;
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 using SpreadsheetGear;
 
 namespace FileAuthorityDesigner
@@ -79,7 +79,7 @@ namespace FileAuthorityDesigner
             }
             catch ( Exception exp )
             {
-                throw new Exception( TorvoLio_MessageManager.Message( 10180 ) + strAccount, exp );
+                throw new Exception( Messages.Message( 10180 ) + strAccount, exp );
             }
 
             List<Identity> identities = new List<Identity>();
@@ -106,8 +106,8 @@ namespace FileAuthorityDesigner
             {
                 // A directory failure is not fatal. The list then holds only the user and the
                 // well-known SIDs.
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort( "EffectiveAccess.GetIdentities; " + strAccount, exp );
-                result.Warning = TorvoLio_MessageManager.Message( 10179 ) + strAccount;
+                FADLog.Error( "EffectiveAccess.GetIdentities; " + strAccount, exp );
+                result.Warning = Messages.Message( 10179 ) + strAccount;
             }
 
             // Added after tokenGroups. A SID already listed there keeps Kind.Group, because Add
@@ -160,13 +160,13 @@ namespace FileAuthorityDesigner
             switch ( kind )
             {
                 case Kind.User:
-                    return TorvoLio_MessageManager.Message( 10181 );
+                    return Messages.Message( 10181 );
 
                 case Kind.Group:
-                    return TorvoLio_MessageManager.Message( 10182 );
+                    return Messages.Message( 10182 );
 
                 default:
-                    return TorvoLio_MessageManager.Message( 10183 );
+                    return Messages.Message( 10183 );
             }
         }
 
@@ -365,7 +365,7 @@ namespace FileAuthorityDesigner
 
         private static string Msg( int nMessageID )
         {
-            return TorvoLio_MessageManager.Message( nMessageID );
+            return Messages.Message( nMessageID );
         }
 
         public class Identity

@@ -4,8 +4,8 @@ using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Weldaria.Common.Object;
-using Weldaria.Win.Class;
+using FileAuthorityDesigner.Lib;
+using FileAuthorityDesigner.Lib.UI;
 
 namespace FileAuthorityDesigner
 {
@@ -33,7 +33,7 @@ namespace FileAuthorityDesigner
         //============================================================
         public EffectiveAccessForm()
         {       
-            Text = TorvoLio_MessageManager.Message(10175);
+            Text = Messages.Message(10175);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             MaximizeBox = false;
@@ -42,12 +42,12 @@ namespace FileAuthorityDesigner
             AutoScaleMode = AutoScaleMode.None;
             ClientSize = new Size(640, 261);
 
-            UIStyle.AddDescription(this, TorvoLio_MessageManager.Message(10184), new Rectangle(12, 12, 616, 54));
-            AddRow(76, TorvoLio_MessageManager.Message(10188), m_textBoxAccount);
-            AddRow(108, TorvoLio_MessageManager.Message(10189), m_textBoxOutput, false);
-            AddRow(140, TorvoLio_MessageManager.Message(10196), m_textBoxReport, true);
+            UIStyle.AddDescription(this, Messages.Message(10184), new Rectangle(12, 12, 616, 54));
+            AddRow(76, Messages.Message(10188), m_textBoxAccount);
+            AddRow(108, Messages.Message(10189), m_textBoxOutput, false);
+            AddRow(140, Messages.Message(10196), m_textBoxReport, true);
 
-            m_checkBoxInherited.Text = TorvoLio_MessageManager.Message(10190);
+            m_checkBoxInherited.Text = Messages.Message(10190);
             m_checkBoxInherited.Location = new Point(185, 173);
             m_checkBoxInherited.AutoSize = true;
             Controls.Add(m_checkBoxInherited);
@@ -56,13 +56,13 @@ namespace FileAuthorityDesigner
             m_labelStatus.Size = new Size(616, 18);
             Controls.Add(m_labelStatus);
 
-            m_buttonCreate.Text = TorvoLio_MessageManager.Message(10158); 
+            m_buttonCreate.Text = Messages.Message(10158); 
             m_buttonCreate.Location = new Point(442, 226);
             m_buttonCreate.Size = new Size(90, 25);
             m_buttonCreate.Click += buttonCreate_Click;
             Controls.Add(m_buttonCreate);
 
-            m_buttonClose.Text = TorvoLio_MessageManager.Message(10165); 
+            m_buttonClose.Text = Messages.Message(10165); 
             m_buttonClose.Location = new Point(538, 226);
             m_buttonClose.Size = new Size(90, 25);
             m_buttonClose.Click += (sender, e) => Close();
@@ -98,7 +98,7 @@ namespace FileAuthorityDesigner
             if (IsSave != null)
             {
                 Button button = new Button();
-                button.Text = TorvoLio_MessageManager.Message(10159);
+                button.Text = Messages.Message(10159);
                 button.Location = new Point(546, y - 1);
                 button.Size = new Size(82, 23);
                 button.Click += (sender, e) => Browse(textBox, IsSave.Value);
@@ -115,7 +115,7 @@ namespace FileAuthorityDesigner
         {
             using (FileDialog dialog = IsSave ? (FileDialog)new SaveFileDialog() : new OpenFileDialog())
             {
-                dialog.Filter = TorvoLio_MessageManager.Message(10164); 
+                dialog.Filter = Messages.Message(10164); 
                 if (textBox.Text != "")
                 {
                     // Path.GetDirectoryName and Path.GetFileName throw ArgumentException on
@@ -162,8 +162,8 @@ namespace FileAuthorityDesigner
 
             if (strAccount == "" || strOutput == "" || strReport == "")
             {
-                TorvoLio_Message.Show(this, 
-                    TorvoLio_MessageManager.Message(10192),
+                MessageDialog.Show(this, 
+                    Messages.Message(10192),
                     Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
@@ -178,13 +178,13 @@ namespace FileAuthorityDesigner
                 EffectiveAccess.Result result = await Task.Run(() =>
                     EffectiveAccess.Create(strAccount, strOutput, strReport, IsInherited));
 
-                string strMessage = TorvoLio_MessageManager.Message(10191) + result.Rows.ToString("N0");
+                string strMessage = Messages.Message(10191) + result.Rows.ToString("N0");
                 if (result.Warning != "")
                 {
                     strMessage += System.Environment.NewLine + result.Warning;
                 }
-                if (TorvoLio_Message.Show(this, 
-                    strMessage + System.Environment.NewLine + TorvoLio_MessageManager.Message(10162), 
+                if (MessageDialog.Show(this, 
+                    strMessage + System.Environment.NewLine + Messages.Message(10162), 
                     Text, MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                 {
                     // The report is opened with whatever application is associated with its file
@@ -194,8 +194,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("EffectiveAccessForm", ex);
-                TorvoLio_Message.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                FADLog.Error("EffectiveAccessForm", ex);
+                MessageDialog.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             finally
             {
@@ -217,7 +217,7 @@ namespace FileAuthorityDesigner
             }
             // The status label is re-enabled so its busy text is not drawn greyed out.
             m_labelStatus.Enabled = true;
-            m_labelStatus.Text = IsBusy ? TorvoLio_MessageManager.Message(10160) : "";
+            m_labelStatus.Text = IsBusy ? Messages.Message(10160) : "";
             Cursor = IsBusy ? Cursors.WaitCursor : Cursors.Default;
         }
     }

@@ -50,478 +50,478 @@ namespace FileAuthorityDesigner
         {
 			// Batch-mode menu captions. These ids are also referenced by name through the
 			// constants above.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10, "Output", "出力");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(11, "Authority", "権限");
+			Lib.Messages.SetMessage(10, "Output", "出力");
+			Lib.Messages.SetMessage(11, "Authority", "権限");
 
 			// "&" marks the Windows Forms menu access key, the letter after it. Japanese keeps the
 			// Latin letter in parentheses so the same key works in both languages.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(12, "File(&F)", "ファイル(&F)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(13, "End(&X)", "終了(&X)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(14, "View(&V)", "表示(&V)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(15, "Refresh(&R)", "最新の情報に更新(&R)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(16, "License(&L)", "ライセンス(&L)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(17, "Register Licence Key (&R)", "ライセンスキー登録(&R)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(18, "Network(&N)", "ネットワーク(&N)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(19, "Connect(&C)", "接続(&C)");
+			Lib.Messages.SetMessage(12, "File(&F)", "ファイル(&F)");
+			Lib.Messages.SetMessage(13, "End(&X)", "終了(&X)");
+			Lib.Messages.SetMessage(14, "View(&V)", "表示(&V)");
+			Lib.Messages.SetMessage(15, "Refresh(&R)", "最新の情報に更新(&R)");
+			Lib.Messages.SetMessage(16, "License(&L)", "ライセンス(&L)");
+			Lib.Messages.SetMessage(17, "Register Licence Key (&R)", "ライセンスキー登録(&R)");
+			Lib.Messages.SetMessage(18, "Network(&N)", "ネットワーク(&N)");
+			Lib.Messages.SetMessage(19, "Connect(&C)", "接続(&C)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(20, "Disconnect(&D)", "切断(&D)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(21, "UserList(&U)", "ユーザ一覧(&U)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(22, "Output UserList(&O)", "ユーザ一覧出力(&O)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(23, "Help(&H)", "ヘルプ(&H)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(24, "About FAD(&A)", "バージョン情報(&A)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(25, "Read Me(Txt)(&R)", "Read Me (Txt)(&R)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(26, "Operations Manual(&M)", "操作マニュアル(&M)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(27, "Software License Terms and Conditions(&L)", "ライセンス規約(&L)");
+			Lib.Messages.SetMessage(20, "Disconnect(&D)", "切断(&D)");
+			Lib.Messages.SetMessage(21, "UserList(&U)", "ユーザ一覧(&U)");
+			Lib.Messages.SetMessage(22, "Output UserList(&O)", "ユーザ一覧出力(&O)");
+			Lib.Messages.SetMessage(23, "Help(&H)", "ヘルプ(&H)");
+			Lib.Messages.SetMessage(24, "About FAD(&A)", "バージョン情報(&A)");
+			Lib.Messages.SetMessage(25, "Read Me(Txt)(&R)", "Read Me (Txt)(&R)");
+			Lib.Messages.SetMessage(26, "Operations Manual(&M)", "操作マニュアル(&M)");
+			Lib.Messages.SetMessage(27, "Software License Terms and Conditions(&L)", "ライセンス規約(&L)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(28, "Tool(&T)", "ツール(&T)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(29, "Language(&L)", "言語(&L)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(30, "Japanese(&J)", "日本語(&J)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(31, "English(&E)", "英語(&E)");
+			Lib.Messages.SetMessage(28, "Tool(&T)", "ツール(&T)");
+			Lib.Messages.SetMessage(29, "Language(&L)", "言語(&L)");
+			Lib.Messages.SetMessage(30, "Japanese(&J)", "日本語(&J)");
+			Lib.Messages.SetMessage(31, "English(&E)", "英語(&E)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(32, "It is under processing now.\r\nWould you like to end processing compulsorily?", "処理中ですが強制的に処理を終了しますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(33, "Do you open the Operations Manual (web) in your browser?", "操作マニュアル（Web 版）をブラウザーで表示しますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(34, "Do you display BelvoNex's site to display the 'Software License Terms and Conditions'? ", "「ライセンス規約」の表示のために\r\nサンプルソフトのホームページを表示しますか？");
+			Lib.Messages.SetMessage(32, "It is under processing now.\r\nWould you like to end processing compulsorily?", "処理中ですが強制的に処理を終了しますか？");
+			Lib.Messages.SetMessage(33, "Do you open the Operations Manual (web) in your browser?", "操作マニュアル（Web 版）をブラウザーで表示しますか？");
+			Lib.Messages.SetMessage(34, "Do you display BelvoNex's site to display the 'Software License Terms and Conditions'? ", "「ライセンス規約」の表示のために\r\nサンプルソフトのホームページを表示しますか？");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(35, "Default(&D)", "デフォルト(&D)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(36, "Address", "アドレス");
+			Lib.Messages.SetMessage(35, "Default(&D)", "デフォルト(&D)");
+			Lib.Messages.SetMessage(36, "Address", "アドレス");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(37, "How to Purchase", "購入方法");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(38, "How to Buy , please see here", "購入方法はこちらを参照ください");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(39, "", "");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(40, "https://www.vendor.example/fad/pricing.html", "https://www.vendor.example/fad/pricing.html");
+			Lib.Messages.SetMessage(37, "How to Purchase", "購入方法");
+			Lib.Messages.SetMessage(38, "How to Buy , please see here", "購入方法はこちらを参照ください");
+			Lib.Messages.SetMessage(39, "", "");
+			Lib.Messages.SetMessage(40, "https://www.vendor.example/fad/pricing.html", "https://www.vendor.example/fad/pricing.html");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000000041_Menu_Batch_Execute, "Batch(&B)", "バッチ処理(&B)");
+			Lib.Messages.SetMessage(MESSAGE_0000000041_Menu_Batch_Execute, "Batch(&B)", "バッチ処理(&B)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000000043_Menu_Batch_Clear, "Setting data clear(&C)", "設定データクリア(&C)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000000044_Menu_Batch_OpenXML, "Open setting file(&O)", "設定ファイルを開く(&O)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000000045_Menu_Batch_SaveXML, "Save setting file(&S)", "設定ファイルを保存(&S)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000000046_Menu_Batch_Apply, "Apply(&A)", "適用(&A)");
+			Lib.Messages.SetMessage(MESSAGE_0000000043_Menu_Batch_Clear, "Setting data clear(&C)", "設定データクリア(&C)");
+			Lib.Messages.SetMessage(MESSAGE_0000000044_Menu_Batch_OpenXML, "Open setting file(&O)", "設定ファイルを開く(&O)");
+			Lib.Messages.SetMessage(MESSAGE_0000000045_Menu_Batch_SaveXML, "Save setting file(&S)", "設定ファイルを保存(&S)");
+			Lib.Messages.SetMessage(MESSAGE_0000000046_Menu_Batch_Apply, "Apply(&A)", "適用(&A)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(47, "- Batch mode -", "- バッチモード -");
+			Lib.Messages.SetMessage(47, "- Batch mode -", "- バッチモード -");
 			// This is a file-dialog filter: description|pattern pairs joined by "|". Each
 			// translation must keep the same number of "|"-separated pieces and the same patterns,
 			// or the dialog rejects the filter.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(48, "XML files(*.xml)|*.xml|All files(*.*)|*.*", "XMLファイル(*.xml)|*.xml|すべてのファイル(*.*)|*.*");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(49, "Nornal Mode", "通常モード");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(50, "Batch Mode", "バッチモード");
+			Lib.Messages.SetMessage(48, "XML files(*.xml)|*.xml|All files(*.*)|*.*", "XMLファイル(*.xml)|*.xml|すべてのファイル(*.*)|*.*");
+			Lib.Messages.SetMessage(49, "Nornal Mode", "通常モード");
+			Lib.Messages.SetMessage(50, "Batch Mode", "バッチモード");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(51, "Remove Licence Key (&R)", "ライセンス解除(&R)");
+			Lib.Messages.SetMessage(51, "Remove Licence Key (&R)", "ライセンス解除(&R)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(52, "There are editing data for a batch.\r\nWould you like to end?", "バッチ用の編集中データが存在しますが、終了してもよろしいですか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(53, "There are not any editing data for a batch.", "保存するバッチ用の編集中データはありません。");
+			Lib.Messages.SetMessage(52, "There are editing data for a batch.\r\nWould you like to end?", "バッチ用の編集中データが存在しますが、終了してもよろしいですか？");
+			Lib.Messages.SetMessage(53, "There are not any editing data for a batch.", "保存するバッチ用の編集中データはありません。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(54, "Coloring of inheritance", "継承状態を色分けする");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(55, "Prefetch of folder", "フォルダー先読み");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(56, "Owner Setting and Display", "所有権設定・表示");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(57, "Event Log", "イベントログ");
+			Lib.Messages.SetMessage(54, "Coloring of inheritance", "継承状態を色分けする");
+			Lib.Messages.SetMessage(55, "Prefetch of folder", "フォルダー先読み");
+			Lib.Messages.SetMessage(56, "Owner Setting and Display", "所有権設定・表示");
+			Lib.Messages.SetMessage(57, "Event Log", "イベントログ");
 			// The window title and the tree roots.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(58, "Event Log(Text)", "イベントログ(テキスト)");
+			Lib.Messages.SetMessage(58, "Event Log(Text)", "イベントログ(テキスト)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000000059_Menu_LDAP_Password, "LDAP Password(&L)", "LDAP パスワード(&L)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000000060_Menu_LDAP_Password_Register, "Register LDAP Password", "LDAP パスワード登録");
+			Lib.Messages.SetMessage(MESSAGE_0000000059_Menu_LDAP_Password, "LDAP Password(&L)", "LDAP パスワード(&L)");
+			Lib.Messages.SetMessage(MESSAGE_0000000060_Menu_LDAP_Password_Register, "Register LDAP Password", "LDAP パスワード登録");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(100, "FAD - File Authority Designer", "FAD - ファイル権限デザイナー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(101, "My Computer", "マイ コンピュータ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(102, "My Network", "マイ ネットワーク");
+			Lib.Messages.SetMessage(100, "FAD - File Authority Designer", "FAD - ファイル権限デザイナー");
+			Lib.Messages.SetMessage(101, "My Computer", "マイ コンピュータ");
+			Lib.Messages.SetMessage(102, "My Network", "マイ ネットワーク");
 			// The permission editor's buttons and column headers.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(301, "OK", "確定");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(302, "Reload", "再読込");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(303, "Replace (child objects)", "置換(子オブジェクト)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(304, "Add Row", "行追加");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(305, "Delete Row", "行削除");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(306, "Inherited the Authority", "権限の継承");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(307, "Advanced", "詳細");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(308, "Access Roles", "アクセスロール行");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(309, "Inherited from parent", "親から継承");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(310, "Access Control Type", "コントロールタイプ\r\nアクセス");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(311, "Allow", "許可");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(312, "Deny", "不許可");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(313, "Group or user", "グループ/ユーザ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(314, "Account Name(Original)", "アカウント名\r\n(オリジナル)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(315, "Account Name(BuiltIn)", "アカウント名\r\n(BuiltIn修正)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(316, "Account Name", "アカウント名");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(317, "Inheritance", "継承フラグ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(318, "Inheritance range", "継承範囲フラグ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(319, "Apply To", "適用範囲");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(320, "Apply these permission to objects and/or containers within this container only", "これらのアクセス許可\r\nを、このコンテナの中\r\nにあるオブジェクトや\r\nコンテナのみに\r\n適用する");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(321, "GENERIC_ALL", "全て(汎用権限)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(322, "GENERIC_EXECUTE", "実行(汎用権限)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(323, "GENERIC_WRITE", "書き込み(汎用権限)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(324, "GENERIC_READ", "読み込み（汎用権限）");
+			Lib.Messages.SetMessage(301, "OK", "確定");
+			Lib.Messages.SetMessage(302, "Reload", "再読込");
+			Lib.Messages.SetMessage(303, "Replace (child objects)", "置換(子オブジェクト)");
+			Lib.Messages.SetMessage(304, "Add Row", "行追加");
+			Lib.Messages.SetMessage(305, "Delete Row", "行削除");
+			Lib.Messages.SetMessage(306, "Inherited the Authority", "権限の継承");
+			Lib.Messages.SetMessage(307, "Advanced", "詳細");
+			Lib.Messages.SetMessage(308, "Access Roles", "アクセスロール行");
+			Lib.Messages.SetMessage(309, "Inherited from parent", "親から継承");
+			Lib.Messages.SetMessage(310, "Access Control Type", "コントロールタイプ\r\nアクセス");
+			Lib.Messages.SetMessage(311, "Allow", "許可");
+			Lib.Messages.SetMessage(312, "Deny", "不許可");
+			Lib.Messages.SetMessage(313, "Group or user", "グループ/ユーザ");
+			Lib.Messages.SetMessage(314, "Account Name(Original)", "アカウント名\r\n(オリジナル)");
+			Lib.Messages.SetMessage(315, "Account Name(BuiltIn)", "アカウント名\r\n(BuiltIn修正)");
+			Lib.Messages.SetMessage(316, "Account Name", "アカウント名");
+			Lib.Messages.SetMessage(317, "Inheritance", "継承フラグ");
+			Lib.Messages.SetMessage(318, "Inheritance range", "継承範囲フラグ");
+			Lib.Messages.SetMessage(319, "Apply To", "適用範囲");
+			Lib.Messages.SetMessage(320, "Apply these permission to objects and/or containers within this container only", "これらのアクセス許可\r\nを、このコンテナの中\r\nにあるオブジェクトや\r\nコンテナのみに\r\n適用する");
+			Lib.Messages.SetMessage(321, "GENERIC_ALL", "全て(汎用権限)");
+			Lib.Messages.SetMessage(322, "GENERIC_EXECUTE", "実行(汎用権限)");
+			Lib.Messages.SetMessage(323, "GENERIC_WRITE", "書き込み(汎用権限)");
+			Lib.Messages.SetMessage(324, "GENERIC_READ", "読み込み（汎用権限）");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(325, "Full Control", "フルコントロール");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(326, "Modify", "変更");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(327, "Read & Execute", "読み取り/実行");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(328, "Read", "読み取り");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(329, "Write", "書き込み");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(330, "Special Permissions", "特殊なアクセス許可");
+			Lib.Messages.SetMessage(325, "Full Control", "フルコントロール");
+			Lib.Messages.SetMessage(326, "Modify", "変更");
+			Lib.Messages.SetMessage(327, "Read & Execute", "読み取り/実行");
+			Lib.Messages.SetMessage(328, "Read", "読み取り");
+			Lib.Messages.SetMessage(329, "Write", "書き込み");
+			Lib.Messages.SetMessage(330, "Special Permissions", "特殊なアクセス許可");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(331, "Traverse Folder / Execute File", "ファイル実行\r\nフォルダースキャン/");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(332, "List Folder / Read Data", "データ読み取り\r\nフォルダー一覧/");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(333, "Read Attributes", "属性の読み取り");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(334, "Read Extended Attributes", "拡張属性の読み取り");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(335, "Create File / Write Data", "データ書き込み\r\nファイルの作成/");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(336, "Create Folders / Append Data", "データ追加\r\nフォルダーの作成/");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(337, "Write Attributes", "属性の書き込み");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(338, "Write Extended Attributes", "拡張属性の書き込み");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(339, "Delete Subfolders and Files", "ファイルの削除\r\nサブフォルダと");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(340, "Delete", "削除");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(341, "Read Permissions", "読み取り\r\nアクセス許可の");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(342, "Change Permissions", "変更\r\nアクセス許可の");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(343, "Take Ownership", "所有権の取得");
+			Lib.Messages.SetMessage(331, "Traverse Folder / Execute File", "ファイル実行\r\nフォルダースキャン/");
+			Lib.Messages.SetMessage(332, "List Folder / Read Data", "データ読み取り\r\nフォルダー一覧/");
+			Lib.Messages.SetMessage(333, "Read Attributes", "属性の読み取り");
+			Lib.Messages.SetMessage(334, "Read Extended Attributes", "拡張属性の読み取り");
+			Lib.Messages.SetMessage(335, "Create File / Write Data", "データ書き込み\r\nファイルの作成/");
+			Lib.Messages.SetMessage(336, "Create Folders / Append Data", "データ追加\r\nフォルダーの作成/");
+			Lib.Messages.SetMessage(337, "Write Attributes", "属性の書き込み");
+			Lib.Messages.SetMessage(338, "Write Extended Attributes", "拡張属性の書き込み");
+			Lib.Messages.SetMessage(339, "Delete Subfolders and Files", "ファイルの削除\r\nサブフォルダと");
+			Lib.Messages.SetMessage(340, "Delete", "削除");
+			Lib.Messages.SetMessage(341, "Read Permissions", "読み取り\r\nアクセス許可の");
+			Lib.Messages.SetMessage(342, "Change Permissions", "変更\r\nアクセス許可の");
+			Lib.Messages.SetMessage(343, "Take Ownership", "所有権の取得");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(344, "Do you close this, although an error occurred when writing of 'Network Connection Information'? ", "「ネットワーク接続情報」の書き込み時にエラーになりましたが終了しますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(345, "Place of the file = ", "ファイルの場所=");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(346, "Error contents = ", "エラー内容=");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(347, "The share folder of this computer is under search.", "このコンピュータのシェアフォルダーは検索中です。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(348, "(Computer name = ", "(コンピュータ名=");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(349, "Server could not be found.(Server name = ", "サーバがみつかりませんでした。(サーバー名=");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(350, "Please choose the sharing authority that you want to delete.", "削除したい共有権限を選択してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(351, "Directory cannot be read.", "ディレクトリーが読み込めません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(352, "(Path = ", "(場所=");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(353, "Process timed out by thread.", "スレッド処理でタイムオーバしました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(354, "Name", "名前");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(355, "Size", "サイズ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(356, "Date Created", "作成日時");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(357, "Date Modified", "更新日時");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(358, "Cannot edit it.(Grayzone is the read-only.)", "編集できません(灰色の場所は読取りのみです)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(359, "Please override without exception.", "かならずoverrideしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(360, "The following NTAccount were not added.", "以下のNTAccountが追加されませんでした。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(361, "Reason: ", "理由：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(362, "The following NTAccount were not added because the authority already exists in the list.", "以下のNTAccountが既に権限一覧に存在するため追加されませんでした。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(363, "Do you refresh?", "再読み込みしますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(364, "Please select a folder.", "どこかのフォルダーを選択して下さい。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(365, "Could not get the information from ", "からデータを取得できませんでした。");
+			Lib.Messages.SetMessage(344, "Do you close this, although an error occurred when writing of 'Network Connection Information'? ", "「ネットワーク接続情報」の書き込み時にエラーになりましたが終了しますか？");
+			Lib.Messages.SetMessage(345, "Place of the file = ", "ファイルの場所=");
+			Lib.Messages.SetMessage(346, "Error contents = ", "エラー内容=");
+			Lib.Messages.SetMessage(347, "The share folder of this computer is under search.", "このコンピュータのシェアフォルダーは検索中です。");
+			Lib.Messages.SetMessage(348, "(Computer name = ", "(コンピュータ名=");
+			Lib.Messages.SetMessage(349, "Server could not be found.(Server name = ", "サーバがみつかりませんでした。(サーバー名=");
+			Lib.Messages.SetMessage(350, "Please choose the sharing authority that you want to delete.", "削除したい共有権限を選択してください。");
+			Lib.Messages.SetMessage(351, "Directory cannot be read.", "ディレクトリーが読み込めません。");
+			Lib.Messages.SetMessage(352, "(Path = ", "(場所=");
+			Lib.Messages.SetMessage(353, "Process timed out by thread.", "スレッド処理でタイムオーバしました。");
+			Lib.Messages.SetMessage(354, "Name", "名前");
+			Lib.Messages.SetMessage(355, "Size", "サイズ");
+			Lib.Messages.SetMessage(356, "Date Created", "作成日時");
+			Lib.Messages.SetMessage(357, "Date Modified", "更新日時");
+			Lib.Messages.SetMessage(358, "Cannot edit it.(Grayzone is the read-only.)", "編集できません(灰色の場所は読取りのみです)");
+			Lib.Messages.SetMessage(359, "Please override without exception.", "かならずoverrideしてください。");
+			Lib.Messages.SetMessage(360, "The following NTAccount were not added.", "以下のNTAccountが追加されませんでした。");
+			Lib.Messages.SetMessage(361, "Reason: ", "理由：");
+			Lib.Messages.SetMessage(362, "The following NTAccount were not added because the authority already exists in the list.", "以下のNTAccountが既に権限一覧に存在するため追加されませんでした。");
+			Lib.Messages.SetMessage(363, "Do you refresh?", "再読み込みしますか？");
+			Lib.Messages.SetMessage(364, "Please select a folder.", "どこかのフォルダーを選択して下さい。");
+			Lib.Messages.SetMessage(365, "Could not get the information from ", "からデータを取得できませんでした。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(366, "The turn of permission of access is not right. An access permit is put in order correctly and changed. \r\nIt is not reflected unless it pushes a determination button. ", "「アクセスの許可の順番が正しくありません。アクセス許可を正しく並べ変えます」\r\n確定ボタンを押さないと反映されません。");
+			Lib.Messages.SetMessage(366, "The turn of permission of access is not right. An access permit is put in order correctly and changed. \r\nIt is not reflected unless it pushes a determination button. ", "「アクセスの許可の順番が正しくありません。アクセス許可を正しく並べ変えます」\r\n確定ボタンを押さないと反映されません。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(367, "DisplayName ", "表示名称");
-
-
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(368, "TakeOwner", "所有権");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(369, "Take Owner", "所有権の取得");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(370, "Do you want to take owner?", "所有権を取得しますか。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(371, "*Access rights are not granted.", "※アクセス権は付与されません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(372, "target : ", "対象 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(373, "Target is not selected.", "ターゲットが選択されていません。");
-
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(374, "Editing", "✔編集中");
+			Lib.Messages.SetMessage(367, "DisplayName ", "表示名称");
 
 
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(401, "Output", "出力");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000000402_CANCEL, "Cancel", "キャンセル");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(403, "Save", "保存");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(404, "Show Workbook", "ワークブック表示");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(405, "Output files", "ファイル出力");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(406, "B. Output Tree", "B. ツリー階層");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(407, "D. Timestamp", "D. タイムスタンプ");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(408, "E. Output Size", "E. サイズ+ファイル数");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(409, "F. Authority", "F. 権限情報");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(410, "Sort(Account)", "ソート(アカウント)");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(411, "UserMatrix", "ユーザマトリックス");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(412, "Share Folder", "共有フォルダー");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(413, "Max level", "出力階層上限");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(414, "Whole", "全般");
+			Lib.Messages.SetMessage(368, "TakeOwner", "所有権");
+			Lib.Messages.SetMessage(369, "Take Owner", "所有権の取得");
+			Lib.Messages.SetMessage(370, "Do you want to take owner?", "所有権を取得しますか。");
+			Lib.Messages.SetMessage(371, "*Access rights are not granted.", "※アクセス権は付与されません。");
+			Lib.Messages.SetMessage(372, "target : ", "対象 : ");
+			Lib.Messages.SetMessage(373, "Target is not selected.", "ターゲットが選択されていません。");
+
+			Lib.Messages.SetMessage(374, "Editing", "✔編集中");
+
+
+            Lib.Messages.SetMessage(401, "Output", "出力");
+            Lib.Messages.SetMessage(MESSAGE_0000000402_CANCEL, "Cancel", "キャンセル");
+            Lib.Messages.SetMessage(403, "Save", "保存");
+            Lib.Messages.SetMessage(404, "Show Workbook", "ワークブック表示");
+            Lib.Messages.SetMessage(405, "Output files", "ファイル出力");
+            Lib.Messages.SetMessage(406, "B. Output Tree", "B. ツリー階層");
+            Lib.Messages.SetMessage(407, "D. Timestamp", "D. タイムスタンプ");
+            Lib.Messages.SetMessage(408, "E. Output Size", "E. サイズ+ファイル数");
+            Lib.Messages.SetMessage(409, "F. Authority", "F. 権限情報");
+            Lib.Messages.SetMessage(410, "Sort(Account)", "ソート(アカウント)");
+            Lib.Messages.SetMessage(411, "UserMatrix", "ユーザマトリックス");
+            Lib.Messages.SetMessage(412, "Share Folder", "共有フォルダー");
+            Lib.Messages.SetMessage(413, "Max level", "出力階層上限");
+            Lib.Messages.SetMessage(414, "Whole", "全般");
             // 415 and 416 are two halves joined around a row count. In Japanese the count sits
             // inside 「」, giving 権限出力は「N」行に制限されます。, so the two halves must change together.
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(415, "Output Authority Information restrict to 「", "権限出力は「");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(416, "」 lines. ", "」行に制限されます。");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(417, " is not chosen, so it cannot check.", "が選択されていないとチェックできません。");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(418, "Please select a Folder.", "フォルダーを選択して下さい。");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(419, "FAD", "FAD");
+            Lib.Messages.SetMessage(415, "Output Authority Information restrict to 「", "権限出力は「");
+            Lib.Messages.SetMessage(416, "」 lines. ", "」行に制限されます。");
+            Lib.Messages.SetMessage(417, " is not chosen, so it cannot check.", "が選択されていないとチェックできません。");
+            Lib.Messages.SetMessage(418, "Please select a Folder.", "フォルダーを選択して下さい。");
+            Lib.Messages.SetMessage(419, "FAD", "FAD");
             // The value is a workbook file name that differs per language, so the active language
             // decides which file is used, not only what the user reads.
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(420, "FileAuthorityOutput_en.xlsx", "FileAuthorityOutput_ja.xlsx");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(421, "Sorting failed.; ", "ソートに失敗しました。; ");
+            Lib.Messages.SetMessage(420, "FileAuthorityOutput_en.xlsx", "FileAuthorityOutput_ja.xlsx");
+			Lib.Messages.SetMessage(421, "Sorting failed.; ", "ソートに失敗しました。; ");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(422, "Share Folder Information(All Local PC share information)", "共有フォルダー情報(全ローカルPC共有情報)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(423, "Share Folder Information(Selected network share information)", "共有フォルダー情報(選択されているネットワーク共有情報)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(424, "Under network share information acquisition; ", "ネットワーク共有情報取得中; ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(425, "There is not Authority Information.", "権限情報が１件もありません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(426, "Error; Cannot get UserName.", "Error; ユーザ名が取得できませんでした。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(427, "Under File List acquisition; ", "ファイル一覧取得中; ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(428, "Under Folder List acquisition; ", "フォルダー一覧取得中; ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(429, "Error; Pretreatment（Output Fullpath, TreeLevel）:", "Error; 前処理（フルパス、ツリーレベル出力）:");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(430, "Error; Output FileName, Extension;", "Error; ファイル名,拡張子 出力;");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(431, "Error; Output TreeLevel;", "Error; TreeLevel 出力;");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(432, "[Error; Authority Details(", "[Error; 権限明細(");
+			Lib.Messages.SetMessage(422, "Share Folder Information(All Local PC share information)", "共有フォルダー情報(全ローカルPC共有情報)");
+			Lib.Messages.SetMessage(423, "Share Folder Information(Selected network share information)", "共有フォルダー情報(選択されているネットワーク共有情報)");
+			Lib.Messages.SetMessage(424, "Under network share information acquisition; ", "ネットワーク共有情報取得中; ");
+			Lib.Messages.SetMessage(425, "There is not Authority Information.", "権限情報が１件もありません。");
+			Lib.Messages.SetMessage(426, "Error; Cannot get UserName.", "Error; ユーザ名が取得できませんでした。");
+			Lib.Messages.SetMessage(427, "Under File List acquisition; ", "ファイル一覧取得中; ");
+			Lib.Messages.SetMessage(428, "Under Folder List acquisition; ", "フォルダー一覧取得中; ");
+			Lib.Messages.SetMessage(429, "Error; Pretreatment（Output Fullpath, TreeLevel）:", "Error; 前処理（フルパス、ツリーレベル出力）:");
+			Lib.Messages.SetMessage(430, "Error; Output FileName, Extension;", "Error; ファイル名,拡張子 出力;");
+			Lib.Messages.SetMessage(431, "Error; Output TreeLevel;", "Error; TreeLevel 出力;");
+			Lib.Messages.SetMessage(432, "[Error; Authority Details(", "[Error; 権限明細(");
 			// This is the closing half after 432's "(". In Japanese it also starts an
 			// IdentityReference= label, so more text is expected to follow.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(433, ");", "):IdentityReference=");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(434, "Error; Authority;", "Error; 権限;");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(435, "Error; Output Time Stamp & File Size;", "Error; Time Stamp & File Size出力;");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(436, "Exceeded the max line which can be outputted.(Count=", "出力できる最大行を上回りました。(件数=");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(437, "It completed by ", "作業は ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(438, " times.", " 回で完了しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(439, "Has been canceled, do you want to sort of the following?", "キャンセルされましたが、以下のソートをしますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(440, "It canceled.", "キャンセルされました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(441, "Hyperlink failed.", "ハイパーリンクに失敗しました。 ");
+			Lib.Messages.SetMessage(433, ");", "):IdentityReference=");
+			Lib.Messages.SetMessage(434, "Error; Authority;", "Error; 権限;");
+			Lib.Messages.SetMessage(435, "Error; Output Time Stamp & File Size;", "Error; Time Stamp & File Size出力;");
+			Lib.Messages.SetMessage(436, "Exceeded the max line which can be outputted.(Count=", "出力できる最大行を上回りました。(件数=");
+			Lib.Messages.SetMessage(437, "It completed by ", "作業は ");
+			Lib.Messages.SetMessage(438, " times.", " 回で完了しました。");
+			Lib.Messages.SetMessage(439, "Has been canceled, do you want to sort of the following?", "キャンセルされましたが、以下のソートをしますか？");
+			Lib.Messages.SetMessage(440, "It canceled.", "キャンセルされました。");
+			Lib.Messages.SetMessage(441, "Hyperlink failed.", "ハイパーリンクに失敗しました。 ");
 
 
 			// The Japanese text names internal methods and ends with "=", so the account name is
 			// appended directly after it.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(442, "Data was not able to be acquired from over there.", "Error; ThreadPoolDisplayGroupOrUser_Sub; GetNTAccountPropertyByNTAccountからデータを取得できませんでした。;strNTAccount_LongName_Fixed=");
+			Lib.Messages.SetMessage(442, "Data was not able to be acquired from over there.", "Error; ThreadPoolDisplayGroupOrUser_Sub; GetNTAccountPropertyByNTAccountからデータを取得できませんでした。;strNTAccount_LongName_Fixed=");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(443, "Data was not able to be acquired from over there.", "Error; ThreadPoolDisplayGroupOrUser_Sub; GetNTAccountPropertyByNTAccount_Cacheからデータを取得できませんでした。;strNTAccount_LongName_Fixed=");
+			Lib.Messages.SetMessage(443, "Data was not able to be acquired from over there.", "Error; ThreadPoolDisplayGroupOrUser_Sub; GetNTAccountPropertyByNTAccount_Cacheからデータを取得できませんでした。;strNTAccount_LongName_Fixed=");
 
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(444,
+			Lib.Messages.SetMessage(444,
 				"Only members of the Administrators or Account Operators local group, or those with Print or Server Operator group membership, can show the share information.", 
 				"①「Administrators または Account Operators ローカルグループのメンバ、あるいは Communication Operators、Print Operators、Server Operators のいずれかのグループのメンバだけが共有情報を参照できます。」②「 Windows XP, Vista等の簡易ネットワーク共有の場合は権限が表示できません。」");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(450, "[{0}] was not found.", "[{0}]が見つかりませんでした。");
+			Lib.Messages.SetMessage(450, "[{0}] was not found.", "[{0}]が見つかりませんでした。");
 
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1001, "Error:cannot get value ; FindAccessRuleMappingFromAutholityColumnIndex nColumn = ",
+            Lib.Messages.SetMessage(1001, "Error:cannot get value ; FindAccessRuleMappingFromAutholityColumnIndex nColumn = ",
                 "Error; FindAccessRuleMappingFromAutholityColumnIndexで値が取得できませんでした。nColumn = ");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1002, "Error:cannot get value ; GetItemApplyOnto_FromIndex nApplyOntoIndex = ",
+            Lib.Messages.SetMessage(1002, "Error:cannot get value ; GetItemApplyOnto_FromIndex nApplyOntoIndex = ",
                 "Error; GetItemApplyOnto_FromIndexで値が取得できませんでした。nApplyOntoIndex = ");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1003, ";IsApplythesePermissionsToObjects = ",
+            Lib.Messages.SetMessage(1003, ";IsApplythesePermissionsToObjects = ",
                 ";IsApplythesePermissionsToObjects = ");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1004, "Error:cannot get value ; GetItemApplyOnto_FromFlags inheritanceFlags = ",
+            Lib.Messages.SetMessage(1004, "Error:cannot get value ; GetItemApplyOnto_FromFlags inheritanceFlags = ",
                 "Error; GetItemApplyOnto_FromFlagsで値が取得できませんでした。inheritanceFlags = ");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1005, "; propagationFlags = ", "; propagationFlags = ");
+            Lib.Messages.SetMessage(1005, "; propagationFlags = ", "; propagationFlags = ");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1006,"Data was not able to be acquired from over there.", "Error; DGV_AddRow; TorvoLio_DirectoryFindOneEx.GetNTAccountProperty_Cacheからデータを取得できませんでした。;strNTAccount_LongName_Fixed=");
+			Lib.Messages.SetMessage(1006,"Data was not able to be acquired from over there.", "Error; DGV_AddRow; TorvoLio_DirectoryFindOneEx.GetNTAccountProperty_Cacheからデータを取得できませんでした。;strNTAccount_LongName_Fixed=");
 
 			// This id goes through SetMessage_AddPrifixID rather than SetMessage, so it is
 			// registered differently from its neighbours. Moving it to plain SetMessage changes
 			// that.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage_AddPrifixID(MESSAGE_0000001007_Error_CannotADSearch,
+			Lib.Messages.SetMessage_AddPrifixID(MESSAGE_0000001007_Error_CannotADSearch,
 				"Error = Cannot AD Search. (Register the authentication for the target domain in 'Menu/LDAP Password'.)",
 				"Error; ADを検索できませんでした。('Menu/LDAP Password'に対象ドメインの認証を登録してください。)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1008, "Security", "セキュリティ");
+			Lib.Messages.SetMessage(1008, "Security", "セキュリティ");
 
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000001009_OK, "OK", "OK");
+            Lib.Messages.SetMessage(MESSAGE_0000001009_OK, "OK", "OK");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1010, "Copy", "コピー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1011, "GetThreadParm; Please override without exception.", "GetThreadParm; 必ずoverrideしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1012, "ThreadPoolDisplayGroupOrUser_Sub_Virtual_FADSheet_SetUserColumn_And_UserMatrix_AddRow; Please override without exception.", "ThreadPoolDisplayGroupOrUser_Sub_Virtual_FADSheet_SetUserColumn_And_UserMatrix_AddRow; 必ずoverrideしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1013, "ThreadPoolDisplayGroupOrUser_Sub_Virtual_UserMatrixSheet_SetUserColumn; Please override without exception.", "ThreadPoolDisplayGroupOrUser_Sub_Virtual_UserMatrixSheet_SetUserColumn; 必ずoverrideしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1014, "CallBackDisplayGroupOrUser_Sub_Virtual_FADSheet_SetUserColumn_And_UserMatrix_AddRow; Please override without exception.", "CallBackDisplayGroupOrUser_Sub_Virtual_FADSheet_SetUserColumn_And_UserMatrix_AddRow; 必ずoverrideしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1015, "CallBackDisplayGroupOrUser_Sub_Virtual_UserMatrixSheet_SetUserColumn; Please override without exception.", "CallBackDisplayGroupOrUser_Sub_Virtual_UserMatrixSheet_SetUserColumn; 必ずoverrideしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1017, "Account(Sort order, Group/UserName)", "アカウント(ソート順位,グループ/ユーザ名称)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1018, "Under Closing Checking", "終了確認中");
+			Lib.Messages.SetMessage(1010, "Copy", "コピー");
+			Lib.Messages.SetMessage(1011, "GetThreadParm; Please override without exception.", "GetThreadParm; 必ずoverrideしてください。");
+			Lib.Messages.SetMessage(1012, "ThreadPoolDisplayGroupOrUser_Sub_Virtual_FADSheet_SetUserColumn_And_UserMatrix_AddRow; Please override without exception.", "ThreadPoolDisplayGroupOrUser_Sub_Virtual_FADSheet_SetUserColumn_And_UserMatrix_AddRow; 必ずoverrideしてください。");
+			Lib.Messages.SetMessage(1013, "ThreadPoolDisplayGroupOrUser_Sub_Virtual_UserMatrixSheet_SetUserColumn; Please override without exception.", "ThreadPoolDisplayGroupOrUser_Sub_Virtual_UserMatrixSheet_SetUserColumn; 必ずoverrideしてください。");
+			Lib.Messages.SetMessage(1014, "CallBackDisplayGroupOrUser_Sub_Virtual_FADSheet_SetUserColumn_And_UserMatrix_AddRow; Please override without exception.", "CallBackDisplayGroupOrUser_Sub_Virtual_FADSheet_SetUserColumn_And_UserMatrix_AddRow; 必ずoverrideしてください。");
+			Lib.Messages.SetMessage(1015, "CallBackDisplayGroupOrUser_Sub_Virtual_UserMatrixSheet_SetUserColumn; Please override without exception.", "CallBackDisplayGroupOrUser_Sub_Virtual_UserMatrixSheet_SetUserColumn; 必ずoverrideしてください。");
+			Lib.Messages.SetMessage(1017, "Account(Sort order, Group/UserName)", "アカウント(ソート順位,グループ/ユーザ名称)");
+			Lib.Messages.SetMessage(1018, "Under Closing Checking", "終了確認中");
 
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1019, "Time out of searching of ", "の検索がタイムアウトになりました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1020, " seconds or more passed.", "秒以上が経過しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1021, " is under search. Please wait a minute.", "の検索中です、しばらくおまちください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1022, "Elapsed time = ", "経過時間 = ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1023, "Second", "秒");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1024, "Remainder search = ", "検索残 = ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1025, "Unit", "個");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1026, " seconds or more passed, it will time out automatically.", "秒以上になると自動的にタイムアウトします。");
+            Lib.Messages.SetMessage(1019, "Time out of searching of ", "の検索がタイムアウトになりました。");
+			Lib.Messages.SetMessage(1020, " seconds or more passed.", "秒以上が経過しました。");
+			Lib.Messages.SetMessage(1021, " is under search. Please wait a minute.", "の検索中です、しばらくおまちください。");
+			Lib.Messages.SetMessage(1022, "Elapsed time = ", "経過時間 = ");
+			Lib.Messages.SetMessage(1023, "Second", "秒");
+			Lib.Messages.SetMessage(1024, "Remainder search = ", "検索残 = ");
+			Lib.Messages.SetMessage(1025, "Unit", "個");
+			Lib.Messages.SetMessage(1026, " seconds or more passed, it will time out automatically.", "秒以上になると自動的にタイムアウトします。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1027, "CallBackDisplayComplete_OK; Please override without exception.", "CallBackDisplayComplete_OK; 必ずoverrideしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1028, "CallBackDisplayComplete_Cancel; Please override without exception.", "CallBackDisplayComplete_Cancel; 必ずoverrideしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1029, "finally; Please override without exception.", "finally; 必ずoverrideしてください。");
+			Lib.Messages.SetMessage(1027, "CallBackDisplayComplete_OK; Please override without exception.", "CallBackDisplayComplete_OK; 必ずoverrideしてください。");
+			Lib.Messages.SetMessage(1028, "CallBackDisplayComplete_Cancel; Please override without exception.", "CallBackDisplayComplete_Cancel; 必ずoverrideしてください。");
+			Lib.Messages.SetMessage(1029, "finally; Please override without exception.", "finally; 必ずoverrideしてください。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1030, "UserMatrix", "UserMatrix");
+			Lib.Messages.SetMessage(1030, "UserMatrix", "UserMatrix");
 			// This is a per-language workbook file name, like 420: _en versus _ja.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1031, "UserListOutput_en.xlsx", "UserListOutput_ja.xlsx");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1032, "TorvoLio_SpreadGearManager_UserList.Init; Null was specified.", "TorvoLio_SpreadGearManager_UserList.Init; Nullが指定されました。");
+			Lib.Messages.SetMessage(1031, "UserListOutput_en.xlsx", "UserListOutput_ja.xlsx");
+			Lib.Messages.SetMessage(1032, "TorvoLio_SpreadGearManager_UserList.Init; Null was specified.", "TorvoLio_SpreadGearManager_UserList.Init; Nullが指定されました。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1033, "Error; ThreadPoolDisplayGroupOrUser_Sub; Cannot get Data (GetNTAccountPropertyByNTAccount_Cache);strNTAccount_LongName_Fixed = ",
+			Lib.Messages.SetMessage(1033, "Error; ThreadPoolDisplayGroupOrUser_Sub; Cannot get Data (GetNTAccountPropertyByNTAccount_Cache);strNTAccount_LongName_Fixed = ",
 				"Error; ThreadPoolDisplayGroupOrUser_Sub; データを取得できませんでした。(GetNTAccountPropertyByNTAccount_CachestrNTAccount_LongName_Fixed = ");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1034, "Error; ThreadPoolDisplayGroupOrUser_Sub; Cannot get Data (GetNTAccountPropertyByCN_Cache);strNTAccount_LongName_Fixed = ",
+			Lib.Messages.SetMessage(1034, "Error; ThreadPoolDisplayGroupOrUser_Sub; Cannot get Data (GetNTAccountPropertyByCN_Cache);strNTAccount_LongName_Fixed = ",
 				"Error; ThreadPoolDisplayGroupOrUser_Sub; データを取得できませんでした。(GetNTAccountPropertyByCN_CachestrNTAccount_LongName_Fixed = ");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1035, "Network Connection", "ネットワーク接続");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1036, "Connect", "接続");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1037, "Close", "閉じる");
+			Lib.Messages.SetMessage(1035, "Network Connection", "ネットワーク接続");
+			Lib.Messages.SetMessage(1036, "Connect", "接続");
+			Lib.Messages.SetMessage(1037, "Close", "閉じる");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1038, "\\' is required for the head.", "頭に\\\\が必要です。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1039, " or more characters is need.", "文字以上入力してください。");
+			Lib.Messages.SetMessage(1038, "\\' is required for the head.", "頭に\\\\が必要です。");
+			Lib.Messages.SetMessage(1039, " or more characters is need.", "文字以上入力してください。");
 			// The backslash is escaped, so the Japanese shows a single \. In 303, "\\\\" shows as
 			// two backslashes, the UNC prefix.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1040, "Don't put the '' into the 3rd character.", "3文字目に\\を入力しないでください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1041, "Don't put the '' into the last character.", "\\は一番後ろには使用しないでください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1042, "Server does not exist.", "サーバが存在していません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1043, "Please appoint a server share name.", "サーバ共有名を指定してください。");
+			Lib.Messages.SetMessage(1040, "Don't put the '' into the 3rd character.", "3文字目に\\を入力しないでください。");
+			Lib.Messages.SetMessage(1041, "Don't put the '' into the last character.", "\\は一番後ろには使用しないでください。");
+			Lib.Messages.SetMessage(1042, "Server does not exist.", "サーバが存在していません。");
+			Lib.Messages.SetMessage(1043, "Please appoint a server share name.", "サーバ共有名を指定してください。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1044, " Register License Key", " ライセンスキー登録");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1045, "Registration", "登録");
+			Lib.Messages.SetMessage(1044, " Register License Key", " ライセンスキー登録");
+			Lib.Messages.SetMessage(1045, "Registration", "登録");
 
 			// 1046 and 1047 bracket a value. Only the Japanese closing half adds です。, so the pair
 			// is not symmetric across languages.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1046, "「", "「");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1047, "」", "」 です。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1048, "Replace child objects", "子オブジェクトの置換");
+			Lib.Messages.SetMessage(1046, "「", "「");
+			Lib.Messages.SetMessage(1047, "」", "」 です。");
+			Lib.Messages.SetMessage(1048, "Replace child objects", "子オブジェクトの置換");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1049, "Has been canceled", "キャンセルしましたが、");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1050, "Replacement was completed, but ", "置換が完了しましたが、");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1051, "Replacement was completed normally.", "置換が正常に完了しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1052, "Others...(Total ", "その他...(合計 ");
+			Lib.Messages.SetMessage(1049, "Has been canceled", "キャンセルしましたが、");
+			Lib.Messages.SetMessage(1050, "Replacement was completed, but ", "置換が完了しましたが、");
+			Lib.Messages.SetMessage(1051, "Replacement was completed normally.", "置換が正常に完了しました。");
+			Lib.Messages.SetMessage(1052, "Others...(Total ", "その他...(合計 ");
 			// Generic rights are named with their Win32 constant in English and translated in
 			// Japanese.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1053, "Unit", "個あります。)");
+			Lib.Messages.SetMessage(1053, "Unit", "個あります。)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1054, "The following replacement of 'Folder and File' has skipped.", "以下のフォルダー・ファイルの置換がスキップされています。");
+			Lib.Messages.SetMessage(1054, "The following replacement of 'Folder and File' has skipped.", "以下のフォルダー・ファイルの置換がスキップされています。");
 
 			// The basic permission groups, in the same order as Explorer's security tab.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000001055_UserList, "UserList", "ユーザ一覧");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1056, "Access Control Type", "アクセスコントロールタイプ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1057, "Scope", "適用範囲");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1058, "Search", "検索");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1059, "UserName", "ユーザ名");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1060, "Domain or Local", "ドメイン or ローカル");
+			Lib.Messages.SetMessage(MESSAGE_0000001055_UserList, "UserList", "ユーザ一覧");
+			Lib.Messages.SetMessage(1056, "Access Control Type", "アクセスコントロールタイプ");
+			Lib.Messages.SetMessage(1057, "Scope", "適用範囲");
+			Lib.Messages.SetMessage(1058, "Search", "検索");
+			Lib.Messages.SetMessage(1059, "UserName", "ユーザ名");
+			Lib.Messages.SetMessage(1060, "Domain or Local", "ドメイン or ローカル");
 			// Advanced rights, one per entry, 13 in all, from 331 to 343.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1061, "Domain", "ドメイン");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1062, "Local", "ローカル");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1063, "MaxRow", "最大行数");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1064, "Count", "カウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1065, "Search Word(Partial)", "検索ワード (部分一致)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1066, "Include Computer Objects", "コンピュータオブジェクトを含む");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1067, "Security Account(except Dist. Groups)", "セキュリティアカウント(配布グループ除く)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1068, "Group", "グループ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1069, "User", "ユーザ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1070, "Others", "その他");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1071, "Well-Known", "Well-Known");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1072, "Display a path", "パスを表示する");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1073, "Display Details", "詳細を表示する");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1074, "UserList(Excel)", "ユーザリスト(Excel)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1075, "UserList", "ユーザリスト");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1076, "Confirmation of group members", "グループ・メンバーの確認");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1077, "Please select a User.", "ユーザを選択してください。");
+			Lib.Messages.SetMessage(1061, "Domain", "ドメイン");
+			Lib.Messages.SetMessage(1062, "Local", "ローカル");
+			Lib.Messages.SetMessage(1063, "MaxRow", "最大行数");
+			Lib.Messages.SetMessage(1064, "Count", "カウント");
+			Lib.Messages.SetMessage(1065, "Search Word(Partial)", "検索ワード (部分一致)");
+			Lib.Messages.SetMessage(1066, "Include Computer Objects", "コンピュータオブジェクトを含む");
+			Lib.Messages.SetMessage(1067, "Security Account(except Dist. Groups)", "セキュリティアカウント(配布グループ除く)");
+			Lib.Messages.SetMessage(1068, "Group", "グループ");
+			Lib.Messages.SetMessage(1069, "User", "ユーザ");
+			Lib.Messages.SetMessage(1070, "Others", "その他");
+			Lib.Messages.SetMessage(1071, "Well-Known", "Well-Known");
+			Lib.Messages.SetMessage(1072, "Display a path", "パスを表示する");
+			Lib.Messages.SetMessage(1073, "Display Details", "詳細を表示する");
+			Lib.Messages.SetMessage(1074, "UserList(Excel)", "ユーザリスト(Excel)");
+			Lib.Messages.SetMessage(1075, "UserList", "ユーザリスト");
+			Lib.Messages.SetMessage(1076, "Confirmation of group members", "グループ・メンバーの確認");
+			Lib.Messages.SetMessage(1077, "Please select a User.", "ユーザを選択してください。");
 			// 1078 and 1079 form a pair joined around a row limit. The Japanese halves open and
 			// close 「」 around the number.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1078, "UserMatrix is restricted to ", "ユーザマトリックス「");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1079, " lines.", "」行に制限されます。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1080, "Please input a UserName.", "ユーザ名を入力してください");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1081, "Account name does not exist, or there are two or more account names.", "アカウント名が存在しないか、複数あります。");
+			Lib.Messages.SetMessage(1078, "UserMatrix is restricted to ", "ユーザマトリックス「");
+			Lib.Messages.SetMessage(1079, " lines.", "」行に制限されます。");
+			Lib.Messages.SetMessage(1080, "Please input a UserName.", "ユーザ名を入力してください");
+			Lib.Messages.SetMessage(1081, "Account name does not exist, or there are two or more account names.", "アカウント名が存在しないか、複数あります。");
 			// 1082 and 1083 wrap an input character. The English "." and the Japanese closing text
 			// only read right when used as a pair.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1082, "Cannot input the '", "「");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1083, ".", "」は入力できません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1084, "Account Name(short)", "アカウント名(短)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1085, "Prefix(Account)", "プリフィックス(アカウント)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1086, "Details", "詳細");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1087, "Path", "パス");
+			Lib.Messages.SetMessage(1082, "Cannot input the '", "「");
+			Lib.Messages.SetMessage(1083, ".", "」は入力できません。");
+			Lib.Messages.SetMessage(1084, "Account Name(short)", "アカウント名(短)");
+			Lib.Messages.SetMessage(1085, "Prefix(Account)", "プリフィックス(アカウント)");
+			Lib.Messages.SetMessage(1086, "Details", "詳細");
+			Lib.Messages.SetMessage(1087, "Path", "パス");
 
 			// Both arrays must keep the same length (eight here) and the same order, because each
 			// English entry is paired with the Japanese entry at the same position.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessages(1088, new string[] { "This folder only", "This folder, subfolders and files", "This folder and subfolders", "This folder and files", "Subfolders and files only", "Subfolders only", "Files only", "This object only" }, new string[] { "このフォルダのみ", "このフォルダ、サブフォルダ及びファイル", "このフォルダとサブフォルダ", "このフォルダとファイル", "サブフォルダとファイルのみ", "サブフォルダのみ", "ファイルのみ", "このオブジェクトのみ" });
+			Lib.Messages.SetMessages(1088, new string[] { "This folder only", "This folder, subfolders and files", "This folder and subfolders", "This folder and files", "Subfolders and files only", "Subfolders only", "Files only", "This object only" }, new string[] { "このフォルダのみ", "このフォルダ、サブフォルダ及びファイル", "このフォルダとサブフォルダ", "このフォルダとファイル", "サブフォルダとファイルのみ", "サブフォルダのみ", "ファイルのみ", "このオブジェクトのみ" });
 			// The two entries follow the same order as 311/312, Allow before Deny, in both
 			// languages.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessages(1089, new string[] { "Allow", "Deny" }, new string[] { "許可", "不許可" });
+			Lib.Messages.SetMessages(1089, new string[] { "Allow", "Deny" }, new string[] { "許可", "不許可" });
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1090, "Do you replace？", "置換しますか？\r\n置換すると子オブジェクトの編集情報はすべて失われます。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1091, "Refrected.", "反映しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1092, "Error in refrecting.", "反映中にエラーが発生しました。");
+			Lib.Messages.SetMessage(1090, "Do you replace？", "置換しますか？\r\n置換すると子オブジェクトの編集情報はすべて失われます。");
+			Lib.Messages.SetMessage(1091, "Refrected.", "反映しました。");
+			Lib.Messages.SetMessage(1092, "Error in refrecting.", "反映中にエラーが発生しました。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1100, "produced by BelvoNex Co., Ltd.", "開発元：サンプルソフト");
+			Lib.Messages.SetMessage(1100, "produced by BelvoNex Co., Ltd.", "開発元：サンプルソフト");
 			// Built with Environment.NewLine. On Windows this gives the same \r\n that other
 			// entries write literally.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1102, "All the access permits that inherited from all route folders and subfolders will be deleted, If you set up the access permit of a folder on a shared route by a remote." + Environment.NewLine + "In order to set up an access permit without deleting the access permit inherited, please click [cancel] and change the access permit of a child folder, or please perform changing while you log in local. " + Environment.NewLine + Environment.NewLine + "Does it continue?",
+			Lib.Messages.SetMessage(1102, "All the access permits that inherited from all route folders and subfolders will be deleted, If you set up the access permit of a folder on a shared route by a remote." + Environment.NewLine + "In order to set up an access permit without deleting the access permit inherited, please click [cancel] and change the access permit of a child folder, or please perform changing while you log in local. " + Environment.NewLine + Environment.NewLine + "Does it continue?",
 				"共有のルートでフォルダーのアクセス許可をリモートで設定すると、" + Environment.NewLine + "ルートフォルダーとサブフォルダーすべてから継承されるアクセス許可はすべて削除されます。" + Environment.NewLine + "継承されるアクセス許可を削除しないでアクセス許可を設定するには、" + Environment.NewLine + "[キャンセル]をクリックして子フォルダーのアクセス許可を変更するか、" + Environment.NewLine + "またはローカルでログインしている間に変更を実行してください。" + Environment.NewLine + Environment.NewLine + "続行しますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1103, "Replace all child object permission entries" + Environment.NewLine + "with inheritable permission entries from this object.",
+			Lib.Messages.SetMessage(1103, "Replace all child object permission entries" + Environment.NewLine + "with inheritable permission entries from this object.",
 				"子オブジェクトのアクセス許可エントリすべてを、" + Environment.NewLine + "このオブジェクトからの継承可能なアクセス許可エントリで置き換えます。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10301,
+			Lib.Messages.SetMessage(10301,
 				"Same as \"Replace all child object permission entries with inheritable permission entries from this object\" in Explorer:" + Environment.NewLine + "the permissions of all folders and files under the selected folder are replaced with the permissions inherited from it.",
 				"Explorer の「子オブジェクトのアクセス許可エントリすべてを、このオブジェクトからの継承可能なアクセス許可エントリで置き換える」と同じです。" + Environment.NewLine + "選んでいるフォルダーの下にあるすべてのフォルダー・ファイルの権限を、このフォルダーから継承する権限で置き換えます。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10302, "Applying permissions", "権限を反映しています");
+			Lib.Messages.SetMessage(10302, "Applying permissions", "権限を反映しています");
 			// The {n} placeholders must appear in both languages with the same numbers, because
 			// one format call with the same arguments is applied to whichever text is active. Here
 			// {0} is the elapsed time and {1} is the count.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10303, "Elapsed {0}    Folders / files under it: {1}", "経過 {0}　　下のフォルダー・ファイル：{1} 件");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10304, "Windows applies the permissions to all folders and files under it at once, so the remaining time cannot be shown and the process cannot be stopped partway. Please wait.", "下のフォルダー・ファイルへの反映は Windows が一度に行うため、残り時間は分からず、途中で止めることもできません。終わるまでお待ちください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10305, " (counting...)", "（数えています…）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10306, "Elapsed {0}", "経過 {0}");
+			Lib.Messages.SetMessage(10303, "Elapsed {0}    Folders / files under it: {1}", "経過 {0}　　下のフォルダー・ファイル：{1} 件");
+			Lib.Messages.SetMessage(10304, "Windows applies the permissions to all folders and files under it at once, so the remaining time cannot be shown and the process cannot be stopped partway. Please wait.", "下のフォルダー・ファイルへの反映は Windows が一度に行うため、残り時間は分からず、途中で止めることもできません。終わるまでお待ちください。");
+			Lib.Messages.SetMessage(10305, " (counting...)", "（数えています…）");
+			Lib.Messages.SetMessage(10306, "Elapsed {0}", "経過 {0}");
 			// {0} is the count and {1} is the estimated time. Both must stay in both texts even
 			// though word order differs, for example "下のフォルダー・ファイル {0} 件" against "applied to {0}
 			// folders".
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10307,
+			Lib.Messages.SetMessage(10307,
 				"The permissions will be applied to {0} folders / files under it.\r\nIt will take about {1} (an estimate from the speed so far).\r\nIt cannot be stopped partway.\r\n\r\nDo you want to continue?",
 				"下のフォルダー・ファイル {0} 件に権限を反映します。\r\n約 {1} かかりそうです（これまでの速さからの目安）。\r\n途中で止めることはできません。\r\n\r\n続けますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10308,
+			Lib.Messages.SetMessage(10308,
 				"There are many folders / files under it (more than {0}), so it may take a long time.\r\nIt cannot be stopped partway.\r\n\r\nDo you want to continue?",
 				"下のフォルダー・ファイルが多いため（{0} 件以上）、時間がかかりそうです。\r\n途中で止めることはできません。\r\n\r\n続けますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10309, "    Remaining: about {0} (estimate)", "　　残り 約 {0}（目安）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10310, "    Almost done (estimate)", "　　まもなく終わる見込みです");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10311, "{0} sec", "{0} 秒");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10312, "{0} min", "{0} 分");
+			Lib.Messages.SetMessage(10309, "    Remaining: about {0} (estimate)", "　　残り 約 {0}（目安）");
+			Lib.Messages.SetMessage(10310, "    Almost done (estimate)", "　　まもなく終わる見込みです");
+			Lib.Messages.SetMessage(10311, "{0} sec", "{0} 秒");
+			Lib.Messages.SetMessage(10312, "{0} min", "{0} 分");
 			// Takes two arguments, hours then minutes. For 1 h 5 min the English shows "1 h 5 min"
 			// and the Japanese "1 時間 5 分".
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10313, "{0} h {1} min", "{0} 時間 {1} 分");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10314, "Elapsed {0}    {1} / about {2}", "経過 {0}　　{1} / 約 {2} 件");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10315, "Elapsed {0}    {1} (counting all...)", "経過 {0}　　{1} 件（全体を数えています…）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10316, "Finished (elapsed {0}, {1} folders / files)", "完了（経過 {0}、{1} 件）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10317, "Output filename is not specified: ", "出力ファイル名が指定されていません。: ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10318, "Could not be checked in AD", "AD で調べられませんでした");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10319, "Disabled", "無効");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10320, "No logon", "ログオンなし");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10321, "In the OU", "指定の OU");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10322, "Specified", "手で指定");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10323, ", ", "、");
+			Lib.Messages.SetMessage(10313, "{0} h {1} min", "{0} 時間 {1} 分");
+			Lib.Messages.SetMessage(10314, "Elapsed {0}    {1} / about {2}", "経過 {0}　　{1} / 約 {2} 件");
+			Lib.Messages.SetMessage(10315, "Elapsed {0}    {1} (counting all...)", "経過 {0}　　{1} 件（全体を数えています…）");
+			Lib.Messages.SetMessage(10316, "Finished (elapsed {0}, {1} folders / files)", "完了（経過 {0}、{1} 件）");
+			Lib.Messages.SetMessage(10317, "Output filename is not specified: ", "出力ファイル名が指定されていません。: ");
+			Lib.Messages.SetMessage(10318, "Could not be checked in AD", "AD で調べられませんでした");
+			Lib.Messages.SetMessage(10319, "Disabled", "無効");
+			Lib.Messages.SetMessage(10320, "No logon", "ログオンなし");
+			Lib.Messages.SetMessage(10321, "In the OU", "指定の OU");
+			Lib.Messages.SetMessage(10322, "Specified", "手で指定");
+			Lib.Messages.SetMessage(10323, ", ", "、");
 			// Output-page captions. The letters B, D, E and F prefix options in both languages.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10324, "No record", "記録なし");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10325, "Candidates", "候補のアカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10326, "Permissions", "権限");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10327, "Only domain users are candidates (groups only when specified by hand). Built-in accounts (Administrator, Guest, etc.) and the user running FAD are not candidates. Permissions only inherited from the parent folder are not listed. Owners are listed but not changed.", "候補はドメインのユーザーだけです（グループは手で指定したときだけ）。Administrator・Guest などの初めからあるアカウントと、FAD を実行しているユーザーは候補にしません。継承のみの権限は出しません。所有者は一覧に出すだけで変更しません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10328, "Permissions of the selected accounts set directly on the folders / files were removed (see the Result column).", "選んだアカウントの、直接設定された権限を取り除きました（「結果」の列）。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10329, "Target", "対象");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10330, "Account", "アカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10331, "Display Name", "表示名");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10332, "Reason", "理由");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10333, "Last Logon", "最終ログオン");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10334, "Created", "作成日");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10335, "Note", "メモ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10336, "Unused accounts: candidate accounts", "不要ユーザー：候補のアカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10337, "Not found in the authority output (or not a domain account): ", "権限出力にない（またはドメインのアカウントでない）アカウント：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10338, "Unused accounts: permissions and owners of the candidate accounts", "不要ユーザー：候補のアカウントの権限と所有者");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10339, "No permissions or owners of the candidate accounts were found.", "候補のアカウントの権限・所有者は見つかりませんでした。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10340, "No logon for {0} days or more", "{0} 日以上ログオンなし");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10341, "Conditions: ", "条件：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10342, "Unused Accounts (Check and Remove)...", "不要ユーザーの検査と権限の削除...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10343, "Unused accounts (check and remove)", "不要ユーザーの検査と権限の削除");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10344, "Lists domain users in an authority output (xlsx) that are disabled, have not logged on for a long time, are in the specified OU, or are specified by hand, with their permissions. Nothing is changed by checking." + "\r\n" + "Uncheck the accounts to keep, then remove their permissions from the folders with \"Remove...\" (you confirm by entering a number).",
+			Lib.Messages.SetMessage(10324, "No record", "記録なし");
+			Lib.Messages.SetMessage(10325, "Candidates", "候補のアカウント");
+			Lib.Messages.SetMessage(10326, "Permissions", "権限");
+			Lib.Messages.SetMessage(10327, "Only domain users are candidates (groups only when specified by hand). Built-in accounts (Administrator, Guest, etc.) and the user running FAD are not candidates. Permissions only inherited from the parent folder are not listed. Owners are listed but not changed.", "候補はドメインのユーザーだけです（グループは手で指定したときだけ）。Administrator・Guest などの初めからあるアカウントと、FAD を実行しているユーザーは候補にしません。継承のみの権限は出しません。所有者は一覧に出すだけで変更しません。");
+			Lib.Messages.SetMessage(10328, "Permissions of the selected accounts set directly on the folders / files were removed (see the Result column).", "選んだアカウントの、直接設定された権限を取り除きました（「結果」の列）。");
+			Lib.Messages.SetMessage(10329, "Target", "対象");
+			Lib.Messages.SetMessage(10330, "Account", "アカウント");
+			Lib.Messages.SetMessage(10331, "Display Name", "表示名");
+			Lib.Messages.SetMessage(10332, "Reason", "理由");
+			Lib.Messages.SetMessage(10333, "Last Logon", "最終ログオン");
+			Lib.Messages.SetMessage(10334, "Created", "作成日");
+			Lib.Messages.SetMessage(10335, "Note", "メモ");
+			Lib.Messages.SetMessage(10336, "Unused accounts: candidate accounts", "不要ユーザー：候補のアカウント");
+			Lib.Messages.SetMessage(10337, "Not found in the authority output (or not a domain account): ", "権限出力にない（またはドメインのアカウントでない）アカウント：");
+			Lib.Messages.SetMessage(10338, "Unused accounts: permissions and owners of the candidate accounts", "不要ユーザー：候補のアカウントの権限と所有者");
+			Lib.Messages.SetMessage(10339, "No permissions or owners of the candidate accounts were found.", "候補のアカウントの権限・所有者は見つかりませんでした。");
+			Lib.Messages.SetMessage(10340, "No logon for {0} days or more", "{0} 日以上ログオンなし");
+			Lib.Messages.SetMessage(10341, "Conditions: ", "条件：");
+			Lib.Messages.SetMessage(10342, "Unused Accounts (Check and Remove)...", "不要ユーザーの検査と権限の削除...");
+			Lib.Messages.SetMessage(10343, "Unused accounts (check and remove)", "不要ユーザーの検査と権限の削除");
+			Lib.Messages.SetMessage(10344, "Lists domain users in an authority output (xlsx) that are disabled, have not logged on for a long time, are in the specified OU, or are specified by hand, with their permissions. Nothing is changed by checking." + "\r\n" + "Uncheck the accounts to keep, then remove their permissions from the folders with \"Remove...\" (you confirm by entering a number).",
 				"権限出力（xlsx）に出てくるドメインのユーザーから、無効・長くログオンしていない・指定の OU にある・手で指定した アカウントを、権限と一緒に一覧にします。調べるだけでは何も変更しません。" + "\r\n" + "残すアカウントのチェックを外してから、「取り除く...」でフォルダーから権限を取り除けます（番号を入力して確認します）。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10345, "Disabled accounts", "無効なアカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10346, "days or more without logon", "日以上ログオンしていない");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10347, "OU:", "OU：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10348, "Specify:", "手で指定：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10349, "e.g. VEGA\\taro; hanako (separate with ;)", "例: VEGA\\taro; hanako（; で区切る）");
+			Lib.Messages.SetMessage(10345, "Disabled accounts", "無効なアカウント");
+			Lib.Messages.SetMessage(10346, "days or more without logon", "日以上ログオンしていない");
+			Lib.Messages.SetMessage(10347, "OU:", "OU：");
+			Lib.Messages.SetMessage(10348, "Specify:", "手で指定：");
+			Lib.Messages.SetMessage(10349, "e.g. VEGA\\taro; hanako (separate with ;)", "例: VEGA\\taro; hanako（; で区切る）");
 			// The four placeholders are filled in a fixed order: candidates, selected,
 			// permissions, folders/files. Both texts must keep that numbering.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10350, "Candidate accounts: {0} (selected: {1})   Permissions to remove: {2} (folders / files: {3})   Nothing has been changed yet.", "候補のアカウント：{0}（選択：{1}）　　取り除く権限：{2}（フォルダー／ファイル：{3}）　　まだ何も変更していません。");
+			Lib.Messages.SetMessage(10350, "Candidate accounts: {0} (selected: {1})   Permissions to remove: {2} (folders / files: {3})   Nothing has been changed yet.", "候補のアカウント：{0}（選択：{1}）　　取り除く権限：{2}（フォルダー／ファイル：{3}）　　まだ何も変更していません。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10351, "No candidate accounts were found.", "候補のアカウントは見つかりませんでした。");
+			Lib.Messages.SetMessage(10351, "No candidate accounts were found.", "候補のアカウントは見つかりませんでした。");
 			// The user must type a four-digit number before removal goes ahead. {0}, {1} and {2}
 			// are accounts, folders/files and permissions.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10352,
+			Lib.Messages.SetMessage(10352,
 				"The permissions set directly for the selected accounts will be removed from the actual folders / files.\r\nAccounts: {0}   Folders / files: {1}   Permissions: {2}\r\n\r\nThis cannot be undone. Owners are not changed. To continue, enter the 4-digit number below.",
 				"選んだアカウントの直接設定された権限を、実際のフォルダー／ファイルから取り除きます。\r\nアカウント：{0}　　フォルダー／ファイル：{1}　　権限：{2}\r\n\r\n元に戻せません。所有者は変更しません。続ける場合は、下の 4 桁の番号を入力してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10353, "Permissions and owners of the selected accounts", "選んだアカウントの権限と所有者");
+			Lib.Messages.SetMessage(10353, "Permissions and owners of the selected accounts", "選んだアカウントの権限と所有者");
 			// States that lastLogonTimestamp can lag by about 14 days. Keep this in mind when
 			// comparing with the /days threshold (default 180 in the help text).
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10354, "Last logon is lastLogonTimestamp in AD (it can be up to about 14 days late). Accounts with no logon record are judged by the creation date.", "最終ログオンは AD の lastLogonTimestamp です（最大 14 日ほど遅れることがあります）。ログオンの記録がないアカウントは作成日で判断します。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10355, "Specify at least one condition.", "条件を 1 つ以上指定してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10356, "Unused accounts: candidates {0}   permissions and owners {1}", "不要ユーザー：候補 {0}　権限・所有者 {1}");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10357, "https://www.vendor.example/files/SoftwareLicense_en.pdf", "https://www.vendor.example/files/SoftwareLicense_ja.pdf");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10358, "Record logs", "ログを記録する");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10359, "Hide names in the logs (mask)", "名前を伏せて記録する（マスク）");
+			Lib.Messages.SetMessage(10354, "Last logon is lastLogonTimestamp in AD (it can be up to about 14 days late). Accounts with no logon record are judged by the creation date.", "最終ログオンは AD の lastLogonTimestamp です（最大 14 日ほど遅れることがあります）。ログオンの記録がないアカウントは作成日で判断します。");
+			Lib.Messages.SetMessage(10355, "Specify at least one condition.", "条件を 1 つ以上指定してください。");
+			Lib.Messages.SetMessage(10356, "Unused accounts: candidates {0}   permissions and owners {1}", "不要ユーザー：候補 {0}　権限・所有者 {1}");
+			Lib.Messages.SetMessage(10357, "https://www.vendor.example/files/SoftwareLicense_en.pdf", "https://www.vendor.example/files/SoftwareLicense_ja.pdf");
+			Lib.Messages.SetMessage(10358, "Record logs", "ログを記録する");
+			Lib.Messages.SetMessage(10359, "Hide names in the logs (mask)", "名前を伏せて記録する（マスク）");
 			// The text names the log file patterns log\FAD_*.log and log\FADEventlog_*.tsv, and
 			// {0} is where the code table is saved. The patterns should match where logs are
 			// really written.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10360,
+			Lib.Messages.SetMessage(10360,
 				"From now on, the names of users, groups, folders, files, servers, PCs and domains are recorded as codes such as D0001 in the logs (log\\FAD_*.log, log\\FADEventlog_*.tsv).\r\nThe table of codes is saved on this PC:\r\n{0}\r\nDo not send the table when you send the logs.\r\n(The Windows event log is not masked because it is an audit record.)",
 				"これからのログ（log\\FAD_*.log・log\\FADEventlog_*.tsv）では、ユーザー・グループ・フォルダー・ファイル・サーバー・PC・ドメインの名前を D0001 のような記号に置き換えて記録します。\r\n記号と元の名前の対応表は、この PC に保存します:\r\n{0}\r\nログを送るときは、対応表は送らないでください。\r\n（Windows のイベントログは監査の記録なので、伏せません）");
 			// The two languages differ in content, not only wording. The Japanese adds a second
 			// point about simple network sharing and lists more operator groups.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10361,
+			Lib.Messages.SetMessage(10361,
 				"Logs (log\\FAD_*.log, log\\FADEventlog_*.tsv) will not be recorded. Errors will not be recorded either, so investigation of problems will be difficult.\r\nDo you want to continue?",
 				"ログ（log\\FAD_*.log・log\\FADEventlog_*.tsv）を記録しなくなります。エラーも記録されないので、問題の調査が難しくなります。\r\nよろしいですか？");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1104, "total process", "総処理数");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1105, "skip", "スキップ数");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1106, "This object", "このオブジェクト");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1107, "Child object being processed", "処理中の子オブジェクト");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1108, "Inherited from the parent.", "親から継承します。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1109, "*Construction!! It is decided.", "※注意、確定されます。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1110, "Remove the inheritance from the parent.", "親からの継承を削除します。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1111, "Selecting this option means that the parent permission entries that apply to child objects will no longer be applied to this object." + Environment.NewLine + Environment.NewLine + Environment.NewLine +
+			Lib.Messages.SetMessage(1104, "total process", "総処理数");
+			Lib.Messages.SetMessage(1105, "skip", "スキップ数");
+			Lib.Messages.SetMessage(1106, "This object", "このオブジェクト");
+			Lib.Messages.SetMessage(1107, "Child object being processed", "処理中の子オブジェクト");
+			Lib.Messages.SetMessage(1108, "Inherited from the parent.", "親から継承します。");
+			Lib.Messages.SetMessage(1109, "*Construction!! It is decided.", "※注意、確定されます。");
+			Lib.Messages.SetMessage(1110, "Remove the inheritance from the parent.", "親からの継承を削除します。");
+			Lib.Messages.SetMessage(1111, "Selecting this option means that the parent permission entries that apply to child objects will no longer be applied to this object." + Environment.NewLine + Environment.NewLine + Environment.NewLine +
 				"-To copy the permission entries that were previously applied from the parent to this object, click Copy." + Environment.NewLine + Environment.NewLine +
 				"-To remove the permission entries that were previously appliedfrom the perent and keep only those permissions explicitly defined here, click Remove." + Environment.NewLine + Environment.NewLine +
 				"-To cancel this action, click Cancel.",
@@ -536,22 +536,22 @@ namespace FileAuthorityDesigner
 				"-[キャンセル]" + Environment.NewLine +
 				"  この操作を中止するには、[キャンセル]をクリックしてください。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1112, "Network(UNC)", "ネットワーク(UNC)");
+			Lib.Messages.SetMessage(1112, "Network(UNC)", "ネットワーク(UNC)");
 
 			// Only the Japanese has an example. The English entry is left blank by the table
 			// itself.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1113, "", "例: \\\\サーバー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1114, "", "例: \\\\サーバー\\共有");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1115, "License Type", "ライセンス状態");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1116, "License Key", "ライセンスキー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1117, "Change", "変更");
+			Lib.Messages.SetMessage(1113, "", "例: \\\\サーバー");
+			Lib.Messages.SetMessage(1114, "", "例: \\\\サーバー\\共有");
+			Lib.Messages.SetMessage(1115, "License Type", "ライセンス状態");
+			Lib.Messages.SetMessage(1116, "License Key", "ライセンスキー");
+			Lib.Messages.SetMessage(1117, "Change", "変更");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1118, "The authority which had been inherited from the parent includes the general-purpose authority.", "親から継承していた権限に汎用権限が含まれています。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1119, "* Note, will be determined.", "※注意、確定されます。");
+			Lib.Messages.SetMessage(1118, "The authority which had been inherited from the parent includes the general-purpose authority.", "親から継承していた権限に汎用権限が含まれています。");
+			Lib.Messages.SetMessage(1119, "* Note, will be determined.", "※注意、確定されます。");
 
 			// The dialog refers to buttons by caption: [削除] (Delete), [変更] (Modify/Change) and
 			// [キャンセル]. Renaming a button means changing this text as well.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1120, "It is not possible to take over the usage rights in batch mode." + Environment.NewLine + "Please select how to handle the usage rights of the following." + Environment.NewLine + Environment.NewLine +
+			Lib.Messages.SetMessage(1120, "It is not possible to take over the usage rights in batch mode." + Environment.NewLine + "Please select how to handle the usage rights of the following." + Environment.NewLine + Environment.NewLine +
 				"-To remove Please click on the [Delete] If you want to remove the general-purpose authority." + Environment.NewLine + Environment.NewLine +
 				"-To change If you want to change the general-purpose authority to standard authority, please click Modify." + Environment.NewLine +
 				"-To cancel this action, click Cancel.",
@@ -562,24 +562,24 @@ namespace FileAuthorityDesigner
 				"   汎用権限を標準権限に変更する場合は、[変更]をクリックしてください。"+ Environment.NewLine + Environment.NewLine +
 				"-[キャンセル]" + Environment.NewLine +
 				"  この操作を中止するには、[キャンセル]をクリックしてください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1123, "An error occurred when writing of 'License File'.  ","ライセンスファイルの書き込み込み時にエラーになりました。");
+			Lib.Messages.SetMessage(1123, "An error occurred when writing of 'License File'.  ","ライセンスファイルの書き込み込み時にエラーになりました。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1136, "End check processing", "終了確認処理");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1137, "The target directory is invalid.", "対象のディレクトリが不正です。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1138, " Parameter value: 'TXT' or 'XLSX'. Parameter number : ", "引数に txt もしくは xlsx を設定してください。引数の場所 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1139, "End check processing,  Parameter number : ", "引数に数値を設定してください。引数の場所 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1140, "Parameter value: 'True' or 'False'. Parameter number : ", "引数に true もしくは false を設定してください。引数の場所 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1141, "Nothing parameter. Parameter number : ", "引数が指定されていません。引数の場所 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1142, "Invalid Parameter: ", "不正なオプション文字列です。: ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1143, "Command was successful.", "コマンドは正常終了しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1144, "Command was terminated abnormally.", "コマンドは異常終了しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1145, "Setting filename is not specified.", "設定ファイル名が指定されていません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1146, "Setting file extension must be 'xml'.", "設定ファイルの拡張子は'xml'である必要があります。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1147, "License is Invalid.", "ライセンスが無効です。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1148, "The command is a function other than the free version.", "コマンドはフリー版以外の機能です。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1149, "The command must be executed from 'FADCmd.exe'.'.", "コマンドは'FADCmd.exe'から実行する必要があります。");
+			Lib.Messages.SetMessage(1136, "End check processing", "終了確認処理");
+			Lib.Messages.SetMessage(1137, "The target directory is invalid.", "対象のディレクトリが不正です。");
+			Lib.Messages.SetMessage(1138, " Parameter value: 'TXT' or 'XLSX'. Parameter number : ", "引数に txt もしくは xlsx を設定してください。引数の場所 : ");
+			Lib.Messages.SetMessage(1139, "End check processing,  Parameter number : ", "引数に数値を設定してください。引数の場所 : ");
+			Lib.Messages.SetMessage(1140, "Parameter value: 'True' or 'False'. Parameter number : ", "引数に true もしくは false を設定してください。引数の場所 : ");
+			Lib.Messages.SetMessage(1141, "Nothing parameter. Parameter number : ", "引数が指定されていません。引数の場所 : ");
+			Lib.Messages.SetMessage(1142, "Invalid Parameter: ", "不正なオプション文字列です。: ");
+			Lib.Messages.SetMessage(1143, "Command was successful.", "コマンドは正常終了しました。");
+			Lib.Messages.SetMessage(1144, "Command was terminated abnormally.", "コマンドは異常終了しました。");
+			Lib.Messages.SetMessage(1145, "Setting filename is not specified.", "設定ファイル名が指定されていません。");
+			Lib.Messages.SetMessage(1146, "Setting file extension must be 'xml'.", "設定ファイルの拡張子は'xml'である必要があります。");
+			Lib.Messages.SetMessage(1147, "License is Invalid.", "ライセンスが無効です。");
+			Lib.Messages.SetMessage(1148, "The command is a function other than the free version.", "コマンドはフリー版以外の機能です。");
+			Lib.Messages.SetMessage(1149, "The command must be executed from 'FADCmd.exe'.'.", "コマンドは'FADCmd.exe'から実行する必要があります。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1150,
+			Lib.Messages.SetMessage(1150,
 				"Could not set Authority." + Environment.NewLine + Environment.NewLine + "Reason" + Environment.NewLine +
 				"1.Authority is insufficient." + Environment.NewLine +
 				"    Solution : Please check your permissions. " + Environment.NewLine +
@@ -595,105 +595,105 @@ namespace FileAuthorityDesigner
 				"2.ファイル名の後ろに全角スペースがついている可能性があります。" + Environment.NewLine +
 				"   解決方法：ファイル名の後ろについている全角スペースを取り除いてください。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1151, "Too mamy parameters.", "引数が多過ぎます。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1152, "Batch mode is an Enterprise feature.", "バッチモードはエンタープライズ版の機能です。");
+			Lib.Messages.SetMessage(1151, "Too mamy parameters.", "引数が多過ぎます。");
+			Lib.Messages.SetMessage(1152, "Batch mode is an Enterprise feature.", "バッチモードはエンタープライズ版の機能です。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1161, "FAD has started.", "FADが起動しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1162, "FAD has ended.", "FADが終了しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1163, "FAD succeeded a permission change.", "権限の変更に成功しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1164, "FAD failed a permission change.", "権限の変更に失敗しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1165, "FAD ran the inheritance of permission.", "権限の継承が行われました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1167, "FAD ran the replacement of permission.", "権限の置換が行われました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1168, "FAD has take the ownership.", "所有権を取得しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1169, "FAD failed to take ownership.", "所有権を取得できませんでした。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1170, "FAD was connect to a network drive.", "ネットワークドライブに接続しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1171, "FAD was disconnect to a network drive.", "ネットワークドライブを切断しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1172, "FAD was to save the 'FileAuthorityReport'.", "権限情報を保存しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1173, "FAD have searched the permission information.", "権限情報を検索しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1174, "FAD was output the 'FileAuthorityReport' in the workbook.", "権限情報をワークブック出力しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1175, "FAD was to save the 'User List'.", "ユーザー情報を保存しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1176, "FAD have searched the user information.", "ユーザー情報を検索しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1177, "FAD was output the 'User List' in the workbook.", "ユーザー情報をワークブック出力しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1178, "Internal error of FAD has occurred.", "FADの内部エラーが発生しました。");
-
-
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1179, "FADCmd started.", "FADCmdが起動しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1180, "FADCmd ended successfully.", "FADCmdが終了しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1181, "FADCmd was terminated abnormally.", "FADCmdは異常終了しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1182, "FADCmd was not executed.", "FADCmdは実行されませんでした。");
-
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1184, "FAD changed to BATCH mode.", "バッチモードに切り替えました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1185, "FAD ended BATCH mode.", "バッチモードを終了しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1186, "FAD cleared editing data for BATCH.", "バッチ編集データをクリアしました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1187, "FAD read from the setting file for BATCH.", "バッチ設定ファイルを読み込みました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1188, "FAD saved to the setting file for BATCH.", "バッチ設定ファイルに保存しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1189, "FAD started to apply editing data for BATCH.", "バッチ編集データの適用を開始しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1190, "Batch applying was finished.", "バッチの適用を完了しました。");
-
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1191, "Edited to chang the permissions for BATCH.", "権限の変更をバッチ用に編集しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1192, "Edited to inherit the permissions for BATCH.", "権限の継承をバッチ用に編集しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1193, "Edited to replace the permissions for BATCH.", "権限の置換をバッチ用に編集しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1194, "Refrecting for BATCH.", "バッチ設定を反映しています。");
+			Lib.Messages.SetMessage(1161, "FAD has started.", "FADが起動しました。");
+			Lib.Messages.SetMessage(1162, "FAD has ended.", "FADが終了しました。");
+			Lib.Messages.SetMessage(1163, "FAD succeeded a permission change.", "権限の変更に成功しました。");
+			Lib.Messages.SetMessage(1164, "FAD failed a permission change.", "権限の変更に失敗しました。");
+			Lib.Messages.SetMessage(1165, "FAD ran the inheritance of permission.", "権限の継承が行われました。");
+			Lib.Messages.SetMessage(1167, "FAD ran the replacement of permission.", "権限の置換が行われました。");
+			Lib.Messages.SetMessage(1168, "FAD has take the ownership.", "所有権を取得しました。");
+			Lib.Messages.SetMessage(1169, "FAD failed to take ownership.", "所有権を取得できませんでした。");
+			Lib.Messages.SetMessage(1170, "FAD was connect to a network drive.", "ネットワークドライブに接続しました。");
+			Lib.Messages.SetMessage(1171, "FAD was disconnect to a network drive.", "ネットワークドライブを切断しました。");
+			Lib.Messages.SetMessage(1172, "FAD was to save the 'FileAuthorityReport'.", "権限情報を保存しました。");
+			Lib.Messages.SetMessage(1173, "FAD have searched the permission information.", "権限情報を検索しました。");
+			Lib.Messages.SetMessage(1174, "FAD was output the 'FileAuthorityReport' in the workbook.", "権限情報をワークブック出力しました。");
+			Lib.Messages.SetMessage(1175, "FAD was to save the 'User List'.", "ユーザー情報を保存しました。");
+			Lib.Messages.SetMessage(1176, "FAD have searched the user information.", "ユーザー情報を検索しました。");
+			Lib.Messages.SetMessage(1177, "FAD was output the 'User List' in the workbook.", "ユーザー情報をワークブック出力しました。");
+			Lib.Messages.SetMessage(1178, "Internal error of FAD has occurred.", "FADの内部エラーが発生しました。");
 
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1201, "Target : ", "対象 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1202, "Owner : ", "所有者 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1203, "Path : ", "パス : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1204, "File Name : ", "ファイル名 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1205, "Search : ", "検索 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1206, "Inherited from parent : ", "親から継承 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1207, "Account : ", "アカウント : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1208, "Access Control Type : ", "アクセスコントロールタイプ : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1209, "Authority : ", "アクセス権 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1210, "Inheritance Flag : ", "継承の範囲 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1211, "Is Inherited : ", "継承フラグ : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1212, "Propagation Flags : ", "反映フラグ : ");
+			Lib.Messages.SetMessage(1179, "FADCmd started.", "FADCmdが起動しました。");
+			Lib.Messages.SetMessage(1180, "FADCmd ended successfully.", "FADCmdが終了しました。");
+			Lib.Messages.SetMessage(1181, "FADCmd was terminated abnormally.", "FADCmdは異常終了しました。");
+			Lib.Messages.SetMessage(1182, "FADCmd was not executed.", "FADCmdは実行されませんでした。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1213, "Add", "追加");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1214, "Change", "変更");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1215, "Delete", "削除");
+			Lib.Messages.SetMessage(1184, "FAD changed to BATCH mode.", "バッチモードに切り替えました。");
+			Lib.Messages.SetMessage(1185, "FAD ended BATCH mode.", "バッチモードを終了しました。");
+			Lib.Messages.SetMessage(1186, "FAD cleared editing data for BATCH.", "バッチ編集データをクリアしました。");
+			Lib.Messages.SetMessage(1187, "FAD read from the setting file for BATCH.", "バッチ設定ファイルを読み込みました。");
+			Lib.Messages.SetMessage(1188, "FAD saved to the setting file for BATCH.", "バッチ設定ファイルに保存しました。");
+			Lib.Messages.SetMessage(1189, "FAD started to apply editing data for BATCH.", "バッチ編集データの適用を開始しました。");
+			Lib.Messages.SetMessage(1190, "Batch applying was finished.", "バッチの適用を完了しました。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1216, "Operation Machine : ", "操作元 : ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1217, "Destination Machine : ", "操作先 : ");
+			Lib.Messages.SetMessage(1191, "Edited to chang the permissions for BATCH.", "権限の変更をバッチ用に編集しました。");
+			Lib.Messages.SetMessage(1192, "Edited to inherit the permissions for BATCH.", "権限の継承をバッチ用に編集しました。");
+			Lib.Messages.SetMessage(1193, "Edited to replace the permissions for BATCH.", "権限の置換をバッチ用に編集しました。");
+			Lib.Messages.SetMessage(1194, "Refrecting for BATCH.", "バッチ設定を反映しています。");
+
+
+			Lib.Messages.SetMessage(1201, "Target : ", "対象 : ");
+			Lib.Messages.SetMessage(1202, "Owner : ", "所有者 : ");
+			Lib.Messages.SetMessage(1203, "Path : ", "パス : ");
+			Lib.Messages.SetMessage(1204, "File Name : ", "ファイル名 : ");
+			Lib.Messages.SetMessage(1205, "Search : ", "検索 : ");
+			Lib.Messages.SetMessage(1206, "Inherited from parent : ", "親から継承 : ");
+			Lib.Messages.SetMessage(1207, "Account : ", "アカウント : ");
+			Lib.Messages.SetMessage(1208, "Access Control Type : ", "アクセスコントロールタイプ : ");
+			Lib.Messages.SetMessage(1209, "Authority : ", "アクセス権 : ");
+			Lib.Messages.SetMessage(1210, "Inheritance Flag : ", "継承の範囲 : ");
+			Lib.Messages.SetMessage(1211, "Is Inherited : ", "継承フラグ : ");
+			Lib.Messages.SetMessage(1212, "Propagation Flags : ", "反映フラグ : ");
+
+			Lib.Messages.SetMessage(1213, "Add", "追加");
+			Lib.Messages.SetMessage(1214, "Change", "変更");
+			Lib.Messages.SetMessage(1215, "Delete", "削除");
+
+			Lib.Messages.SetMessage(1216, "Operation Machine : ", "操作元 : ");
+			Lib.Messages.SetMessage(1217, "Destination Machine : ", "操作先 : ");
 			// The log file name shown to the user should match the file actually written.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1218, "Failed to write to 'FADEvent.Log'.", "'FADEvent.Log'への書き込みに失敗しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1219, "Process ID : ", "プロセスID : ");
+			Lib.Messages.SetMessage(1218, "Failed to write to 'FADEvent.Log'.", "'FADEvent.Log'への書き込みに失敗しました。");
+			Lib.Messages.SetMessage(1219, "Process ID : ", "プロセスID : ");
 
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1231, "Command Line Help", "コマンドラインヘルプ");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1232, "(1)Output permissions/users.", "(1)権限・ユーザー情報出力");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1233, "FADCMD.EXE /dir @:\\folder [/list opt][/tree opt][/stamp opt][/size opt]", "FADCMD.EXE /dir @:\\folder [/list opt][/tree opt][/stamp opt][/size opt]");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1234, "\t\t\t[/auth opt][/share opt][/sort opt][/user opt][/reverse opt][/reverseinherited opt][/omitinherited opt][/keeplevel n]", "\t\t\t[/auth opt][/share opt][/sort opt][/user opt][/reverse opt][/reverseinherited opt][/omitinherited opt][/keeplevel n]");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1235, "\t\t\t[/level opt][/file opt][/format opt]", "\t\t\t[/level opt][/file opt][/format opt]");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1236, "", "");
+            Lib.Messages.SetMessage(1231, "Command Line Help", "コマンドラインヘルプ");
+            Lib.Messages.SetMessage(1232, "(1)Output permissions/users.", "(1)権限・ユーザー情報出力");
+            Lib.Messages.SetMessage(1233, "FADCMD.EXE /dir @:\\folder [/list opt][/tree opt][/stamp opt][/size opt]", "FADCMD.EXE /dir @:\\folder [/list opt][/tree opt][/stamp opt][/size opt]");
+            Lib.Messages.SetMessage(1234, "\t\t\t[/auth opt][/share opt][/sort opt][/user opt][/reverse opt][/reverseinherited opt][/omitinherited opt][/keeplevel n]", "\t\t\t[/auth opt][/share opt][/sort opt][/user opt][/reverse opt][/reverseinherited opt][/omitinherited opt][/keeplevel n]");
+            Lib.Messages.SetMessage(1235, "\t\t\t[/level opt][/file opt][/format opt]", "\t\t\t[/level opt][/file opt][/format opt]");
+            Lib.Messages.SetMessage(1236, "", "");
             // These command-line help lines are tab-aligned columns. The Japanese lines use
             // different tab counts because their labels have other widths, so edit each language's
             // tabs on their own.
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1237, "Function\tCommand\t\tOption\t\tDefault", "機能\t\t\tコマンド\tオプション\t初期値");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1238, "Output Target\t/dir\t\tTarget Folder\t-", "出力対象\t\t/dir\t\t対象フォルダー\t-");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1239, "Output File\t/list\t\tTRUE/FALSE\tTRUE", "ファイル一覧\t\t/list\t\tTRUE/FALSE\tTRUE");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1240, "Output Tree\t/tree\t\tTRUE/FALSE\tTRUE", "ツリー階層\t\t/tree\t\tTRUE/FALSE\tTRUE");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1241, "Timestamp\t/stamp\t\tTRUE/FALSE\tTRUE", "タイムスタンプ\t\t/stamp\t\tTRUE/FALSE\tTRUE");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1242, "Output Size\t/size\t\tTRUE/FALSE\tTRUE", "ファイルサイズ\t\t/size\t\tTRUE/FALSE\tTRUE");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1243, "Authority\t/auth\t\tTRUE/FALSE\tTRUE", "権限情報\t\t/auth\t\tTRUE/FALSE\tTRUE");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1244, "Share Folder\t/share\t\tTRUE/FALSE\tTRUE", "共有フォルダー\t\t/share\t\tTRUE/FALSE\tTRUE");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1245, "Sort\t\t/sort\t\tTRUE/FALSE\tTRUE", "ソート\t\t\t/sort\t\tTRUE/FALSE\tTRUE");
+            Lib.Messages.SetMessage(1237, "Function\tCommand\t\tOption\t\tDefault", "機能\t\t\tコマンド\tオプション\t初期値");
+            Lib.Messages.SetMessage(1238, "Output Target\t/dir\t\tTarget Folder\t-", "出力対象\t\t/dir\t\t対象フォルダー\t-");
+            Lib.Messages.SetMessage(1239, "Output File\t/list\t\tTRUE/FALSE\tTRUE", "ファイル一覧\t\t/list\t\tTRUE/FALSE\tTRUE");
+            Lib.Messages.SetMessage(1240, "Output Tree\t/tree\t\tTRUE/FALSE\tTRUE", "ツリー階層\t\t/tree\t\tTRUE/FALSE\tTRUE");
+            Lib.Messages.SetMessage(1241, "Timestamp\t/stamp\t\tTRUE/FALSE\tTRUE", "タイムスタンプ\t\t/stamp\t\tTRUE/FALSE\tTRUE");
+            Lib.Messages.SetMessage(1242, "Output Size\t/size\t\tTRUE/FALSE\tTRUE", "ファイルサイズ\t\t/size\t\tTRUE/FALSE\tTRUE");
+            Lib.Messages.SetMessage(1243, "Authority\t/auth\t\tTRUE/FALSE\tTRUE", "権限情報\t\t/auth\t\tTRUE/FALSE\tTRUE");
+            Lib.Messages.SetMessage(1244, "Share Folder\t/share\t\tTRUE/FALSE\tTRUE", "共有フォルダー\t\t/share\t\tTRUE/FALSE\tTRUE");
+            Lib.Messages.SetMessage(1245, "Sort\t\t/sort\t\tTRUE/FALSE\tTRUE", "ソート\t\t\t/sort\t\tTRUE/FALSE\tTRUE");
             // One id holds several help lines joined with \r\n. The /keeplevel range 1-41 and
             // default 2 shown here are what users will pass, so they should follow the command's
             // real limits.
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1246, "User Matrix\t/user\t\tTRUE/FALSE\tTRUE\r\nReverse (User)\t/reverse\tTRUE/FALSE\tFALSE\r\nReverse Inherited\t/reverseinherited\tTRUE/FALSE\tFALSE\r\nOmit inherited only\t/omitinherited\tTRUE/FALSE\tFALSE\r\nAlways output levels\t/keeplevel\t1-41\t\t2", "ユーザーマトリクス\t/user\t\tTRUE/FALSE\tTRUE\r\n逆引き(ユーザ)\t\t/reverse\tTRUE/FALSE\tFALSE\r\n逆引きの継承を出す\t/reverseinherited\tTRUE/FALSE\tFALSE\r\n継承のみを出さない\t/omitinherited\tTRUE/FALSE\tFALSE\r\n常に出す階層\t\t/keeplevel\t1～41\t\t2");
+            Lib.Messages.SetMessage(1246, "User Matrix\t/user\t\tTRUE/FALSE\tTRUE\r\nReverse (User)\t/reverse\tTRUE/FALSE\tFALSE\r\nReverse Inherited\t/reverseinherited\tTRUE/FALSE\tFALSE\r\nOmit inherited only\t/omitinherited\tTRUE/FALSE\tFALSE\r\nAlways output levels\t/keeplevel\t1-41\t\t2", "ユーザーマトリクス\t/user\t\tTRUE/FALSE\tTRUE\r\n逆引き(ユーザ)\t\t/reverse\tTRUE/FALSE\tFALSE\r\n逆引きの継承を出す\t/reverseinherited\tTRUE/FALSE\tFALSE\r\n継承のみを出さない\t/omitinherited\tTRUE/FALSE\tFALSE\r\n常に出す階層\t\t/keeplevel\t1～41\t\t2");
             // The range 1-9999 and default 9999 shown to users describe /level. Keep them in step
             // with the command.
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1247, "Max Tree Level\t/level\t\t1-9999\t\t9999", "最大出力階層\t\t/level\t\t1-9999\t\t9999");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1248, "File Name\t/file\t\tFile Name\tCurrent Folder", "出力ファイル\t\t/file\t\t出力ファイル\tカレントフォルダー");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1249, "File Format\t/format\t\txlsx/txt\txlsx", "出力形式\t\t/format\t\txlsx/txt\txlsx");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1250, "", "");
+            Lib.Messages.SetMessage(1247, "Max Tree Level\t/level\t\t1-9999\t\t9999", "最大出力階層\t\t/level\t\t1-9999\t\t9999");
+            Lib.Messages.SetMessage(1248, "File Name\t/file\t\tFile Name\tCurrent Folder", "出力ファイル\t\t/file\t\t出力ファイル\tカレントフォルダー");
+            Lib.Messages.SetMessage(1249, "File Format\t/format\t\txlsx/txt\txlsx", "出力形式\t\t/format\t\txlsx/txt\txlsx");
+            Lib.Messages.SetMessage(1250, "", "");
 
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1251, "(2)Execute for batch settings.(file：set Setting File Name)", "(2)バッチ設定ファイルの実行(file：設定ファイル名を指定します)");
+            Lib.Messages.SetMessage(1251, "(2)Execute for batch settings.(file：set Setting File Name)", "(2)バッチ設定ファイルの実行(file：設定ファイル名を指定します)");
 
             // One id carries help sections (2) to (6) as a single text. The exit codes listed here
             // (0, 1, 2, 3, 4) are what scripts will test, so a change to a command's exit codes
             // means changing both languages here.
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1252,
+            Lib.Messages.SetMessage(1252,
                 "FADCMD.EXE /batch path" +      "\r\n" +
                 "" +                            "\r\n" +
                 "(3)Audit report (changes in permissions)" + "\r\n" +
@@ -753,277 +753,277 @@ namespace FileAuthorityDesigner
                 "\t/remove\t\tTRUE/FALSE\tFALSE（候補すべての直接設定された権限を取り除く。エンタープライズ版のみ）" + "\r\n" +
                 "\t終了コード：0=候補なし（一覧）・成功（取り除く）、4=候補あり（一覧）、3=行数の上限で打ち切り、1=異常終了、2=未実行");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1253, "Search Key", "検索キー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1254, "NTAccount", "アカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1255, "DisplayName", "表示名");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1256, "Search Type", "階層タイプ");
+			Lib.Messages.SetMessage(1253, "Search Key", "検索キー");
+			Lib.Messages.SetMessage(1254, "NTAccount", "アカウント");
+			Lib.Messages.SetMessage(1255, "DisplayName", "表示名");
+			Lib.Messages.SetMessage(1256, "Search Type", "階層タイプ");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1257, "Normal", "通常");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1258, "Recurcive1", "1階層");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1259, "RecurciveAny", "任意階層");
+			Lib.Messages.SetMessage(1257, "Normal", "通常");
+			Lib.Messages.SetMessage(1258, "Recurcive1", "1階層");
+			Lib.Messages.SetMessage(1259, "RecurciveAny", "任意階層");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1260, "Match", "一致");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1261, "Forward", "前方");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1262, "Partial", "部分");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1263, "Target Row Position", "展開する行位置");
+			Lib.Messages.SetMessage(1260, "Match", "一致");
+			Lib.Messages.SetMessage(1261, "Forward", "前方");
+			Lib.Messages.SetMessage(1262, "Partial", "部分");
+			Lib.Messages.SetMessage(1263, "Target Row Position", "展開する行位置");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1264, "Could not get share folder permission.", "共有アクセス権が取得できませんでした。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1265, "NTFS", "NTFS");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1266, "Share", "共有");
+			Lib.Messages.SetMessage(1264, "Could not get share folder permission.", "共有アクセス権が取得できませんでした。");
+			Lib.Messages.SetMessage(1265, "NTFS", "NTFS");
+			Lib.Messages.SetMessage(1266, "Share", "共有");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1267, "Take Ownership", "所有権取得");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1268, "Account to become the owner", "所有者にするアカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1269, "Current User", "現在のユーザー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1270, "Domain Administrators group", "ドメインの Administrators グループ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1271, "Domain Administrator", "ドメインの Administrator");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1272, "Local Administrators group", "ローカルの Administrators グループ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(1273, "Local Administrator", "ローカルの Administrator");
+			Lib.Messages.SetMessage(1267, "Take Ownership", "所有権取得");
+			Lib.Messages.SetMessage(1268, "Account to become the owner", "所有者にするアカウント");
+			Lib.Messages.SetMessage(1269, "Current User", "現在のユーザー");
+			Lib.Messages.SetMessage(1270, "Domain Administrators group", "ドメインの Administrators グループ");
+			Lib.Messages.SetMessage(1271, "Domain Administrator", "ドメインの Administrator");
+			Lib.Messages.SetMessage(1272, "Local Administrators group", "ローカルの Administrators グループ");
+			Lib.Messages.SetMessage(1273, "Local Administrator", "ローカルの Administrator");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000001301_LDAPPassword_Title, "Regist LDAP Password", "LDAP パスワード登録");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000001302_LDAPPassword_TestConnect, "Test Connect", "接続テスト");
+			Lib.Messages.SetMessage(MESSAGE_0000001301_LDAPPassword_Title, "Regist LDAP Password", "LDAP パスワード登録");
+			Lib.Messages.SetMessage(MESSAGE_0000001302_LDAPPassword_TestConnect, "Test Connect", "接続テスト");
 			// The English starts with a line break and the Japanese does not, so the two render
 			// with different leading blank lines.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000001303_LDAPPassword_TestConnect_OK, "\r\nThe LDAP connection test was successful.", "LDAPの接続テストが成功しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000001304_LDAPPassword_TestConnect_NG, "\r\nThe LDAP connection test failed.", "LDAPの接続テストが失敗しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000001305_LDAPPassword_Description,
+			Lib.Messages.SetMessage(MESSAGE_0000001303_LDAPPassword_TestConnect_OK, "\r\nThe LDAP connection test was successful.", "LDAPの接続テストが成功しました。");
+			Lib.Messages.SetMessage(MESSAGE_0000001304_LDAPPassword_TestConnect_NG, "\r\nThe LDAP connection test failed.", "LDAPの接続テストが失敗しました。");
+			Lib.Messages.SetMessage(MESSAGE_0000001305_LDAPPassword_Description,
 				"Set the access rights to AD.\r\n\r\nExample: If the PC is logged in to the 'vega.local' domain, but does not have access rights to the 'moon.local' AD, set it as follows.\r\n- DNS domain name: moon.local\r\n- User ID: moon\\abc *This is also OK: moon.local\\abc\r\n- Password: Password123",
 				"ADへのアクセス権限を設定します。\r\n\r\n例：PCが、'vega.local'ドメインにログインしていて、  'moon.local' のADへのアクセス権限がない場合に、以下のように設定します。\r\n- DNS Domain Name : moon.local\r\n- User ID: moon\\abc   ※こちらでもよい：moon.local\\abc\r\n- Password: Password123");
 
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10016, "Already registered", "登録済みです。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10017, "End", "終了");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10018, "Enter your 'Version 1' license key.", "'バージョン 1' のライセンスキーを入力してください");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10019, "Do you remove the license key?", "ライセンスを解除しますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10051, "Free Edition", "フリー エディション");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10052, "Free Trial to ", "フリートライアル 試用期限=");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10053, "Empty", "Empty");
+			Lib.Messages.SetMessage(10016, "Already registered", "登録済みです。");
+			Lib.Messages.SetMessage(10017, "End", "終了");
+			Lib.Messages.SetMessage(10018, "Enter your 'Version 1' license key.", "'バージョン 1' のライセンスキーを入力してください");
+			Lib.Messages.SetMessage(10019, "Do you remove the license key?", "ライセンスを解除しますか？");
+			Lib.Messages.SetMessage(10051, "Free Edition", "フリー エディション");
+			Lib.Messages.SetMessage(10052, "Free Trial to ", "フリートライアル 試用期限=");
+			Lib.Messages.SetMessage(10053, "Empty", "Empty");
 			// 10054 and 10055 wrap an edition name. The Japanese closing 」 pairs with the 「 in
 			// 10054.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10054, "This is the only function of ", "この機能は「");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10055, ".", "」の機能です。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10060, "Directoriy can not be read.", "ディレクトリーが読み込めません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10061, "File can not be read.", "ファイルが読み込めません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10062, "Access denied.", "へのアクセスが拒否されました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10063, "Access is denied due to invalid credentials.", "許可されていない操作を実行しようとしました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10070, "Can not update because you do not have ownership.", "所有権がないため更新できません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10080, "Run as Administrator", "管理者として実行");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10081, "Long path support", "ロングパス対応");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10082, "Filter OU (e.g.:RootOU/SubOU)", "フィルター OU (例:RootOU/SubOU)");
+			Lib.Messages.SetMessage(10054, "This is the only function of ", "この機能は「");
+			Lib.Messages.SetMessage(10055, ".", "」の機能です。");
+			Lib.Messages.SetMessage(10060, "Directoriy can not be read.", "ディレクトリーが読み込めません。");
+			Lib.Messages.SetMessage(10061, "File can not be read.", "ファイルが読み込めません。");
+			Lib.Messages.SetMessage(10062, "Access denied.", "へのアクセスが拒否されました。");
+			Lib.Messages.SetMessage(10063, "Access is denied due to invalid credentials.", "許可されていない操作を実行しようとしました。");
+			Lib.Messages.SetMessage(10070, "Can not update because you do not have ownership.", "所有権がないため更新できません。");
+			Lib.Messages.SetMessage(10080, "Run as Administrator", "管理者として実行");
+			Lib.Messages.SetMessage(10081, "Long path support", "ロングパス対応");
+			Lib.Messages.SetMessage(10082, "Filter OU (e.g.:RootOU/SubOU)", "フィルター OU (例:RootOU/SubOU)");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000010090_ReverseLookup, "Reverse Lookup (User)", "逆引き(ユーザ)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10091, "ReverseLookup(User)", "逆引き(ユーザ)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10092, "Reverse lookup (user): folders / files on which each account has permissions set directly (permissions only inherited from the parent folder are omitted)", "逆引き(ユーザ)：アカウントごとに、権限が直接設定されているフォルダー／ファイルの一覧（親フォルダーから引き継いだだけの権限は省略）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10093, "The number of rows exceeded the limit, so the output was truncated. Rows: ", "行数が上限を超えたため、出力を打ち切りました。行数：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10094, "Failed to output the reverse lookup (user) sheet. ", "逆引き(ユーザ)シートの出力に失敗しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10095, "No", "No");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10096, "Account", "アカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10097, "Display Name", "表示名");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10098, "Full Path", "フルパス");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10099, "Type", "種別");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10100, "Permission", "権限");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10101, "Grant", "付与方法");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10102, "Deny", "拒否");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10103, "FAD Row", "FAD行");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10104, "Folder", "フォルダー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10105, "File", "ファイル");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10106, "Set directly", "直接設定");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10107, "Inherited only", "継承のみ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10108, "Set directly + inherited", "直接設定＋継承");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10109, "Grant  Set directly: only permissions set directly on the folder / file  /  Set directly + inherited: both permissions set directly and permissions inherited from the parent folder", "付与方法　直接設定：そのフォルダー／ファイルに直接設定された権限だけ　／　直接設定＋継承：直接設定された権限と、親フォルダーから引き継いだ権限の両方");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10113, "Command completed, but the output was truncated because the number of rows exceeded the limit. (Exit code 3)", "コマンドは終了しましたが、行数が上限を超えたため出力を打ち切りました。（終了コード 3）");
+			Lib.Messages.SetMessage(MESSAGE_0000010090_ReverseLookup, "Reverse Lookup (User)", "逆引き(ユーザ)");
+			Lib.Messages.SetMessage(10091, "ReverseLookup(User)", "逆引き(ユーザ)");
+			Lib.Messages.SetMessage(10092, "Reverse lookup (user): folders / files on which each account has permissions set directly (permissions only inherited from the parent folder are omitted)", "逆引き(ユーザ)：アカウントごとに、権限が直接設定されているフォルダー／ファイルの一覧（親フォルダーから引き継いだだけの権限は省略）");
+			Lib.Messages.SetMessage(10093, "The number of rows exceeded the limit, so the output was truncated. Rows: ", "行数が上限を超えたため、出力を打ち切りました。行数：");
+			Lib.Messages.SetMessage(10094, "Failed to output the reverse lookup (user) sheet. ", "逆引き(ユーザ)シートの出力に失敗しました。");
+			Lib.Messages.SetMessage(10095, "No", "No");
+			Lib.Messages.SetMessage(10096, "Account", "アカウント");
+			Lib.Messages.SetMessage(10097, "Display Name", "表示名");
+			Lib.Messages.SetMessage(10098, "Full Path", "フルパス");
+			Lib.Messages.SetMessage(10099, "Type", "種別");
+			Lib.Messages.SetMessage(10100, "Permission", "権限");
+			Lib.Messages.SetMessage(10101, "Grant", "付与方法");
+			Lib.Messages.SetMessage(10102, "Deny", "拒否");
+			Lib.Messages.SetMessage(10103, "FAD Row", "FAD行");
+			Lib.Messages.SetMessage(10104, "Folder", "フォルダー");
+			Lib.Messages.SetMessage(10105, "File", "ファイル");
+			Lib.Messages.SetMessage(10106, "Set directly", "直接設定");
+			Lib.Messages.SetMessage(10107, "Inherited only", "継承のみ");
+			Lib.Messages.SetMessage(10108, "Set directly + inherited", "直接設定＋継承");
+			Lib.Messages.SetMessage(10109, "Grant  Set directly: only permissions set directly on the folder / file  /  Set directly + inherited: both permissions set directly and permissions inherited from the parent folder", "付与方法　直接設定：そのフォルダー／ファイルに直接設定された権限だけ　／　直接設定＋継承：直接設定された権限と、親フォルダーから引き継いだ権限の両方");
+			Lib.Messages.SetMessage(10113, "Command completed, but the output was truncated because the number of rows exceeded the limit. (Exit code 3)", "コマンドは終了しましたが、行数が上限を超えたため出力を打ち切りました。（終了コード 3）");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10120, "The FAD sheet was not found. (The file is not an authority output of FAD.) : ", "FAD シートが見つかりません（FAD の権限出力のファイルではありません）：");
+			Lib.Messages.SetMessage(10120, "The FAD sheet was not found. (The file is not an authority output of FAD.) : ", "FAD シートが見つかりません（FAD の権限出力のファイルではありません）：");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10121, "Summary", "概要");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10122, "Changes", "差分");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10123, "Audit report (changes in permissions)", "監査レポート（権限の差分）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10124, "Previous", "前回");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10125, "Current", "今回");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10126, "File", "ファイル");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10127, "Output date", "出力日時");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10128, "Target folder", "対象フォルダー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10129, "Added", "追加");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10130, "Removed", "削除");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10131, "Changed", "変更");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10132, "Permission", "権限");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10133, "Owner", "所有者");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10134, "Inheritance", "継承");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10135, "Folder / file", "フォルダー・ファイル");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10136, "Total", "合計");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10137, "Changes in permissions only inherited from the parent folder are not listed (except for folders whose inheritance setting changed).", "親フォルダーから引き継いだだけの権限（継承のみ）の変化は出していません（継承の設定を変えたフォルダーでは出します）。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10138, "Changes in permissions only inherited from the parent folder are also listed.", "親フォルダーから引き継いだだけの権限（継承のみ）の変化も出しています。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10139, "The target folders are different. : ", "対象フォルダーが違います：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10141, "Kind", "区分");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10142, "Target", "対象");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10149, "Inherited", "継承");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10150, "Inherited + added", "継承＋追加");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10151, "Not inherited", "継承なし");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10152, "There are no changes.", "差分はありません。");
+			Lib.Messages.SetMessage(10121, "Summary", "概要");
+			Lib.Messages.SetMessage(10122, "Changes", "差分");
+			Lib.Messages.SetMessage(10123, "Audit report (changes in permissions)", "監査レポート（権限の差分）");
+			Lib.Messages.SetMessage(10124, "Previous", "前回");
+			Lib.Messages.SetMessage(10125, "Current", "今回");
+			Lib.Messages.SetMessage(10126, "File", "ファイル");
+			Lib.Messages.SetMessage(10127, "Output date", "出力日時");
+			Lib.Messages.SetMessage(10128, "Target folder", "対象フォルダー");
+			Lib.Messages.SetMessage(10129, "Added", "追加");
+			Lib.Messages.SetMessage(10130, "Removed", "削除");
+			Lib.Messages.SetMessage(10131, "Changed", "変更");
+			Lib.Messages.SetMessage(10132, "Permission", "権限");
+			Lib.Messages.SetMessage(10133, "Owner", "所有者");
+			Lib.Messages.SetMessage(10134, "Inheritance", "継承");
+			Lib.Messages.SetMessage(10135, "Folder / file", "フォルダー・ファイル");
+			Lib.Messages.SetMessage(10136, "Total", "合計");
+			Lib.Messages.SetMessage(10137, "Changes in permissions only inherited from the parent folder are not listed (except for folders whose inheritance setting changed).", "親フォルダーから引き継いだだけの権限（継承のみ）の変化は出していません（継承の設定を変えたフォルダーでは出します）。");
+			Lib.Messages.SetMessage(10138, "Changes in permissions only inherited from the parent folder are also listed.", "親フォルダーから引き継いだだけの権限（継承のみ）の変化も出しています。");
+			Lib.Messages.SetMessage(10139, "The target folders are different. : ", "対象フォルダーが違います：");
+			Lib.Messages.SetMessage(10141, "Kind", "区分");
+			Lib.Messages.SetMessage(10142, "Target", "対象");
+			Lib.Messages.SetMessage(10149, "Inherited", "継承");
+			Lib.Messages.SetMessage(10150, "Inherited + added", "継承＋追加");
+			Lib.Messages.SetMessage(10151, "Not inherited", "継承なし");
+			Lib.Messages.SetMessage(10152, "There are no changes.", "差分はありません。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10153, "Audit Report (Changes in Permissions)...", "権限の差分（監査レポート）...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10154, "Previous authority output", "前回の権限出力");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10155, "Current authority output", "今回の権限出力");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10156, "Report to create", "作成するレポート");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10157, "Also list changes in inherited permissions", "継承の変化も出す");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10158, "Create", "作成");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10159, "Browse...", "参照...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10160, "Creating...", "作成中…");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10161, "The audit report was created. Changes: ", "監査レポートを作成しました。差分：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10162, "Do you want to open it?", "開きますか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10163, "Specify the previous and current authority outputs and the report to create.", "前回と今回の権限出力、作成するレポートを指定してください。");
+			Lib.Messages.SetMessage(10153, "Audit Report (Changes in Permissions)...", "権限の差分（監査レポート）...");
+			Lib.Messages.SetMessage(10154, "Previous authority output", "前回の権限出力");
+			Lib.Messages.SetMessage(10155, "Current authority output", "今回の権限出力");
+			Lib.Messages.SetMessage(10156, "Report to create", "作成するレポート");
+			Lib.Messages.SetMessage(10157, "Also list changes in inherited permissions", "継承の変化も出す");
+			Lib.Messages.SetMessage(10158, "Create", "作成");
+			Lib.Messages.SetMessage(10159, "Browse...", "参照...");
+			Lib.Messages.SetMessage(10160, "Creating...", "作成中…");
+			Lib.Messages.SetMessage(10161, "The audit report was created. Changes: ", "監査レポートを作成しました。差分：");
+			Lib.Messages.SetMessage(10162, "Do you want to open it?", "開きますか？");
+			Lib.Messages.SetMessage(10163, "Specify the previous and current authority outputs and the report to create.", "前回と今回の権限出力、作成するレポートを指定してください。");
 			// This is a file-dialog filter with one description|pattern pair. The pattern half
 			// must stay *.xlsx in both languages.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10164, "Excel files (*.xlsx)|*.xlsx", "Excel ファイル (*.xlsx)|*.xlsx");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10165, "Close", "閉じる");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10166, "Audit report: changes ", "監査レポート：差分 ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10167, "Specify the previous and current authority outputs (xlsx).", "前回と今回の権限出力（xlsx）を指定してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10168, "Compares two authority outputs (xlsx files created on the Output tab) and creates a report listing the changes in permissions, owners, and inheritance (added / removed / changed)." + "\r\n" + "Nothing on the folders is changed.",
+			Lib.Messages.SetMessage(10164, "Excel files (*.xlsx)|*.xlsx", "Excel ファイル (*.xlsx)|*.xlsx");
+			Lib.Messages.SetMessage(10165, "Close", "閉じる");
+			Lib.Messages.SetMessage(10166, "Audit report: changes ", "監査レポート：差分 ");
+			Lib.Messages.SetMessage(10167, "Specify the previous and current authority outputs (xlsx).", "前回と今回の権限出力（xlsx）を指定してください。");
+			Lib.Messages.SetMessage(10168, "Compares two authority outputs (xlsx files created on the Output tab) and creates a report listing the changes in permissions, owners, and inheritance (added / removed / changed)." + "\r\n" + "Nothing on the folders is changed.",
 				"「出力」タブで作った権限出力（xlsx）を 2 つ比べて、権限・所有者・継承の変化（追加・削除・変更）を一覧にしたレポートを作成します。" + "\r\n" + "フォルダーの権限は何も変更しません。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10170, "Effective Access of User...", "ユーザーの実効アクセス...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10171, "EffectiveAccess", "実効アクセス");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10172, "TargetAccounts", "対象のアカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10173, "Effective access: folders / files on which the user or the groups of the user have permissions (user: ", "実効アクセス：ユーザー本人または所属するグループに権限があるフォルダー／ファイルの一覧（ユーザー：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10174, ")", "）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10175, "Effective access of user", "ユーザーの実効アクセス");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10176, "Authority output: ", "権限出力：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10177, "Via (account)", "経由（アカウント）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10178, "Membership of local groups on the file server is not considered (it is considered when the file server is a domain controller).", "ファイルサーバーのローカルグループ（サーバー内のグループ）のメンバーシップは考慮していません（ファイルサーバーがドメインコントローラーの場合は考慮しています）。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10179, "Could not get the groups of the user from AD. Only the user and the groups that everyone belongs to are checked. : ", "AD からユーザーの所属グループを取得できませんでした。ユーザー本人と、全員が属するグループだけで調べています：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10180, "The account was not found. : ", "アカウントが見つかりません：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10181, "User", "ユーザー本人");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10182, "Group", "所属グループ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10183, "Everyone", "全員が属するグループ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10184, "Lists the folders / files on which the user has permissions, directly or through groups (including nested groups), from an authority output (xlsx file created on the Output tab)." + "\r\n" + "Nothing on the folders is changed.",
+			Lib.Messages.SetMessage(10170, "Effective Access of User...", "ユーザーの実効アクセス...");
+			Lib.Messages.SetMessage(10171, "EffectiveAccess", "実効アクセス");
+			Lib.Messages.SetMessage(10172, "TargetAccounts", "対象のアカウント");
+			Lib.Messages.SetMessage(10173, "Effective access: folders / files on which the user or the groups of the user have permissions (user: ", "実効アクセス：ユーザー本人または所属するグループに権限があるフォルダー／ファイルの一覧（ユーザー：");
+			Lib.Messages.SetMessage(10174, ")", "）");
+			Lib.Messages.SetMessage(10175, "Effective access of user", "ユーザーの実効アクセス");
+			Lib.Messages.SetMessage(10176, "Authority output: ", "権限出力：");
+			Lib.Messages.SetMessage(10177, "Via (account)", "経由（アカウント）");
+			Lib.Messages.SetMessage(10178, "Membership of local groups on the file server is not considered (it is considered when the file server is a domain controller).", "ファイルサーバーのローカルグループ（サーバー内のグループ）のメンバーシップは考慮していません（ファイルサーバーがドメインコントローラーの場合は考慮しています）。");
+			Lib.Messages.SetMessage(10179, "Could not get the groups of the user from AD. Only the user and the groups that everyone belongs to are checked. : ", "AD からユーザーの所属グループを取得できませんでした。ユーザー本人と、全員が属するグループだけで調べています：");
+			Lib.Messages.SetMessage(10180, "The account was not found. : ", "アカウントが見つかりません：");
+			Lib.Messages.SetMessage(10181, "User", "ユーザー本人");
+			Lib.Messages.SetMessage(10182, "Group", "所属グループ");
+			Lib.Messages.SetMessage(10183, "Everyone", "全員が属するグループ");
+			Lib.Messages.SetMessage(10184, "Lists the folders / files on which the user has permissions, directly or through groups (including nested groups), from an authority output (xlsx file created on the Output tab)." + "\r\n" + "Nothing on the folders is changed.",
 				"指定したユーザーが、本人または所属するグループ（入れ子を含む）を通して権限を持つフォルダー／ファイルを、「出力」タブで作った権限出力（xlsx）から一覧にします。" + "\r\n" + "フォルダーの権限は何も変更しません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10186, "Permissions only inherited from the parent folder are not listed.", "親フォルダーから引き継いだだけの権限（継承のみ）は出していません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10187, "Permissions only inherited from the parent folder are also listed.", "親フォルダーから引き継いだだけの権限（継承のみ）も出しています。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10188, "Account (e.g. VEGA\\taro)", "アカウント（例：VEGA\\taro）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10189, "Authority output to read", "読み込む権限出力");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10190, "Also list inherited permissions", "継承のみの権限も出す");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10191, "The effective access was created. Rows: ", "実効アクセスを作成しました。行数：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10192, "Specify the account, the authority output, and the report to create.", "アカウント、権限出力、作成するレポートを指定してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10193, "Effective access: rows ", "実効アクセス：行数 ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10194, "Specify the account and the authority output (xlsx).", "アカウントと権限出力（xlsx）を指定してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10195, "No folders / files were found on which the user has permissions.", "ユーザーに権限があるフォルダー／ファイルはありませんでした。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10196, "Report to create", "作成するレポート");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10197, "   Target folder: ", "　対象フォルダー：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10198, "   Output date: ", "　出力日時：");
+			Lib.Messages.SetMessage(10186, "Permissions only inherited from the parent folder are not listed.", "親フォルダーから引き継いだだけの権限（継承のみ）は出していません。");
+			Lib.Messages.SetMessage(10187, "Permissions only inherited from the parent folder are also listed.", "親フォルダーから引き継いだだけの権限（継承のみ）も出しています。");
+			Lib.Messages.SetMessage(10188, "Account (e.g. VEGA\\taro)", "アカウント（例：VEGA\\taro）");
+			Lib.Messages.SetMessage(10189, "Authority output to read", "読み込む権限出力");
+			Lib.Messages.SetMessage(10190, "Also list inherited permissions", "継承のみの権限も出す");
+			Lib.Messages.SetMessage(10191, "The effective access was created. Rows: ", "実効アクセスを作成しました。行数：");
+			Lib.Messages.SetMessage(10192, "Specify the account, the authority output, and the report to create.", "アカウント、権限出力、作成するレポートを指定してください。");
+			Lib.Messages.SetMessage(10193, "Effective access: rows ", "実効アクセス：行数 ");
+			Lib.Messages.SetMessage(10194, "Specify the account and the authority output (xlsx).", "アカウントと権限出力（xlsx）を指定してください。");
+			Lib.Messages.SetMessage(10195, "No folders / files were found on which the user has permissions.", "ユーザーに権限があるフォルダー／ファイルはありませんでした。");
+			Lib.Messages.SetMessage(10196, "Report to create", "作成するレポート");
+			Lib.Messages.SetMessage(10197, "   Target folder: ", "　対象フォルダー：");
+			Lib.Messages.SetMessage(10198, "   Output date: ", "　出力日時：");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10200, "Deleted Accounts (List and Remove)...", "削除済みアカウントの一覧と削除...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10201, "DeletedAccounts", "削除済みアカウント");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10202, "Deleted accounts: permissions and owners of SIDs that cannot be converted to a name", "削除済みアカウント：名前に変換できない SID（削除済みのアカウント）の権限と所有者の一覧");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10203, "Only SIDs of domain accounts (S-1-5-21-) are listed. Permissions only inherited from the parent folder are not listed. Owners are listed but not changed.", "ドメインのアカウントの SID（S-1-5-21-）だけを対象にしています。継承のみの権限は出していません。所有者は一覧に出すだけで変更しません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10204, "Permissions of deleted SIDs set directly on the folders / files were removed (see the Result column).", "削除済みの SID の、直接設定された権限を取り除きました（結果の列を参照）。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10205, "Nothing has been changed (list only).", "一覧だけで、何も変更していません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10206, "Status", "状態");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10207, "Result", "結果");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10208, "No permissions or owners of deleted accounts were found.", "削除済みアカウントの権限・所有者は見つかりませんでした。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10209, "Errors: ", "エラー：");
+			Lib.Messages.SetMessage(10200, "Deleted Accounts (List and Remove)...", "削除済みアカウントの一覧と削除...");
+			Lib.Messages.SetMessage(10201, "DeletedAccounts", "削除済みアカウント");
+			Lib.Messages.SetMessage(10202, "Deleted accounts: permissions and owners of SIDs that cannot be converted to a name", "削除済みアカウント：名前に変換できない SID（削除済みのアカウント）の権限と所有者の一覧");
+			Lib.Messages.SetMessage(10203, "Only SIDs of domain accounts (S-1-5-21-) are listed. Permissions only inherited from the parent folder are not listed. Owners are listed but not changed.", "ドメインのアカウントの SID（S-1-5-21-）だけを対象にしています。継承のみの権限は出していません。所有者は一覧に出すだけで変更しません。");
+			Lib.Messages.SetMessage(10204, "Permissions of deleted SIDs set directly on the folders / files were removed (see the Result column).", "削除済みの SID の、直接設定された権限を取り除きました（結果の列を参照）。");
+			Lib.Messages.SetMessage(10205, "Nothing has been changed (list only).", "一覧だけで、何も変更していません。");
+			Lib.Messages.SetMessage(10206, "Status", "状態");
+			Lib.Messages.SetMessage(10207, "Result", "結果");
+			Lib.Messages.SetMessage(10208, "No permissions or owners of deleted accounts were found.", "削除済みアカウントの権限・所有者は見つかりませんでした。");
+			Lib.Messages.SetMessage(10209, "Errors: ", "エラー：");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10210, "Deleted", "削除済み");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10211, "Cannot be confirmed (the domain cannot be queried)", "確認できない（ドメインに問い合わせできない）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10212, "Can be converted to a name now", "今は名前に変換できる");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10213, "Only SIDs whose status is \"Deleted\" are removed. SIDs of a domain that cannot be queried are not removed.", "取り除くのは、状態が「削除済み」の SID だけです。ドメインに問い合わせできない SID は取り除きません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10214, "Removed", "取り除いた");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10215, "Error: ", "エラー：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10216, "Deleted accounts (list and remove)", "削除済みアカウントの一覧と削除");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10217, "Remove the permissions found (only permissions set directly)", "見つかった権限を取り除く（直接設定された権限のみ）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10218, "Permissions of deleted accounts will be removed. Folders / files: ", "削除済みアカウントの権限を取り除きます。フォルダー／ファイル：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10219, "   Permissions: ", "　権限：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10220, "\r\nThis cannot be undone. Do you want to continue?", "\r\n元に戻せません。よろしいですか？");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10221, "The list was created. Items: ", "一覧を作成しました。件数：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10222, "   Removed: ", "　取り除いた権限：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10223, "Specify the authority output (xlsx).", "権限出力（xlsx）を指定してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10224, "Deleted accounts: items ", "削除済みアカウント：件数 ");
+			Lib.Messages.SetMessage(10210, "Deleted", "削除済み");
+			Lib.Messages.SetMessage(10211, "Cannot be confirmed (the domain cannot be queried)", "確認できない（ドメインに問い合わせできない）");
+			Lib.Messages.SetMessage(10212, "Can be converted to a name now", "今は名前に変換できる");
+			Lib.Messages.SetMessage(10213, "Only SIDs whose status is \"Deleted\" are removed. SIDs of a domain that cannot be queried are not removed.", "取り除くのは、状態が「削除済み」の SID だけです。ドメインに問い合わせできない SID は取り除きません。");
+			Lib.Messages.SetMessage(10214, "Removed", "取り除いた");
+			Lib.Messages.SetMessage(10215, "Error: ", "エラー：");
+			Lib.Messages.SetMessage(10216, "Deleted accounts (list and remove)", "削除済みアカウントの一覧と削除");
+			Lib.Messages.SetMessage(10217, "Remove the permissions found (only permissions set directly)", "見つかった権限を取り除く（直接設定された権限のみ）");
+			Lib.Messages.SetMessage(10218, "Permissions of deleted accounts will be removed. Folders / files: ", "削除済みアカウントの権限を取り除きます。フォルダー／ファイル：");
+			Lib.Messages.SetMessage(10219, "   Permissions: ", "　権限：");
+			Lib.Messages.SetMessage(10220, "\r\nThis cannot be undone. Do you want to continue?", "\r\n元に戻せません。よろしいですか？");
+			Lib.Messages.SetMessage(10221, "The list was created. Items: ", "一覧を作成しました。件数：");
+			Lib.Messages.SetMessage(10222, "   Removed: ", "　取り除いた権限：");
+			Lib.Messages.SetMessage(10223, "Specify the authority output (xlsx).", "権限出力（xlsx）を指定してください。");
+			Lib.Messages.SetMessage(10224, "Deleted accounts: items ", "削除済みアカウント：件数 ");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10225, "Removing permissions from the command line is a feature of the Enterprise Edition.", "コマンドラインでの権限の削除は、エンタープライズ版の機能です。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10226, "There are no permissions that can be removed. Only the list is created.", "取り除ける権限はありません。一覧だけを作成します。");
+			Lib.Messages.SetMessage(10225, "Removing permissions from the command line is a feature of the Enterprise Edition.", "コマンドラインでの権限の削除は、エンタープライズ版の機能です。");
+			Lib.Messages.SetMessage(10226, "There are no permissions that can be removed. Only the list is created.", "取り除ける権限はありません。一覧だけを作成します。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10227, "Lists the permissions and owners left for deleted accounts (SIDs that cannot be converted to a name) from an authority output (xlsx file created on the Output tab). Nothing is changed by checking." + "\r\n" + "After checking the list, you can remove the permissions from the folders with \"Remove...\" (you confirm by entering a number).",
+			Lib.Messages.SetMessage(10227, "Lists the permissions and owners left for deleted accounts (SIDs that cannot be converted to a name) from an authority output (xlsx file created on the Output tab). Nothing is changed by checking." + "\r\n" + "After checking the list, you can remove the permissions from the folders with \"Remove...\" (you confirm by entering a number).",
 				"削除されたアカウント（名前に変換できない SID）に残っている権限と所有者を、「出力」タブで作った権限出力（xlsx）から一覧にします。調べるだけでは何も変更しません。" + "\r\n" + "一覧を確かめたあと、「取り除く...」でフォルダーから権限を取り除けます（番号を入力して確認します）。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10228, "Check", "調べる");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10229, "Remove...", "取り除く...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10230, "Save the list...", "一覧を保存...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10231, "Save the removal report...", "削除レポートを保存...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10232, "Show only the permissions to be removed", "取り除く対象だけを表示");
+			Lib.Messages.SetMessage(10228, "Check", "調べる");
+			Lib.Messages.SetMessage(10229, "Remove...", "取り除く...");
+			Lib.Messages.SetMessage(10230, "Save the list...", "一覧を保存...");
+			Lib.Messages.SetMessage(10231, "Save the removal report...", "削除レポートを保存...");
+			Lib.Messages.SetMessage(10232, "Show only the permissions to be removed", "取り除く対象だけを表示");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10233, "Found: {0}   Permissions that can be removed: {1} (folders / files: {2})   Nothing has been changed yet.", "見つかった件数：{0}　　取り除ける権限：{1}（フォルダー／ファイル：{2}）　　まだ何も変更していません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10234, "To remove", "取り除く対象");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10235, "Confirm removal", "取り除く前の確認");
+			Lib.Messages.SetMessage(10233, "Found: {0}   Permissions that can be removed: {1} (folders / files: {2})   Nothing has been changed yet.", "見つかった件数：{0}　　取り除ける権限：{1}（フォルダー／ファイル：{2}）　　まだ何も変更していません。");
+			Lib.Messages.SetMessage(10234, "To remove", "取り除く対象");
+			Lib.Messages.SetMessage(10235, "Confirm removal", "取り除く前の確認");
 			// This is the same four-digit confirmation as 10352, without the account count. {0} is
 			// folders/files and {1} is permissions.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10236, "The permissions of deleted accounts will be removed from the actual folders / files.\r\nFolders / files: {0}   Permissions: {1}\r\n\r\nThis cannot be undone. To continue, enter the 4-digit number below.", "削除済みアカウントの権限を、実際のフォルダー／ファイルから取り除きます。\r\nフォルダー／ファイル：{0}　　権限：{1}\r\n\r\n元に戻せません。続ける場合は、下の 4 桁の番号を入力してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10237, "Number:", "番号：");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10238, "Removed: {0}   Errors: {1}   The removal report was saved: {2}\r\nTo see the current state, output the permissions again on the Output tab.", "取り除いた権限：{0}　　エラー：{1}　　削除レポートを保存しました：{2}\r\n今の状態を確かめるには、「出力」タブでもう一度出力してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10239, "Cancel", "キャンセル");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10240, "Checking...", "調べています…");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10241, "Removing... Do not close this window.", "取り除いています…この画面を閉じないでください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10242, "Saved.", "保存しました。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10243, "Removed: {0}   Errors: {1}\r\nThe removal report could not be saved automatically. Save it with \"Save the removal report...\".", "取り除いた権限：{0}　　エラー：{1}\r\n削除レポートを自動で保存できませんでした。「削除レポートを保存...」で保存してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10244, "Removed", "取り除きました");
+			Lib.Messages.SetMessage(10236, "The permissions of deleted accounts will be removed from the actual folders / files.\r\nFolders / files: {0}   Permissions: {1}\r\n\r\nThis cannot be undone. To continue, enter the 4-digit number below.", "削除済みアカウントの権限を、実際のフォルダー／ファイルから取り除きます。\r\nフォルダー／ファイル：{0}　　権限：{1}\r\n\r\n元に戻せません。続ける場合は、下の 4 桁の番号を入力してください。");
+			Lib.Messages.SetMessage(10237, "Number:", "番号：");
+			Lib.Messages.SetMessage(10238, "Removed: {0}   Errors: {1}   The removal report was saved: {2}\r\nTo see the current state, output the permissions again on the Output tab.", "取り除いた権限：{0}　　エラー：{1}　　削除レポートを保存しました：{2}\r\n今の状態を確かめるには、「出力」タブでもう一度出力してください。");
+			Lib.Messages.SetMessage(10239, "Cancel", "キャンセル");
+			Lib.Messages.SetMessage(10240, "Checking...", "調べています…");
+			Lib.Messages.SetMessage(10241, "Removing... Do not close this window.", "取り除いています…この画面を閉じないでください。");
+			Lib.Messages.SetMessage(10242, "Saved.", "保存しました。");
+			Lib.Messages.SetMessage(10243, "Removed: {0}   Errors: {1}\r\nThe removal report could not be saved automatically. Save it with \"Save the removal report...\".", "取り除いた権限：{0}　　エラー：{1}\r\n削除レポートを自動で保存できませんでした。「削除レポートを保存...」で保存してください。");
+			Lib.Messages.SetMessage(10244, "Removed", "取り除きました");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10250, "Inherited from", "継承元");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10251, "Access", "アクセス");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10252, "None", "なし");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10253, "Parent Object", "親オブジェクト");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10254, "Full control", "フル コントロール");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10255, "Modify", "変更");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10256, "Read & execute", "読み取りと実行");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10257, "List folder contents", "フォルダーの内容の一覧表示");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10258, "Read", "読み取り");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10259, "Write", "書き込み");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10260, "Special", "特殊");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10261, "Inherited", "継承");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10262, "Type", "種類");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10263, "Kind", "種別");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10264, "Special", "特殊");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10265, "Full control", "フル コントロール");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10266, "Read & execute", "読み取りと実行");
+			Lib.Messages.SetMessage(10250, "Inherited from", "継承元");
+			Lib.Messages.SetMessage(10251, "Access", "アクセス");
+			Lib.Messages.SetMessage(10252, "None", "なし");
+			Lib.Messages.SetMessage(10253, "Parent Object", "親オブジェクト");
+			Lib.Messages.SetMessage(10254, "Full control", "フル コントロール");
+			Lib.Messages.SetMessage(10255, "Modify", "変更");
+			Lib.Messages.SetMessage(10256, "Read & execute", "読み取りと実行");
+			Lib.Messages.SetMessage(10257, "List folder contents", "フォルダーの内容の一覧表示");
+			Lib.Messages.SetMessage(10258, "Read", "読み取り");
+			Lib.Messages.SetMessage(10259, "Write", "書き込み");
+			Lib.Messages.SetMessage(10260, "Special", "特殊");
+			Lib.Messages.SetMessage(10261, "Inherited", "継承");
+			Lib.Messages.SetMessage(10262, "Type", "種類");
+			Lib.Messages.SetMessage(10263, "Kind", "種別");
+			Lib.Messages.SetMessage(10264, "Special", "特殊");
+			Lib.Messages.SetMessage(10265, "Full control", "フル コントロール");
+			Lib.Messages.SetMessage(10266, "Read & execute", "読み取りと実行");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10270, "Open", "開く");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10271, "Open in Explorer", "Explorer で開く");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10272, "Properties", "プロパティ");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10273, "Items that could not be applied", "反映できなかった項目");
+			Lib.Messages.SetMessage(10270, "Open", "開く");
+			Lib.Messages.SetMessage(10271, "Open in Explorer", "Explorer で開く");
+			Lib.Messages.SetMessage(10272, "Properties", "プロパティ");
+			Lib.Messages.SetMessage(10273, "Items that could not be applied", "反映できなかった項目");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10274, "DNS domain name (e.g. example.com)", "DNS ドメイン名（例: example.com）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10275, "User ID (e.g. moon\\abc)", "ユーザー ID（例: moon\\abc）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10276, "Password", "パスワード");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10277, "The folder or file was not found.", "フォルダーまたはファイルが見つかりません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10278, "Type a path and press Enter (e.g. C:\\Share, \\\\server\\share)", "パスを入力して Enter で移動（例: C:\\共有、\\\\サーバー\\共有）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10279, "Domain servers", "ドメインのサーバー");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10280, "No servers were found in Active Directory (or Active Directory could not be searched). Use Network > Connect to add a server.", "Active Directory にサーバーが見つかりませんでした（または検索できませんでした）。ネットワーク > 接続 から追加してください。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10281, "Log(&G)", "ログ(&G)");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10282, "Record a detailed log (for troubleshooting)", "詳しいログを記録する（トラブル調査用）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10283, "Open the log folder", "ログのフォルダーを開く");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10284, "Detailed log: ON", "詳細ログ: 記録中");
+			Lib.Messages.SetMessage(10274, "DNS domain name (e.g. example.com)", "DNS ドメイン名（例: example.com）");
+			Lib.Messages.SetMessage(10275, "User ID (e.g. moon\\abc)", "ユーザー ID（例: moon\\abc）");
+			Lib.Messages.SetMessage(10276, "Password", "パスワード");
+			Lib.Messages.SetMessage(10277, "The folder or file was not found.", "フォルダーまたはファイルが見つかりません。");
+			Lib.Messages.SetMessage(10278, "Type a path and press Enter (e.g. C:\\Share, \\\\server\\share)", "パスを入力して Enter で移動（例: C:\\共有、\\\\サーバー\\共有）");
+			Lib.Messages.SetMessage(10279, "Domain servers", "ドメインのサーバー");
+			Lib.Messages.SetMessage(10280, "No servers were found in Active Directory (or Active Directory could not be searched). Use Network > Connect to add a server.", "Active Directory にサーバーが見つかりませんでした（または検索できませんでした）。ネットワーク > 接続 から追加してください。");
+			Lib.Messages.SetMessage(10281, "Log(&G)", "ログ(&G)");
+			Lib.Messages.SetMessage(10282, "Record a detailed log (for troubleshooting)", "詳しいログを記録する（トラブル調査用）");
+			Lib.Messages.SetMessage(10283, "Open the log folder", "ログのフォルダーを開く");
+			Lib.Messages.SetMessage(10284, "Detailed log: ON", "詳細ログ: 記録中");
 			// This header is a tab-separated row, eight columns in both languages. Each log line
 			// must put its fields in this order.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10285, "Time\tLevel\tThread\tLocation\tMessage\tException\tException message\tStack trace", "日時\t種類\tスレッド\t場所\t内容\t例外\t例外のメッセージ\tスタックトレース");
+			Lib.Messages.SetMessage(10285, "Time\tLevel\tThread\tLocation\tMessage\tException\tException message\tStack trace", "日時\t種類\tスレッド\t場所\t内容\t例外\t例外のメッセージ\tスタックトレース");
 			// This header is a tab-separated row with three columns, code, kind and original name,
 			// in both languages.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10286, "Code\tKind\tOriginal name (keep this file on this PC. Do not send it.)", "記号\t種類\t元の名前（このファイルはこの PC に残し、送らないでください）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10287, "Save the log for support (names hidden)...", "サポート用のログを保存（名前を伏せる）...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10288, "Save the log for support (as is)...", "サポート用のログを保存（そのまま）...");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10289, "The log for support was saved.\r\n{0}\r\n\r\nUser, group, folder, server and domain names were replaced with codes (please check the content before sending).\r\nThe table of codes was saved on this PC. Do not send it:\r\n{1}", "サポート用のログを保存しました。\r\n{0}\r\n\r\nユーザー・グループ・フォルダー・サーバー・ドメインの名前は記号に置き換えました（送る前に内容をご確認ください）。\r\n記号の対応表はこの PC に保存しました。これは送らないでください：\r\n{1}");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10290, "The log for support was saved.\r\n{0}\r\n\r\nIt contains user, group and folder names as they are.", "サポート用のログを保存しました。\r\n{0}\r\n\r\nユーザー・グループ・フォルダーの名前がそのまま含まれます。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10291, "Detailed logging was started. Repeat the operation that has the problem, then save the log for support from Tool > Log.\r\nTurn it off when the investigation is finished (the log becomes larger).", "詳しいログの記録を始めました。問題の操作をもう一度行ってから、ツール > ログ からサポート用のログを保存してください。\r\n調査が終わったらオフにしてください（ログが大きくなります）。");
+			Lib.Messages.SetMessage(10286, "Code\tKind\tOriginal name (keep this file on this PC. Do not send it.)", "記号\t種類\t元の名前（このファイルはこの PC に残し、送らないでください）");
+			Lib.Messages.SetMessage(10287, "Save the log for support (names hidden)...", "サポート用のログを保存（名前を伏せる）...");
+			Lib.Messages.SetMessage(10288, "Save the log for support (as is)...", "サポート用のログを保存（そのまま）...");
+			Lib.Messages.SetMessage(10289, "The log for support was saved.\r\n{0}\r\n\r\nUser, group, folder, server and domain names were replaced with codes (please check the content before sending).\r\nThe table of codes was saved on this PC. Do not send it:\r\n{1}", "サポート用のログを保存しました。\r\n{0}\r\n\r\nユーザー・グループ・フォルダー・サーバー・ドメインの名前は記号に置き換えました（送る前に内容をご確認ください）。\r\n記号の対応表はこの PC に保存しました。これは送らないでください：\r\n{1}");
+			Lib.Messages.SetMessage(10290, "The log for support was saved.\r\n{0}\r\n\r\nIt contains user, group and folder names as they are.", "サポート用のログを保存しました。\r\n{0}\r\n\r\nユーザー・グループ・フォルダーの名前がそのまま含まれます。");
+			Lib.Messages.SetMessage(10291, "Detailed logging was started. Repeat the operation that has the problem, then save the log for support from Tool > Log.\r\nTurn it off when the investigation is finished (the log becomes larger).", "詳しいログの記録を始めました。問題の操作をもう一度行ってから、ツール > ログ からサポート用のログを保存してください。\r\n調査が終わったらオフにしてください（ログが大きくなります）。");
 			// This is a file-dialog filter. The pattern *.zip must be the same in both languages.
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10292, "FAD log (*.zip)|*.zip", "FAD のログ (*.zip)|*.zip");
+			Lib.Messages.SetMessage(10292, "FAD log (*.zip)|*.zip", "FAD のログ (*.zip)|*.zip");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10293, "Output inherited", "継承出力");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10294, "Always output levels", "常に出す階層");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10295, "Output inherited: off (always output levels)", "継承出力: オフ（常に出す階層）");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10296, "One of the authority outputs was created with \"Output inherited\" off, so added / removed folders / files are not listed.", "「継承出力」をオフにして作った権限出力があるため、フォルダー・ファイルの追加・削除は出していません。");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10297, "When \"Output inherited\" is unchecked, folders / files that only inherit the permissions of the parent folder are not output below \"Always output levels\" (the target folder is level 1). Fewer rows.", "オフにすると、親フォルダーと同じ権限（継承のみ）のフォルダー・ファイルを、「常に出す階層」より下では出しません（対象フォルダーが 1）。行数が減ります。");
+			Lib.Messages.SetMessage(10293, "Output inherited", "継承出力");
+			Lib.Messages.SetMessage(10294, "Always output levels", "常に出す階層");
+			Lib.Messages.SetMessage(10295, "Output inherited: off (always output levels)", "継承出力: オフ（常に出す階層）");
+			Lib.Messages.SetMessage(10296, "One of the authority outputs was created with \"Output inherited\" off, so added / removed folders / files are not listed.", "「継承出力」をオフにして作った権限出力があるため、フォルダー・ファイルの追加・削除は出していません。");
+			Lib.Messages.SetMessage(10297, "When \"Output inherited\" is unchecked, folders / files that only inherit the permissions of the parent folder are not output below \"Always output levels\" (the target folder is level 1). Fewer rows.", "オフにすると、親フォルダーと同じ権限（継承のみ）のフォルダー・ファイルを、「常に出す階層」より下では出しません（対象フォルダーが 1）。行数が減ります。");
 
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10298, "Rows", "出す範囲");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10299, "Columns", "出す項目");
-			Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10300, "Extra sheets", "追加のシート");
+			Lib.Messages.SetMessage(10298, "Rows", "出す範囲");
+			Lib.Messages.SetMessage(10299, "Columns", "出す項目");
+			Lib.Messages.SetMessage(10300, "Extra sheets", "追加のシート");
 
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(MESSAGE_0000010110_ReverseLookupInherited, "Reverse inherited", "逆引きの継承を出す");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10111, "Reverse lookup (user): folders / files on which each account has permissions (including permissions only inherited from the parent folder)", "逆引き(ユーザ)：アカウントごとに、権限が設定されているフォルダー／ファイルの一覧（親フォルダーから引き継いだだけの権限も含む）");
-            Weldaria.Common.Object.TorvoLio_MessageManager.SetMessage(10112, "Grant  Set directly: only permissions set directly on the folder / file  /  Set directly + inherited: both  /  Inherited only: only permissions inherited from the parent folder", "付与方法　直接設定：そのフォルダー／ファイルに直接設定された権限だけ　／　直接設定＋継承：その両方　／　継承のみ：親フォルダーから引き継いだ権限だけ");
+            Lib.Messages.SetMessage(MESSAGE_0000010110_ReverseLookupInherited, "Reverse inherited", "逆引きの継承を出す");
+            Lib.Messages.SetMessage(10111, "Reverse lookup (user): folders / files on which each account has permissions (including permissions only inherited from the parent folder)", "逆引き(ユーザ)：アカウントごとに、権限が設定されているフォルダー／ファイルの一覧（親フォルダーから引き継いだだけの権限も含む）");
+            Lib.Messages.SetMessage(10112, "Grant  Set directly: only permissions set directly on the folder / file  /  Set directly + inherited: both  /  Inherited only: only permissions inherited from the parent folder", "付与方法　直接設定：そのフォルダー／ファイルに直接設定された権限だけ　／　直接設定＋継承：その両方　／　継承のみ：親フォルダーから引き継いだ権限だけ");
 
         }
     }

@@ -5,7 +5,7 @@ using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 using Microsoft.Win32.SafeHandles;
 
 namespace FileAuthorityDesigner
@@ -21,6 +21,9 @@ namespace FileAuthorityDesigner
         private static readonly object s_lock = new object();
         private static readonly Encoding s_encoding = new UTF8Encoding(true);//BOM付きにして Excel で正しく開けるようにする
         private static FADLogMasker s_masker = null;
+        private static bool s_isDetail;
+
+        private enum LogKind { INFO, SUMMARY, ERROR }
 
         public static string LogFolder
         {
@@ -29,15 +32,14 @@ namespace FileAuthorityDesigner
 
         //============================================================
         // 詳細ログの切替
-        // 補足:TorvoLio_TextLog の静的フラグと設定値の両方を書き換える
+        // 補足:実行中のフラグと設定値の両方を書き換える
         //============================================================
         public static bool IsDetail
         {
-            // Static_ObjDebug is an object, so null or any non-bool value reads as false.
-            get { return TorvoLio_TextLog.Static_ObjDebug is bool && (bool)TorvoLio_TextLog.Static_ObjDebug; }
+            get { return s_isDetail; }
             set
             {
-                TorvoLio_TextLog.Static_ObjDebug = value;
+                s_isDetail = value;
                 if (FADConfig.fadConval != null)
                 {
                     FADConfig.fadConval.DEBUG = value;
@@ -98,8 +100,6 @@ namespace FileAuthorityDesigner
         //============================================================
         public static void Init()
         {
-            //同ライブラリ側の既定の記録は使わず差し替える
-            TorvoLio_TextLog.m_LogWriter = Write;
             try
             {
                 if (!Directory.Exists(LogFolder))
@@ -135,20 +135,38 @@ namespace FileAuthorityDesigner
         {
             if (IsDetail)
             {
-                Write(TORVOLIO_DEFINE_M_Log_KindID.INFO,
+                Write(LogKind.INFO,
                     Path.GetFileName(path) + "(" + name + ":" + line + ")", strMessage, null);
             }
+        }
+
+        //============================================================
+        // エラーログ(記録が有効なら常に)
+        //============================================================
+        public static void Error(string strMessage, Exception ex, [CallerLineNumber] int line = 0,
+            [CallerMemberName] string name = "", [CallerFilePath] string path = "")
+        {
+            Write(LogKind.ERROR, Path.GetFileName(path) + "(" + name + ":" + line + ")", strMessage, ex);
+        }
+
+        //============================================================
+        // 要約ログ(詳細ログ有効時のみ)
+        //============================================================
+        public static void Summary(string strMessage, [CallerLineNumber] int line = 0,
+            [CallerMemberName] string name = "", [CallerFilePath] string path = "")
+        {
+            Write(LogKind.SUMMARY, Path.GetFileName(path) + "(" + name + ":" + line + ")", strMessage, null);
         }
 
         //============================================================
         // 書き込み
         //============================================================
         private static void Write(
-            TORVOLIO_DEFINE_M_Log_KindID kind, string strLocation, string strMessage, Exception ex)
+            LogKind kind, string strLocation, string strMessage, Exception ex)
         {
             // ERROR entries are always written while logging is enabled; every other kind only in
             // detail mode.
-            if (!IsEnabled || (kind != TORVOLIO_DEFINE_M_Log_KindID.ERROR && !IsDetail))
+            if (!IsEnabled || (kind != LogKind.ERROR && !IsDetail))
             {
                 return;
             }
@@ -200,7 +218,7 @@ namespace FileAuthorityDesigner
                     {
                         if (IsNew)
                         {
-                            writer.WriteLine(TorvoLio_MessageManager.Message(10285));
+                            writer.WriteLine(Messages.Message(10285));
                         }
                         writer.WriteLine(strLine);
                     }

@@ -5,7 +5,7 @@ using System.Net.NetworkInformation;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 
 namespace FileAuthorityDesigner
 {
@@ -320,7 +320,7 @@ namespace FileAuthorityDesigner
                         // A new file gets a header line first; LoadMap skips it because it does
                         // not start with a token.
                         File.AppendAllText(m_strMapFile,
-                            (IsNew ? TorvoLio_MessageManager.Message(10286) + "\r\n" : "") + strToken + "\t" + strKind + "\t" + strValue + "\r\n",
+                            (IsNew ? Messages.Message(10286) + "\r\n" : "") + strToken + "\t" + strKind + "\t" + strValue + "\r\n",
                             new UTF8Encoding(true));
                     } catch (Exception) {}
                 }

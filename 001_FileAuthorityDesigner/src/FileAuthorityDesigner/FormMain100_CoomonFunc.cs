@@ -5,7 +5,7 @@ namespace FileAuthorityDesigner
     /// <summary>
     /// FormMain 共通定数格納
     /// </summary>
-    public class FormMain100_CoomonFunc : Weldaria.Common.Form.TorvoLio_FormBase500_SpreadGear_UserMatrix
+    public class FormMain100_CoomonFunc : TorvoLio_FormBase500_SpreadGear_UserMatrix
     {
         // ListView用 イメージ番号
         protected const int CONST_LVF_nFolderImage = 0; //フォルダ
@@ -115,7 +115,7 @@ namespace FileAuthorityDesigner
         /// <returns></returns>
         protected string GetFullPathFromTreeNodeFix( string strFullPathTreeNode, bool IsDirectory )
         {
-            return Weldaria.Common.Object.TorvoLio_File.GetFullPathFix( GetFullPathFromTreeNode( strFullPathTreeNode), IsDirectory );
+            return Lib.LongPath.GetFullPathFix( GetFullPathFromTreeNode( strFullPathTreeNode), IsDirectory );
         }
 
         /// <summary>	

@@ -7,7 +7,6 @@
  * mutes the grid handlers during a fill. In batch mode edits go to m_editing and edited paths turn
  * crimson. The address bar walks the tree level by level, waiting for each load.
  */
-using Ex1.Shared.UI;
 using FileAuthorityDesigner.EditingInfo;
 using FileAuthorityDesigner.EditingInfo.Adaptor;
 using FileAuthorityDesigner.Lib;

@@ -4,13 +4,11 @@ using System.Windows.Forms;
 using System.DirectoryServices;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using Weldaria.Win.Class;
-using Weldaria.Common.Object;
-using Weldaria.Win.TorvoLio_WinForm;
+using FileAuthorityDesigner.Lib;
+using FileAuthorityDesigner.Lib.UI;
 using System.Net.NetworkInformation;
 using System.Linq;
 using PID.PIDCore;
-using PID.PIDWindows;
 
 
 namespace FileAuthorityDesigner
@@ -30,13 +28,13 @@ namespace FileAuthorityDesigner
                 // VersionCode is left as it is when the file exists; only the missing-file branch
                 // forces it to FREE.
                 GlobalPIDValues.pidValues.LicenceStatus = LIC_STATUS.VALID;
-                menuItemRegisterLicenceKey.Text = TorvoLio_MessageManager.Message(51);
+                menuItemRegisterLicenceKey.Text = Messages.Message(51);
             }
             else
             {
                 // The menu item toggles its caption, so the same click handler either removes or
                 // registers a licence depending on the status set here.
-                menuItemRegisterLicenceKey.Text = TorvoLio_MessageManager.Message(17);
+                menuItemRegisterLicenceKey.Text = Messages.Message(17);
                 GlobalPIDValues.pidValues.LicenceStatus = LIC_STATUS.Empty;
                 GlobalPIDValues.pidValues.VersionCode = LIC_VERSION.FREE;
             }
@@ -52,7 +50,7 @@ namespace FileAuthorityDesigner
             {
                 if (GlobalPIDValues.pidValues.LicenceStatus == LIC_STATUS.VALID)
                 {
-                    if (TorvoLio_Message.Show(this, TorvoLio_MessageManager.Message(10019), Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
+                    if (MessageDialog.Show(this, Messages.Message(10019), Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
                     {
                         // The licence is removed by deleting the marker file. The status is then
                         // derived again from the file rather than set directly.
@@ -75,8 +73,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -104,8 +102,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -117,8 +115,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         private void menuItemVersionInfomation_Click(object sender, EventArgs e)
@@ -133,8 +131,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         /// <summary>
@@ -148,15 +146,15 @@ namespace FileAuthorityDesigner
                 string strReadMeFileName = "readme.txt";
 
                 // ENGLISH and DEFAULT both map to the English file.
-                switch ((TorvoLio_MessageManager.ENUM_LCIDAPP)TorvoLio_MessageManager.LCID)
+                switch ((Messages.ENUM_LCIDAPP)Messages.LCID)
                 {
-                    case TorvoLio_MessageManager.ENUM_LCIDAPP.ENGLISH:
+                    case Messages.ENUM_LCIDAPP.ENGLISH:
                         strReadMeFileName = "ReadMe_en.txt";
                         break;
-                    case TorvoLio_MessageManager.ENUM_LCIDAPP.DEFAULT:
+                    case Messages.ENUM_LCIDAPP.DEFAULT:
                         strReadMeFileName = "ReadMe_en.txt";
                         break;
-                    case TorvoLio_MessageManager.ENUM_LCIDAPP.JAPANESE:
+                    case Messages.ENUM_LCIDAPP.JAPANESE:
                         strReadMeFileName = "ReadMe_ja.txt";
                         break;
                 }
@@ -167,8 +165,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("ReadMe.txt", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("ReadMe.txt", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -176,12 +174,12 @@ namespace FileAuthorityDesigner
         {
             try
             {
-                TorvoLio_WebSite.GotoWebSite_String(this, TorvoLio_MessageManager.Message(33), strTargetURLManual);
+                WebLink.OpenWithConfirm(this, Messages.Message(33), strTargetURLManual);
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("Manual.pdf", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("Manual.pdf", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -193,7 +191,7 @@ namespace FileAuthorityDesigner
         {
             get
             {
-                return TorvoLio_MessageManager.Message(10357);
+                return Messages.Message(10357);
             }
         }
 
@@ -201,12 +199,12 @@ namespace FileAuthorityDesigner
         {
             try
             {
-                TorvoLio_WebSite.GotoWebSite_String(this, TorvoLio_MessageManager.Message(34), strTargetURLSoftwareLicenseAgreement);
+                WebLink.OpenWithConfirm(this, Messages.Message(34), strTargetURLSoftwareLicenseAgreement);
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -224,10 +222,10 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
+                FADLog.Error("", ex);
                 // This failure is shown as a warning, unlike the error icon used by the other
                 // handlers.
-                TorvoLio_Message.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageDialog.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -243,22 +241,22 @@ namespace FileAuthorityDesigner
             }
             catch (System.IO.IOException ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // Setting Cancel keeps the tree and the panes that show the old node consistent
                 // after a load fails.
                 e.Cancel = true;
             }
             catch (System.UnauthorizedAccessException ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 e.Cancel = true;
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 e.Cancel = true;
             }
             finally
@@ -329,7 +327,7 @@ namespace FileAuthorityDesigner
             }
             catch (System.Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
+                FADLog.Error("", ex);
                 // The exception is logged and then passed on, so the caller (BeforeSelect or
                 // Enter) shows the message and decides whether to cancel.
                 throw ex;
@@ -357,8 +355,8 @@ namespace FileAuthorityDesigner
             }
             catch (System.Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -389,11 +387,11 @@ namespace FileAuthorityDesigner
                     }
                     catch (System.Exception ex)
                     {
-                        TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
+                        FADLog.Error("", ex);
                         // This inner catch shows the full exception text, including the stack,
                         // rather than only the message, and handles every error from the grid load
                         // itself.
-                        TorvoLio_Message.Show(this, ex.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageDialog.Show(this, ex.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             }
@@ -402,19 +400,19 @@ namespace FileAuthorityDesigner
                 // Drive and access errors are reported with fixed text instead of the exception
                 // message.
                 string str_msg = "Drive not ready or directory does not exist.";
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort(str_msg, ex);
-                TorvoLio_Message.Show(this, str_msg, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error(str_msg, ex);
+                MessageDialog.Show(this, str_msg, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (System.UnauthorizedAccessException ex)
             {
                 var str_msg = "Drive or directory access denided.";
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort(str_msg, ex);
-                TorvoLio_Message.Show(this, str_msg, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error(str_msg, ex);
+                MessageDialog.Show(this, str_msg, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (System.Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -435,8 +433,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -451,8 +449,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -470,8 +468,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -484,8 +482,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -499,8 +497,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -513,8 +511,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -527,8 +525,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -540,8 +538,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -553,8 +551,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -567,8 +565,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -581,8 +579,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -602,8 +600,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -615,8 +613,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -628,8 +626,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -641,8 +639,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         /// <summary>
@@ -656,25 +654,8 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
-
-        /// <summary>
-        /// Toggling the detail checkbox only redraws the permission display; it does not reload
-        /// permissions from disk.
-        /// </summary>
-        private void checkBoxbuttonAutholityDetail_CheckedChanged(object sender, EventArgs e)
-        {
-            try
-            {
-                DisplayDetail();
-            }
-            catch (Exception ex)
-            {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("", ex);
-                TorvoLio_Message.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                FADLog.Error("", ex);
+                MessageDialog.Show(this, ex.Message.ToString(), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -14,7 +14,6 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Alsarex.Shared.UI;
 using FileAuthorityDesigner;
 using FileAuthorityDesigner.Lib;
 using FileAuthorityDesigner.Lib.UI;

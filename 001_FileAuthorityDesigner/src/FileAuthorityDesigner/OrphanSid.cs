@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Security.Principal;
 using System.Text.RegularExpressions;
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 using SpreadsheetGear;
 
 namespace FileAuthorityDesigner
@@ -243,7 +243,7 @@ namespace FileAuthorityDesigner
                 bool IsDirectory = items[0].Entry.IsDirectory;
                 try
                 {
-                    AccessRule rules = new AccessRule(Weldaria.Common.Object.TorvoLio_File.GetFullPathFix(strPath, IsDirectory), IsDirectory);
+                    AccessRule rules = new AccessRule(LongPath.GetFullPathFix(strPath, IsDirectory), IsDirectory);
                     foreach (Item i in items) rules.RemoveAllRulesOf(new SecurityIdentifier(i.Sid));
                     // The ACL is written back once, after all SIDs are taken out. If anything in
                     // this path throws, every item of the path is counted as an error and none as
@@ -253,7 +253,7 @@ namespace FileAuthorityDesigner
                 }
                 catch (Exception e)
                 {
-                    TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("OrphanSid.Remove; " + strPath, e);
+                    FADLog.Error("OrphanSid.Remove; " + strPath, e);
                     foreach (Item i in items) { i.Result = Msg(10215) + e.Message; result.Errors++; } // 権限を除去できなかった
                 }
             }
@@ -413,7 +413,7 @@ namespace FileAuthorityDesigner
 
         private static string Msg( int nMessageID )
         {
-            return TorvoLio_MessageManager.Message(nMessageID);
+            return Messages.Message(nMessageID);
         }
 
     }

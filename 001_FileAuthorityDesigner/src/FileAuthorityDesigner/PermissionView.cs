@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 
 
 namespace FileAuthorityDesigner
@@ -184,7 +184,7 @@ namespace FileAuthorityDesigner
         // frees the buffer.
         if(nResult != 0)
         {
-          TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_DebugShort(
+          FADLog.Info(
             "PermissionView.InheritanceSources; GetInheritanceSource=" + nResult.ToString()
           );
           return list;
@@ -225,7 +225,7 @@ namespace FileAuthorityDesigner
       }
       catch(Exception e)
       {
-        TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort(
+        FADLog.Error(
           "PermissionView.InheritanceSources; " + strPath,
           e
         );
@@ -313,7 +313,7 @@ namespace FileAuthorityDesigner
 
     private static string  Msg(int nMessageID)
     {
-      return TorvoLio_MessageManager.Message(nMessageID);
+      return Messages.Message(nMessageID);
     }
     #endregion
   }

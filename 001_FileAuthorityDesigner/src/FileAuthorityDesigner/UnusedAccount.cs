@@ -1,4 +1,4 @@
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 using SpreadsheetGear;
 using System;
 using System.Collections.Generic;
@@ -173,7 +173,7 @@ namespace FileAuthorityDesigner
             }
             catch (Exception ex)
             {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("UnusedAccount.ReadDirectory; " + account.Name, ex);
+                FADLog.Error("UnusedAccount.ReadDirectory; " + account.Name, ex);
                 account.Note = Msg(10318);
                 return false;
             }
@@ -271,7 +271,7 @@ namespace FileAuthorityDesigner
                 bool isDirectory = group[0].Entry.IsDirectory;
                 try
                 {
-                    AccessRule rule = new AccessRule(TorvoLio_File.GetFullPathFix(strPath, isDirectory), isDirectory);
+                    AccessRule rule = new AccessRule(LongPath.GetFullPathFix(strPath, isDirectory), isDirectory);
                     foreach (Item item in group) { rule.RemoveAllRulesOf(new SecurityIdentifier(item.Account.Sid)); }
                     // The ACL is written once per path. If any step throws, every item of that
                     // path is marked as an error and none is counted as removed.
@@ -281,7 +281,7 @@ namespace FileAuthorityDesigner
                 }
                 catch (Exception ex)
                 {
-                    TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("UnusedAccount.Remove; " + strPath, ex);
+                    FADLog.Error("UnusedAccount.Remove; " + strPath, ex);
                     foreach (Item item in group) { item.Result = Msg(10215) + ex.Message; result.Errors++; }
                 }
             }
@@ -452,7 +452,7 @@ namespace FileAuthorityDesigner
         /// </summary>
         /// <param name="nMessageID">メッセージID</param>
         /// <returns>メッセージ文字列</returns>
-        private static string Msg(int nMessageID) { return TorvoLio_MessageManager.Message(nMessageID); }
+        private static string Msg(int nMessageID) { return Messages.Message(nMessageID); }
 
         public class Conditions
         {

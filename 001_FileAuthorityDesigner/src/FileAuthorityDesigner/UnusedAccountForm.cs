@@ -6,8 +6,8 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Weldaria.Common.Object;
-using Weldaria.Win.Class;
+using FileAuthorityDesigner.Lib;
+using FileAuthorityDesigner.Lib.UI;
 
 namespace FileAuthorityDesigner {
     // 未使用アカウント検出／棚卸の画面。
@@ -486,7 +486,7 @@ namespace FileAuthorityDesigner {
         private async void buttonCheck_Click(object sender, EventArgs e) {
             string strOutput = m_textBoxOutput.Text.Trim();
             if (strOutput == "") {
-                TorvoLio_Message.Show(this, Msg(10223), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageDialog.Show(this, Msg(10223), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             UnusedAccount.Conditions conditions = GetConditions();
@@ -494,7 +494,7 @@ namespace FileAuthorityDesigner {
             // select.
             if (!conditions.Disabled && !conditions.NoLogon && conditions.OU == "" &&
                 conditions.Manual.Count == 0) {
-                TorvoLio_Message.Show(this, Msg(10355), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageDialog.Show(this, Msg(10355), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             // The old plan and results are cleared and both grids emptied before scanning. This
@@ -509,8 +509,8 @@ namespace FileAuthorityDesigner {
             try {
                 m_plan = await Task.Run(() => UnusedAccount.Analyze(strOutput, conditions));
             } catch (Exception exception) {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("UnusedAccountForm.Check", exception);
-                TorvoLio_Message.Show(this, exception.Message, Text, MessageBoxButtons.OK,
+                FADLog.Error("UnusedAccountForm.Check", exception);
+                MessageDialog.Show(this, exception.Message, Text, MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
             } finally {
                 // The busy text is cleared here. ShowSummary then fills it in when m_plan is set,
@@ -551,8 +551,8 @@ namespace FileAuthorityDesigner {
                 SetBusy(false, strSummary);
                 AskOpen(Msg(10242) + Environment.NewLine + strReport, strReport);
             } catch (Exception exception) {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("UnusedAccountForm.Save", exception);
-                TorvoLio_Message.Show(this, exception.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                FADLog.Error("UnusedAccountForm.Save", exception);
+                MessageDialog.Show(this, exception.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             } finally {
                 SetBusy(false, strSummary);
             }
@@ -576,7 +576,7 @@ namespace FileAuthorityDesigner {
         }
 
         private void AskOpen(string strMessage, string strReport) {
-            if (TorvoLio_Message.Show(this, strMessage + Environment.NewLine + Msg(10162), Text,
+            if (MessageDialog.Show(this, strMessage + Environment.NewLine + Msg(10162), Text,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes) {
                 Process.Start(strReport);
             }
@@ -626,7 +626,7 @@ namespace FileAuthorityDesigner {
                     strSummary = string.Format(Msg(10238), result.Removed.ToString("N0"),
                         result.Errors.ToString("N0"), strReport);
                 } catch (Exception reportException) {
-                    TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("UnusedAccountForm.RemoveReport", reportException);
+                    FADLog.Error("UnusedAccountForm.RemoveReport", reportException);
                     strSummary = string.Format(Msg(10243), result.Removed.ToString("N0"),
                         result.Errors.ToString("N0"));
                     strReport = null;
@@ -637,11 +637,11 @@ namespace FileAuthorityDesigner {
                 if (strReport != null) {
                     AskOpen(Msg(10244) + Environment.NewLine + strSummary, strReport);
                 } else {
-                    TorvoLio_Message.Show(this, strSummary, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageDialog.Show(this, strSummary, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             } catch (Exception exception) {
-                TorvoLio_TextLog.Static_Log_Logging_Text_AppPath_ErrorShort("UnusedAccountForm.Remove", exception);
-                TorvoLio_Message.Show(this, exception.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                FADLog.Error("UnusedAccountForm.Remove", exception);
+                MessageDialog.Show(this, exception.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             } finally {
                 SetBusy(false, strSummary);
                 // The grid is refreshed even when Remove threw, so it reflects whatever state the
@@ -651,7 +651,7 @@ namespace FileAuthorityDesigner {
         }
 
         private static string Msg(int nMessageID) {
-            return TorvoLio_MessageManager.Message(nMessageID);
+            return Messages.Message(nMessageID);
         }
     }
 }

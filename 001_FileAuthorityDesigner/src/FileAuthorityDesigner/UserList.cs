@@ -632,7 +632,7 @@ namespace FileAuthorityDesigner
         /// </summary>
         private void listViewUserList_ColumnClick(object sender, ColumnClickEventArgs e)
         {
-            this.listViewUserList.ListViewItemSorter = new Ex1.Shared.UI.ListViewTextComparer(e.Column);
+            this.listViewUserList.ListViewItemSorter = new ListViewTextComparer(e.Column);
         }
         /// <summary>
         /// Enter accepts the selection only while OK is enabled, which rules it out during a search

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
-using Alsarex.Shared;
 
 namespace FileAuthorityDesigner.History
 {
@@ -32,7 +31,7 @@ namespace FileAuthorityDesigner.History
 
         public static string LogFolder
         {
-            get { return Path.Combine(AppEnvironment.ExecutableDirectory , "log"); }
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory , "log"); }
         }
 
         /// <summary>

@@ -446,7 +446,7 @@ namespace FileAuthorityDesigner.History
             string strOldFolder = OutputHistory.RootFolder;
             FADConfig.fadConval.OutputHistoryKeep = (int)m_numericKeep.Value;
             string strNewFolder = AuthorityOutput.ToPathText(m_textFolder.Text);
-            string strStdFolder = Path.Combine(Ex1.Shared.AppEnvironment.ExecutableDirectory, "history");
+            string strStdFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "history");
             // A folder equal to the "history" folder beside the executable is stored as an empty
             // string rather than as the path.
             FADConfig.fadConval.OutputHistoryFolder = string.Equals(strNewFolder, strStdFolder, StringComparison.OrdinalIgnoreCase) ? "" : strNewFolder;

@@ -1,4 +1,4 @@
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,7 +79,7 @@ namespace FileAuthorityDesigner.EditingInfo.Adaptor
         public static void SaveFile(this EditingRoot root, string path)
         {
             // ルートフォルダにEXTENDED_LENGTH_PATH_PREFIXが入っていたら除いておく
-            root.Root.Children[0].Name = TorvoLio_File.RemoveEXTENDED_LENGTH_PATH_PREFIX(root.Root.Children[0].Name);
+            root.Root.Children[0].Name = LongPath.RemovePrefix(root.Root.Children[0].Name);
             // EditingRoot is passed as an extra known type for the serializer; the object written
             // is root.Root, not the EditingRoot itself.
             var types = new Type[] { typeof(EditingRoot) };
@@ -124,7 +124,7 @@ namespace FileAuthorityDesigner.EditingInfo.Adaptor
             // Missing files raise a localized FileNotFoundException before any deserialization.
             if (!File.Exists(path))
             {
-                throw new FileNotFoundException(string.Format(TorvoLio_MessageManager.Message(450),path));
+                throw new FileNotFoundException(string.Format(Messages.Message(450),path));
             }
 
             // The serializer type must match the type of root.Root written by SaveFile, or the
@@ -250,7 +250,7 @@ namespace FileAuthorityDesigner.EditingInfo.Adaptor
         public void SetAccessRuleProtection(bool isProtect, bool preserveInheritance)
         {
             Core.SetAccessRuleProtection(isProtect, preserveInheritance);
-            LogInfo.AppendLine(TorvoLio_MessageManager.Message(1206) + ", SetAccessRuleProtection ,isProtect=" + isProtect.ToString() + ", preserveInheritance=" + preserveInheritance.ToString());
+            LogInfo.AppendLine(Messages.Message(1206) + ", SetAccessRuleProtection ,isProtect=" + isProtect.ToString() + ", preserveInheritance=" + preserveInheritance.ToString());
         }
 
         public bool GetInheritance()
@@ -317,18 +317,18 @@ namespace FileAuthorityDesigner.EditingInfo.Adaptor
                 switch (type)
                 {
                     case changeType.Add:
-                        LogInfo.AppendLine(" == " + TorvoLio_MessageManager.Message(1213) + " == ");
+                        LogInfo.AppendLine(" == " + Messages.Message(1213) + " == ");
                         break;
                     case changeType.Delete:
-                        LogInfo.AppendLine(" == " + TorvoLio_MessageManager.Message(1215) + " == ");
+                        LogInfo.AppendLine(" == " + Messages.Message(1215) + " == ");
                         break;
                 }
                 // Logging must never break an apply, so any error while formatting is swallowed; a
                 // null identity logs as an empty name.
-                LogInfo.AppendLine(TorvoLio_MessageManager.Message(1207) + rule.Identity?.ToString());
-                LogInfo.AppendLine(TorvoLio_MessageManager.Message(1208) + rule.AccessControlType.ToString());
-                LogInfo.AppendLine(TorvoLio_MessageManager.Message(1209) + rule.FileSystemRights.ToString());
-                LogInfo.AppendLine(TorvoLio_MessageManager.Message(1210) + rule.InheritanceFlags.ToString());
+                LogInfo.AppendLine(Messages.Message(1207) + rule.Identity?.ToString());
+                LogInfo.AppendLine(Messages.Message(1208) + rule.AccessControlType.ToString());
+                LogInfo.AppendLine(Messages.Message(1209) + rule.FileSystemRights.ToString());
+                LogInfo.AppendLine(Messages.Message(1210) + rule.InheritanceFlags.ToString());
             }
             catch (Exception) { }
         }

@@ -1,9 +1,8 @@
-using Weldaria.Common.Object;
 using System.Windows.Forms;
 
 namespace Weldaria.Win.Class
 {
-    public class TorvoLio_FileWin : TorvoLio_File
+    public class TorvoLio_FileWin
     {
         /// <summary>
         /// EXEが存在するディレクトリ

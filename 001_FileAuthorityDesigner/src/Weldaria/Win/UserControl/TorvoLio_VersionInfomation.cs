@@ -1,4 +1,4 @@
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -41,10 +41,10 @@ namespace Weldaria.Win.UserControl
         {
             // Not called from the constructor; a derived form must call it to replace the Japanese
             // default texts.
-            this.Text = TorvoLio_MessageManager.Message(2030);
-            label2.Text = TorvoLio_MessageManager.Message(2031);
-            label1.Text = TorvoLio_MessageManager.Message(2032);
-            label3.Text = TorvoLio_MessageManager.Message(2033);
+            this.Text = Messages.Message(2030);
+            label2.Text = Messages.Message(2031);
+            label1.Text = Messages.Message(2032);
+            label3.Text = Messages.Message(2033);
         }
 
         /// <summary>

@@ -1,9 +1,9 @@
-namespace Weldaria.Win.Class
+namespace FileAuthorityDesigner.Lib.UI
 {
     /// <summary>
-    /// When true, TorvoLio_Message and TorvoLio_Dispatcher bypass dialogs and the UI thread.
+    /// When true, MessageDialog and Dispatcher bypass dialogs and the UI thread.
     /// </summary>
-    public static class TorvoLio_UIMode
+    public static class UIMode
     {
         /// <summary>
         /// コンソール実行の場合は、true

@@ -1,18 +1,18 @@
 using System.Collections;
 using System.Windows.Forms;
 
-namespace Weldaria.Win.Class
+namespace FileAuthorityDesigner.Lib.UI
 {
-    public class TorvoLio_ListViewItemComparer : IComparer
+    public class ListViewTextComparer : IComparer
     {
         private int col;
 
-        public TorvoLio_ListViewItemComparer()
+        public ListViewTextComparer()
         {
             col = 0;
         }
 
-        public TorvoLio_ListViewItemComparer(int column)
+        public ListViewTextComparer(int column)
         {
             col = column;
         }

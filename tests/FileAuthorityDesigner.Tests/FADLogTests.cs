@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace FileAuthorityDesigner.Tests
+{
+    public class FADLogTests
+    {
+        private static string[] LogLinesWith(string marker)
+        {
+            string file = Path.Combine(FADLog.LogFolder, "FAD_" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+            return File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Contains(marker)).ToArray() : new string[0];
+        }
+
+        [Fact]
+        public void Error_WritesOneEntryWithItsPlaceAndTheException()
+        {
+            TestEnvironment.Init();
+            string marker = Guid.NewGuid().ToString("N");
+
+            FADLog.Error("copy failed " + marker, new InvalidOperationException("inner text"));
+
+            string[] fields = LogLinesWith(marker).Single().Split('\t');
+            Assert.Equal("ERROR", fields[1]);
+            Assert.StartsWith("FADLogTests.cs(Error_WritesOneEntryWithItsPlaceAndTheException:", fields[3]);
+            Assert.Equal("copy failed " + marker, fields[4]);
+            Assert.Equal("System.InvalidOperationException", fields[5]);
+            Assert.Equal("inner text", fields[6]);
+        }
+
+        [Fact]
+        public void DetailAndLogSwitches_DecideWhichEntriesAreWritten()
+        {
+            TestEnvironment.Init();
+            string marker = Guid.NewGuid().ToString("N");
+            try
+            {
+                FADLog.IsDetail = false;
+                FADLog.Info("info off " + marker);
+                FADLog.Summary("summary off " + marker);
+                FADLog.Error("error off " + marker, null);
+                Assert.Equal(new[] { "ERROR" }, LogLinesWith(marker).Select(l => l.Split('\t')[1]));
+
+                FADLog.IsDetail = true;
+                Assert.True(FADConfig.fadConval.DEBUG);
+                FADLog.Info("info on " + marker);
+                FADLog.Summary("summary on " + marker);
+                Assert.Equal(new[] { "ERROR", "INFO", "SUMMARY" }, LogLinesWith(marker).Select(l => l.Split('\t')[1]));
+
+                FADConfig.fadConval.LogEnabled = false;
+                FADLog.Error("error disabled " + marker, null);
+                Assert.Equal(3, LogLinesWith(marker).Length);
+            }
+            finally
+            {
+                FADLog.IsDetail = false;
+                FADConfig.fadConval.LogEnabled = true;
+            }
+        }
+    }
+}
