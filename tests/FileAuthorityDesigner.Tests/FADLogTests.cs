@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Xunit;
 
@@ -56,6 +57,43 @@ namespace FileAuthorityDesigner.Tests
             {
                 FADLog.IsDetail = false;
                 FADConfig.fadConval.LogEnabled = true;
+            }
+        }
+        [Fact]
+        public void SupportZip_HoldsTheLogs_AndHidesNamesWhenMasked()
+        {
+            TestEnvironment.Init();
+            string marker = Guid.NewGuid().ToString("N");
+            FADLog.Error(@"copy failed for VEGA\taro on \\fileserv01\Projects\Budget " + marker, null);
+            string zipPath = Path.Combine(Path.GetTempPath(), marker + ".zip");
+            try
+            {
+                string keyFile;
+                Assert.True(FADLog.CreateSupportZip(zipPath, false, 1, "environment " + marker, out keyFile) >= 1);
+                Assert.Null(keyFile);
+                string plain = ZipText(zipPath);
+                Assert.Contains(@"VEGA\taro", plain);
+                Assert.Contains("environment " + marker, plain);
+
+                FADLog.CreateSupportZip(zipPath, true, 1, "environment " + marker, out keyFile);
+                Assert.Equal(FADLog.MapFile, keyFile);
+                string masked = ZipText(zipPath);
+                Assert.Contains(marker, masked);
+                Assert.DoesNotContain("taro", masked);
+                Assert.DoesNotContain("fileserv01", masked);
+                Assert.DoesNotContain("Budget", masked);
+            }
+            finally
+            {
+                File.Delete(zipPath);
+            }
+        }
+
+        private static string ZipText(string zipPath)
+        {
+            using (ZipArchive zip = ZipFile.OpenRead(zipPath))
+            {
+                return string.Join("\n", zip.Entries.Select(e => new StreamReader(e.Open()).ReadToEnd()));
             }
         }
     }

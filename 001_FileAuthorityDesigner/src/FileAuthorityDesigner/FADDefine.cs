@@ -39,6 +39,14 @@ namespace FileAuthorityDesigner
         public static int MESSAGE_0000001304_LDAPPassword_TestConnect_NG = 1304;
         public static int MESSAGE_0000001305_LDAPPassword_Description = 1305;
 
+        // Header rows of the output and user-matrix sheets: server and NetBIOS name at the top,
+        // then per account column its sort order, group-or-user name and full name.
+        public static int ROW_0_STR_SERVERNAME = 0;
+        public static int ROW_1_TORVOLIO_NETBIOSNAME = 1;
+        public static int ROW_5_GROUP_NAME = 5;
+        public static int ROW_6_USER_NAME = 6;
+        public static int ROW_7_TORVOLIO_FULLNAME = 7;
+
 
 
         /// <summary>
@@ -1025,6 +1033,267 @@ namespace FileAuthorityDesigner
             Lib.Messages.SetMessage(10111, "Reverse lookup (user): folders / files on which each account has permissions (including permissions only inherited from the parent folder)", "逆引き(ユーザ)：アカウントごとに、権限が設定されているフォルダー／ファイルの一覧（親フォルダーから引き継いだだけの権限も含む）");
             Lib.Messages.SetMessage(10112, "Grant  Set directly: only permissions set directly on the folder / file  /  Set directly + inherited: both  /  Inherited only: only permissions inherited from the parent folder", "付与方法　直接設定：そのフォルダー／ファイルに直接設定された権限だけ　／　直接設定＋継承：その両方　／　継承のみ：親フォルダーから引き継いだ権限だけ");
 
+
+			// Sheet view: saving and opening a workbook over Excel's limits, copy, filter popup, menu
+			Lib.Messages.SetMessage(10362, "The workbook could not be opened with an associated program. It was saved here: ", "関連付けられたプログラムで開けませんでした。次の場所に保存しました：");
+			Lib.Messages.SetMessage(10363, "The output is over the Excel limit, so it was saved as tab-separated text: ", "Excel の上限を超えたため、タブ区切りテキストで保存しました：");
+			// A complete description|pattern pair for SaveFileDialog.Filter.
+			Lib.Messages.SetMessage(10364, "Tab-separated text (*.tsv)|*.tsv", "タブ区切りテキスト (*.tsv)|*.tsv");
+			Lib.Messages.SetMessage(10365, "The output is over the Excel limit (rows or columns), so it cannot be opened in Excel. Save it as text instead.", "Excel の上限（行数または列数）を超えているため、Excel では開けません。テキストで保存してください。");
+			Lib.Messages.SetMessage(10366, "The output is over the Excel limit (1,048,576 rows or 16,384 columns), so it is saved as tab-separated text.", "Excel の上限（1,048,576 行または 16,384 列）を超えているため、タブ区切りテキストで保存します。");
+			// Progress and summary of the authority output. {0} is a count.
+			Lib.Messages.SetMessage(10367, "    Not output (inherited only): {0}", "　　出力しなかった（継承のみ）：{0} 件");
+			Lib.Messages.SetMessage(10368, "    Errors: {0}", "　　エラー：{0} 件");
+			// Console summary: {0} folders / files visited, {1} rows.
+			Lib.Messages.SetMessage(10369, "Output finished: {0} folders / files, {1} rows", "出力が終わりました：フォルダー・ファイル {0} 件、{1} 行");
+			Lib.Messages.SetMessage(10371, "Too many cells are selected to copy. Select fewer cells.", "コピーするセルが多すぎます。選ぶセルを減らしてください。");
+			Lib.Messages.SetMessage(10372, "(Blanks)", "（空白）");
+			Lib.Messages.SetMessage(10373, "(Select all)", "（すべて選択）");
+			Lib.Messages.SetMessage(10374, "Cancel", "キャンセル");
+			Lib.Messages.SetMessage(10375, "Clear", "クリア");
+
+			// Disk usage
+			Lib.Messages.SetMessage(10377, "Disk Usage", "ディスク使用量");
+			Lib.Messages.SetMessage(10378, "Shows the space used by each folder of a drive, read from the drive's file table (NTFS; administrator rights are needed). Click a folder name to open it. The result can be saved and compared with an earlier saved result.", "ドライブのファイル テーブルを読み、フォルダーごとの使用量を表示します（NTFS。管理者の権限が必要です）。フォルダー名をクリックすると開きます。結果は保存して、前に保存した結果と比べられます。");
+			Lib.Messages.SetMessage(10379, "Drive", "ドライブ");
+			Lib.Messages.SetMessage(10380, "Scan", "スキャン");
+			Lib.Messages.SetMessage(10381, "Save to Excel...", "Excel保存...");
+			Lib.Messages.SetMessage(10382, "Compare with previous result...", "前回結果と比較...");
+			Lib.Messages.SetMessage(10383, "Folder", "フォルダー");
+			Lib.Messages.SetMessage(10384, "Size", "サイズ");
+			Lib.Messages.SetMessage(10385, "Files", "ファイル数");
+			Lib.Messages.SetMessage(10386, "Folders", "フォルダー数");
+			Lib.Messages.SetMessage(10387, "Change", "前回との差");
+			// {0} is the drive, {1} the number of entries read so far.
+			Lib.Messages.SetMessage(10388, "Scanning {0}... ({1:#,0} entries read)", "{0} をスキャンしています…（{1:#,0} 件読み込み）");
+			Lib.Messages.SetMessage(10389, "Access was denied. Run FAD as administrator to scan the drive.", "アクセスが拒否されました。ドライブをスキャンするには、FAD を管理者として実行してください。");
+			Lib.Messages.SetMessage(10390, "The file table of the drive could not be read (an NTFS drive is needed).", "ドライブのファイル テーブルを読めませんでした（NTFS のドライブが必要です）。");
+			// {0} drive, {1} used space (10428), {2} files, {3} folders, {4} seconds.
+			Lib.Messages.SetMessage(10391, "Drive {0}:   Used: {1}   Files: {2}   Folders: {3}   Time: {4} s", "ドライブ {0}:　使用量：{1}　ファイル：{2}　フォルダー：{3}　時間：{4} 秒");
+			Lib.Messages.SetMessage(10392, "New", "新規");
+			// Save and open dialogs: workbook or tab-separated text.
+			Lib.Messages.SetMessage(10393, "Excel workbook (*.xlsx)|*.xlsx|Tab-separated text (*.tsv)|*.tsv", "Excel ブック (*.xlsx)|*.xlsx|タブ区切りテキスト (*.tsv)|*.tsv");
+			Lib.Messages.SetMessage(10394, "Saved: ", "保存しました：");
+			Lib.Messages.SetMessage(10395, "Path", "パス");
+			Lib.Messages.SetMessage(10396, "Size (bytes)", "サイズ（バイト）");
+			Lib.Messages.SetMessage(10397, "Level", "階層");
+			// {0} file compared with, {1} its scan time, {2} change of the whole drive.
+			Lib.Messages.SetMessage(10398, "Compared with: {0} (scanned {1})   Change of the drive: {2}", "比較：{0}（{1} のスキャン）　ドライブの増減：{2}");
+			Lib.Messages.SetMessage(10399, "The previous result could not be read.", "前回の結果を読み込めませんでした。");
+			Lib.Messages.SetMessage(10400, "Copy", "コピー");
+			Lib.Messages.SetMessage(10401, "Select All", "すべて選択");
+			Lib.Messages.SetMessage(10402, "Zoom In", "拡大");
+			Lib.Messages.SetMessage(10403, "Zoom Out", "縮小");
+			Lib.Messages.SetMessage(10404, "Zoom 100%", "100% に戻す");
+
+			// Password-protected files
+			Lib.Messages.SetMessage(10405, "Password-Protected Files", "パスワード付きファイル");
+			Lib.Messages.SetMessage(10406, "Searches a folder and its subfolders for files protected by a password (Office documents, PDF, ZIP). The files are only read, never changed. Offline files are skipped.", "フォルダーとその下のフォルダーから、パスワードで保護されたファイル（Office 文書、PDF、ZIP）を探します。ファイルは読むだけで、変更しません。オフラインのファイルは飛ばします。");
+			Lib.Messages.SetMessage(10407, "Folder", "フォルダー");
+			Lib.Messages.SetMessage(10409, "Show only protected files (and files that could not be judged)", "パスワード付き（と判定できなかったもの）だけを表示");
+			Lib.Messages.SetMessage(10411, "Result", "判定");
+			Lib.Messages.SetMessage(10412, "Note", "補足");
+			Lib.Messages.SetMessage(10413, "Modified", "更新日時");
+			Lib.Messages.SetMessage(10414, "Protected", "パスワード付き");
+			Lib.Messages.SetMessage(10415, "Not protected", "なし");
+			Lib.Messages.SetMessage(10416, "Damaged file", "壊れたファイル");
+			Lib.Messages.SetMessage(10417, "Could not be read", "読めない");
+			Lib.Messages.SetMessage(10419, "Specify an existing folder.", "存在するフォルダーを指定してください。");
+			// {0} files checked, {1} protected.
+			Lib.Messages.SetMessage(10423, "Checking... {0} files checked, {1} protected", "調べています…　確認 {0} 件、パスワード付き {1} 件");
+			// {0} checked, {1} protected, {2} unreadable, {3} seconds.
+			Lib.Messages.SetMessage(10424, "Checked: {0}   Protected: {1}   Could not be read: {2}   Time: {3} s", "確認：{0} 件　パスワード付き：{1} 件　読めない：{2} 件　時間：{3} 秒");
+			Lib.Messages.SetMessage(10425, "   Folders that could not be read: {0}", "　読めないフォルダー：{0} 件");
+			Lib.Messages.SetMessage(10426, "   (cancelled)", "　（中断しました）");
+			Lib.Messages.SetMessage(10427, "Size on disk", "ディスク上のサイズ");
+			// {0} size on disk, {1} size.
+			Lib.Messages.SetMessage(10428, "{0} (size {1})", "{0}（サイズ {1}）");
+			Lib.Messages.SetMessage(10429, "Size on disk (bytes)", "ディスク上のサイズ（バイト）");
+
+			// File hash
+			Lib.Messages.SetMessage(10430, "File Hash", "ファイル ハッシュ");
+			Lib.Messages.SetMessage(10431, "Computes the SHA-256 hash of every file in a folder. Compared with a previous result (a saved workbook), it lists files that were changed, added or deleted, also when only the content changed. Online-only files are not read.", "フォルダー内のすべてのファイルの SHA-256 ハッシュを求めます。前回の結果（保存したワークブック）と比べると、変更・追加・削除されたファイルを、内容だけの変更も含めて一覧にします。オンラインのみのファイルは読みません。");
+			Lib.Messages.SetMessage(10432, "Previous result", "前回の結果");
+			Lib.Messages.SetMessage(10434, "Show only changes", "変化があったものだけを表示");
+			Lib.Messages.SetMessage(10435, "Quick (files with the same size and modified time as before are not read again)", "高速（サイズと更新日時が前回と同じファイルは読み直さない）");
+			Lib.Messages.SetMessage(10436, "Same", "同じ");
+			Lib.Messages.SetMessage(10437, "Changed", "変更");
+			Lib.Messages.SetMessage(10438, "Content only changed", "内容だけ変更");
+			Lib.Messages.SetMessage(10439, "Added", "追加");
+			Lib.Messages.SetMessage(10440, "Deleted", "削除");
+			Lib.Messages.SetMessage(10441, "Online only (not read)", "オンラインのみ（読まない）");
+			Lib.Messages.SetMessage(10444, "State", "状態");
+			// {0} files, {1} size read so far.
+			Lib.Messages.SetMessage(10445, "Reading... {0} files, {1}", "読み込んでいます…　{0} 件、{1}");
+			// {0} file compared with, {1} its time, then the counts: changed, content only, added, deleted, same.
+			Lib.Messages.SetMessage(10446, "Compared with: {0} ({1})   Changed: {2}   Content only: {3}   Added: {4}   Deleted: {5}   Same: {6}", "比較：{0}（{1}）　変更：{2}　内容だけ変更：{3}　追加：{4}　削除：{5}　同じ：{6}");
+			// {0} files, {1} size, {2} seconds, {3} unreadable, {4} online only.
+			Lib.Messages.SetMessage(10447, "Files: {0}   Size: {1}   Time: {2} s   Could not be read: {3}   Online only: {4}", "ファイル：{0} 件　サイズ：{1}　時間：{2} 秒　読めない：{3} 件　オンラインのみ：{4} 件");
+			Lib.Messages.SetMessage(10448, "The previous result could not be read.", "前回の結果を読み込めませんでした。");
+
+			// Output tab: password option, tooltips
+			Lib.Messages.SetMessage(10449, "Check password-protected files", "パスワード付きファイルを判定");
+			Lib.Messages.SetMessage(10450, "Marks files protected by a password (Office documents, PDF, ZIP) in the notes column. The files are read, so the output takes longer. Offline files are not read.", "パスワードで保護されたファイル（Office 文書、PDF、ZIP）を備考欄に記します。ファイルを読むため、出力に時間がかかります。オフラインのファイルは読みません。");
+			Lib.Messages.SetMessage(10451, "    Password-protected files: {0}", "　　パスワード付きファイル：{0} 件");
+
+			// User list tooltips
+			Lib.Messages.SetMessage(10452, "Domain: accounts of the domain (Active Directory). Local: accounts of this PC or of the server shown.", "ドメイン：ドメイン（Active Directory）のアカウント。ローカル：この PC または表示中のサーバーのアカウント。");
+			Lib.Messages.SetMessage(10453, "Also list computer accounts.", "コンピューターのアカウントも一覧に含めます。");
+			Lib.Messages.SetMessage(10454, "List groups.", "グループを一覧にします。");
+			Lib.Messages.SetMessage(10455, "List users.", "ユーザーを一覧にします。");
+			Lib.Messages.SetMessage(10456, "List other objects (neither users nor groups).", "その他のオブジェクト（ユーザーでもグループでもないもの）を一覧にします。");
+			Lib.Messages.SetMessage(10457, "List well-known accounts (Everyone, SYSTEM, Authenticated Users, ...).", "Well-Known のアカウント（Everyone、SYSTEM、Authenticated Users など）を一覧にします。");
+			Lib.Messages.SetMessage(10458, "Show the details of each account (description, etc.).", "アカウントごとの詳細（説明など）を表示します。");
+			Lib.Messages.SetMessage(10459, "Show the path (LDAP) of each account.", "アカウントごとのパス（LDAP）を表示します。");
+			Lib.Messages.SetMessage(10460, "Also create the user matrix (the members of each group).", "ユーザマトリックス（グループごとのメンバー）も作ります。");
+			Lib.Messages.SetMessage(10461, "Search only under this OU, written from the top OU with / (e.g. RootOU/SubOU).", "この OU の下だけを探します。上の OU から / で区切って書きます（例：RootOU/SubOU）。");
+			Lib.Messages.SetMessage(10462, "Maximum number of rows to list.", "一覧にする行数の上限です。");
+			Lib.Messages.SetMessage(10463, "The name that the search text is compared with.", "検索の文字を照らし合わせる名前です。");
+
+			// Output tab tooltips
+			Lib.Messages.SetMessage(10464, "Also output files (when off, only folders are output).", "ファイルも出力します（オフのときはフォルダーだけ）。");
+			Lib.Messages.SetMessage(10465, "Output the folder tree in columns, one column per level.", "フォルダーのツリーを、階層ごとに列を分けて出力します。");
+			Lib.Messages.SetMessage(10466, "Output the created and modified times.", "作成日時と更新日時を出力します。");
+			Lib.Messages.SetMessage(10467, "Output the size and the number of files (a folder totals its contents).", "サイズとファイル数を出力します（フォルダーは中身の合計）。");
+			Lib.Messages.SetMessage(10468, "Output the permissions of each account, one column per account.", "アカウントごとの権限を、アカウントごとに列を分けて出力します。");
+			Lib.Messages.SetMessage(10469, "Sort the account columns by account.", "アカウントの列をアカウントの順に並べます。");
+			Lib.Messages.SetMessage(10470, "Add a sheet that lists, for each account, the folders / files on which it has permissions.", "アカウントごとに、権限があるフォルダー・ファイルを並べたシートを加えます。");
+			Lib.Messages.SetMessage(10471, "In the reverse lookup sheet, also list permissions only inherited from the parent folder.", "逆引きのシートに、親フォルダーから引き継いだだけの権限も出します。");
+			Lib.Messages.SetMessage(10472, "Output the share permissions of shared folders.", "共有フォルダーの共有のアクセス許可を出力します。");
+			Lib.Messages.SetMessage(10473, "Add a sheet with the members of the groups that have permissions (user matrix).", "権限があるグループのメンバーのシート（ユーザマトリックス）を加えます。");
+			Lib.Messages.SetMessage(10474, "Deepest folder level to output (the target folder is level 1).", "出力するフォルダーの最も深い階層です（対象のフォルダーが 1）。");
+
+			// Apply from Excel and migration
+			Lib.Messages.SetMessage(10475, "Apply from Excel", "Excel から反映");
+			Lib.Messages.SetMessage(10476, "Account", "アカウント");
+			Lib.Messages.SetMessage(10477, "Kind", "種別");
+			Lib.Messages.SetMessage(10478, "Before", "変更前");
+			Lib.Messages.SetMessage(10479, "After", "変更後");
+			// {0} rows, {1} accounts, {2} changes.
+			Lib.Messages.SetMessage(10480, "Rows: {0}   Accounts: {1}   Changes: {2}", "行：{0}　アカウント：{1}　変更：{2} 件");
+			Lib.Messages.SetMessage(10481, "Result", "結果");
+			Lib.Messages.SetMessage(10482, "Add", "追加");
+			Lib.Messages.SetMessage(10483, "Change", "変更");
+			Lib.Messages.SetMessage(10484, "Remove", "削除");
+			Lib.Messages.SetMessage(10485, "The cell cannot be read: {0}", "セルを読めません：{0}");
+			Lib.Messages.SetMessage(10486, "The account was not found.", "アカウントが見つかりません。");
+			Lib.Messages.SetMessage(10487, "Generic rights cannot be applied.", "汎用の権限（GENERIC）は反映できません。");
+			Lib.Messages.SetMessage(10488, "The file or folder was not found: ", "ファイルまたはフォルダーが見つかりません：");
+			Lib.Messages.SetMessage(10489, "Skipped: the permissions were changed after the check.", "飛ばしました：照合の後に権限が変わっています。");
+			Lib.Messages.SetMessage(10490, "Applied", "反映しました");
+			Lib.Messages.SetMessage(10491, "Applied, but the permissions now differ: ", "反映しましたが、権限が違っています：");
+			Lib.Messages.SetMessage(10492, "Error: ", "エラー：");
+			Lib.Messages.SetMessage(10493, "Not selected", "選択なし");
+			Lib.Messages.SetMessage(10494, "Error", "エラー");
+			Lib.Messages.SetMessage(10495, "Reads an authority output (xlsx) whose permission cells were edited and lists how it differs from the current permissions. The selected differences are applied to the folders / files. Only permissions set directly are changed.", "権限のセルを編集した権限出力（xlsx）を読み、今の権限との違いを一覧にします。選んだ違いをフォルダー・ファイルに反映します。変えるのは直接設定された権限だけです。");
+			Lib.Messages.SetMessage(10496, "Edited authority output", "編集した権限出力");
+			Lib.Messages.SetMessage(10498, "Apply...", "反映...");
+			// Same four-digit confirmation as 10236. {0} is the number of selected changes.
+			Lib.Messages.SetMessage(10499, "The {0} selected changes will be written to the actual folders / files.\r\n\r\nThis cannot be undone. To continue, enter the 4-digit number below.", "選んだ {0} 件の変更を、実際のフォルダー・ファイルに書き込みます。\r\n\r\n元に戻せません。続ける場合は、下の 4 桁の番号を入力してください。");
+			// {0} applied, {1} not applied, {2} report file.
+			Lib.Messages.SetMessage(10500, "Applied: {0}   Not applied: {1}   The report was saved: {2}", "反映：{0} 件　反映しなかった：{1} 件　レポートを保存しました：{2}");
+			Lib.Messages.SetMessage(10501, "Output date of the workbook: {0}", "ワークブックの出力日時：{0}");
+			Lib.Messages.SetMessage(10502, "Checking... {0} / {1}", "照合しています…　{0} / {1}");
+			Lib.Messages.SetMessage(10503, "Applying... {0} / {1}", "反映しています…　{0} / {1}");
+
+			// File list shortcut menu
+			Lib.Messages.SetMessage(10504, "New Folder", "新しいフォルダー");
+			Lib.Messages.SetMessage(10505, "Rename", "名前の変更");
+			Lib.Messages.SetMessage(10506, "Delete", "削除");
+			Lib.Messages.SetMessage(10513, "Folders and files cannot be created, renamed or deleted in batch mode.", "バッチ処理モードでは、フォルダー・ファイルの作成・名前の変更・削除はできません。");
+
+			Lib.Messages.SetMessage(10515, "Migration (Apply to Another Folder)", "移行（別のフォルダーへ反映）");
+			Lib.Messages.SetMessage(10516, "Applies the permissions of an authority output (xlsx) taken at the source to the same folders / files under the target folder. Domains can be replaced through the map (one \"old -> new\" per line).", "移行元で取った権限出力（xlsx）の権限を、移行先フォルダーの下の同じフォルダー・ファイルに反映します。ドメインは対応表で置き換えられます（1 行に「旧 -> 新」を 1 つ）。");
+			Lib.Messages.SetMessage(10517, "Source folder", "移行元フォルダー");
+			Lib.Messages.SetMessage(10518, "Target folder", "移行先フォルダー");
+			Lib.Messages.SetMessage(10519, "Domain map\r\n(old -> new,\r\none per line)", "ドメインの対応\r\n（旧 -> 新、\r\n1 行に 1 つ）");
+			Lib.Messages.SetMessage(10520, "Also apply inheritance on / off", "継承の有無も反映する");
+			Lib.Messages.SetMessage(10521, "(Inheritance)", "（継承）");
+			Lib.Messages.SetMessage(10522, "Inherited", "継承あり");
+			Lib.Messages.SetMessage(10523, "Not inherited", "継承なし");
+			Lib.Messages.SetMessage(10524, "The target folder was not found: ", "移行先フォルダーが見つかりません：");
+			Lib.Messages.SetMessage(10525, "Inheritance", "継承");
+			Lib.Messages.SetMessage(10526, "After (target)", "変更後（移行先）");
+			Lib.Messages.SetMessage(10531, "Risk Check", "リスクチェック");
+			Lib.Messages.SetMessage(10552, "Skipped: inheritance is not turned off, because other changes of this folder / file are not applied.", "飛ばしました：このフォルダー・ファイルのほかの変更を反映しないため、継承をやめません。");
+			Lib.Messages.SetMessage(10554, "Confirm applying", "反映する前の確認");
+
+			// Change history
+			Lib.Messages.SetMessage(10555, "Change History", "変更履歴");
+			// {0} is the log folder.
+			Lib.Messages.SetMessage(10556, "Lists the changes of permissions that FAD recorded (FADEventlog_*.tsv in {0}). They are recorded while Tool > Event Log(Text) is on.", "FAD が記録した権限の変更を一覧にします（{0} の FADEventlog_*.tsv）。「ツール」>「イベントログ(テキスト)」がオンの間に記録されます。");
+			Lib.Messages.SetMessage(10557, "Filter (text)", "絞り込み（文字）");
+			Lib.Messages.SetMessage(10558, "Period", "期間");
+			Lib.Messages.SetMessage(10559, "Last {0} days", "過去 {0} 日");
+			Lib.Messages.SetMessage(10560, "All", "すべて");
+			Lib.Messages.SetMessage(10561, "Failures only", "失敗のみ");
+			Lib.Messages.SetMessage(10562, "Reload", "再読み込み");
+			Lib.Messages.SetMessage(10563, "Time", "日時");
+			Lib.Messages.SetMessage(10564, "User", "ユーザー");
+			Lib.Messages.SetMessage(10565, "Operation", "操作");
+			Lib.Messages.SetMessage(10566, "Target", "対象");
+			Lib.Messages.SetMessage(10567, "Detail", "詳細");
+			Lib.Messages.SetMessage(10568, "Computer", "コンピューター");
+			Lib.Messages.SetMessage(10569, "No change history was found.", "変更履歴はありません。");
+			// {0} shown, {1} loaded, {2} log files.
+			Lib.Messages.SetMessage(10570, "Shown: {0} / {1}   (log files: {2})", "表示：{0} / {1} 件　（ログファイル：{2}）");
+
+			// Output history
+			Lib.Messages.SetMessage(10571, "Output History", "出力履歴");
+			Lib.Messages.SetMessage(10572, "The authority outputs of the Output tab are kept for each target folder. Compare the latest with the one before, or select two and compare them (audit report).", "「出力」タブの権限出力を、対象のフォルダーごとに残しています。最新と 1 つ前を比べるか、2 つを選んで比べます（監査レポート）。");
+			Lib.Messages.SetMessage(10573, "Target", "対象");
+			Lib.Messages.SetMessage(10574, "Output time", "出力日時");
+			Lib.Messages.SetMessage(10575, "Size", "サイズ");
+			Lib.Messages.SetMessage(10576, "File", "ファイル");
+			Lib.Messages.SetMessage(10577, "Open", "開く");
+			Lib.Messages.SetMessage(10578, "Compare with the previous", "1 つ前と比べる");
+			Lib.Messages.SetMessage(10579, "Compare the two selected", "選んだ 2 つを比べる");
+			Lib.Messages.SetMessage(10580, "Open the folder", "フォルダーを開く");
+			Lib.Messages.SetMessage(10581, "Keep", "残す数");
+			Lib.Messages.SetMessage(10582, "outputs for each target (0: none are kept)", "件（対象ごと。0 のときは残さない）");
+			Lib.Messages.SetMessage(10583, "Folder", "保存先");
+			Lib.Messages.SetMessage(10584, "Browse...", "参照...");
+			Lib.Messages.SetMessage(10585, "No outputs are kept yet. One is kept each time the Output tab creates an authority output.", "残している出力はまだありません。「出力」タブで権限出力を作るたびに残します。");
+			Lib.Messages.SetMessage(10586, "Select two outputs to compare.", "比べる出力を 2 つ選んでください。");
+			Lib.Messages.SetMessage(10587, "Kept in the output history: ", "出力履歴に残しました：");
+			// {0} target folder, {1} number of outputs, {2} latest time.
+			Lib.Messages.SetMessage(10588, "{0}   ({1} outputs, latest {2})", "{0}　（{1} 件、最新 {2}）");
+			Lib.Messages.SetMessage(10589, "Settings", "設定");
+
+			// Editing permission cells of the output
+			Lib.Messages.SetMessage(10590, "Apply Edited Permissions...", "編集した権限を反映...");
+			Lib.Messages.SetMessage(10591, "Double-click a permission cell of the FAD sheet to edit it, then apply the edits to the actual folders / files with this button.", "FAD シートの権限のセルをダブルクリックして編集し、このボタンで実際のフォルダー・ファイルに反映します。");
+			Lib.Messages.SetMessage(10592, "Edit Permissions", "権限の編集");
+			Lib.Messages.SetMessage(10593, "Path", "パス");
+			Lib.Messages.SetMessage(10594, "Account", "アカウント");
+			Lib.Messages.SetMessage(10595, "Inherited", "継承分");
+			Lib.Messages.SetMessage(10596, "None", "なし");
+			Lib.Messages.SetMessage(10597, "Permissions set directly", "直接設定する権限");
+			Lib.Messages.SetMessage(10598, "Type", "種類");
+			Lib.Messages.SetMessage(10599, "Permissions", "権限");
+			Lib.Messages.SetMessage(10600, "Apply onto", "適用先");
+			Lib.Messages.SetMessage(10601, "Add", "追加");
+			Lib.Messages.SetMessage(10602, "Delete", "削除");
+			Lib.Messages.SetMessage(10603, "Cell after editing", "編集後のセル");
+			Lib.Messages.SetMessage(10604, "The permission cell cannot be read: ", "権限のセルを読めません：");
+			// {0} is the number of edited cells.
+			Lib.Messages.SetMessage(10605, "Apply Edited Permissions ({0})...", "編集した権限を反映（{0}）...");
+			Lib.Messages.SetMessage(10606, "The output is over the Excel limit, so the edits cannot be applied.", "出力が Excel の上限を超えているため、編集を反映できません。");
+			Lib.Messages.SetMessage(10607, "The edited permissions were applied. Output again to see the current state.", "編集した権限を反映しました。今の状態を確かめるには、もう一度出力してください。");
+			// {0} is the rights in cell notation.
+			Lib.Messages.SetMessage(10608, "Special ({0})", "特殊（{0}）");
+			Lib.Messages.SetMessage(10609, "After (edited)", "変更後（編集）");
+			Lib.Messages.SetMessage(10610, "Applying permissions from Excel is a feature of the Enterprise Edition.", "Excel からの権限の反映は、エンタープライズ版の機能です。");
+			// Console progress: {0} is the percentage done.
+			Lib.Messages.SetMessage(10611, "  ({0}%)", "（{0}%）");
+			Lib.Messages.SetMessage(10615, "Share permissions can be shown only for a shared folder.", "共有のアクセス許可は、共有フォルダーでだけ表示できます。");
+			Lib.Messages.SetMessage(10617, "(Unknown)", "（不明）");
+			Lib.Messages.SetMessage(10618, "Owner:", "所有者：");
+			Lib.Messages.SetMessage(11008, "No permission cells have been edited. Double-click a permission cell of the FAD sheet to edit it.", "編集した権限のセルがありません。FAD シートの権限のセルをダブルクリックして編集してください。");
+			Lib.Messages.SetMessage(11009, "   Rows without permission data were skipped: {0}", "　権限の情報がない行は飛ばしました：{0} 行");
+			// {0} permissions to remove, {1} selected changes.
+			Lib.Messages.SetMessage(11010, "{0} permissions will be removed by the {1} selected changes.\r\nIs the edited workbook correct? Do you want to continue?", "選んだ {1} 件の変更で、{0} 件の権限を取り除きます。\r\n編集したワークブックは正しいですか？続けますか？");
+			Lib.Messages.SetMessage(11011, "This row was output without permission data (limit of the free edition), so its permissions cannot be edited.", "この行は権限の情報なしで出力されたため（無料版の制限）、権限を編集できません。");
         }
     }
 }

@@ -22,7 +22,7 @@ using System.Windows.Forms;
 using System.Management;
 
 using PID;
-using PID.PIDCore;
+using static PID.PIDCore;
 
 using FileAuthorityDesigner.Core;
 using FileAuthorityDesigner.Lib;

@@ -8,7 +8,7 @@ using FileAuthorityDesigner.Lib;
 using FileAuthorityDesigner.Lib.UI;
 using System.Net.NetworkInformation;
 using System.Linq;
-using PID.PIDCore;
+using static PID.PIDCore;
 
 
 namespace FileAuthorityDesigner

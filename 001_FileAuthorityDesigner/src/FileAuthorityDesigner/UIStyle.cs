@@ -49,8 +49,8 @@ namespace FileAuthorityDesigner
         try
         {
           // FontFamily throws ArgumentException for a font that is not installed, so the next name
-          // is tried.
-          using(FontFamily fontFamily = new FontFamily(strName))
+          // is tried. The family is not disposed: the returned Font keeps using it.
+          FontFamily fontFamily = new FontFamily(strName);
           {
             font = new Font(fontFamily, sizeInPoints, style);
             break;

@@ -4,7 +4,7 @@
  */
 using System;
 using MultiCommon;
-using PIDCore;
+using static PID.PIDCore;
 using FileAuthorityDesigner.Lib;
 
 namespace PID
