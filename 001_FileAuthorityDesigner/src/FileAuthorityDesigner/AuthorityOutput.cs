@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using FileAuthorityDesigner.Lib;
-using SpreadsheetGear;
+using FileAuthorityDesigner.Xlsx;
 
 namespace FileAuthorityDesigner
 {
@@ -56,6 +56,10 @@ namespace FileAuthorityDesigner
 
         private const int ROW_OMITINHERITED = 3;
 
+        /// <summary>the cell holding the incomplete mark (MarkIncomplete)</summary>
+        private const int ROW_INCOMPLETE = 4;
+        private const int COL_INCOMPLETE = 54;
+
         public const string INHERITANCEFLG_DIFF = "Diff";
 
         public const string INHERITANCEFLG_NINF = "NInf";
@@ -88,6 +92,9 @@ namespace FileAuthorityDesigner
         /// <summary>whether the output was written with inherited permissions omitted</summary>
         public bool IsOmitInherited;
 
+        /// <summary>the incomplete mark of the output ("" when it is complete)</summary>
+        public string IncompleteMark = "";
+
         /// <summary>the Root (the top row object) of the output</summary>
         public string Root
         {
@@ -112,10 +119,10 @@ namespace FileAuthorityDesigner
 
             string strPath = strFilePath;
 
-            IWorkbook workbook = Factory.GetWorkbook( strPath );
+            XWorkbook workbook = XlsxReader.Read( strPath );
 
-            IWorksheet worksheet = null;
-            foreach ( IWorksheet ws in workbook.Worksheets )
+            XSheet worksheet = null;
+            foreach ( XSheet ws in workbook.Worksheets )
             {
                 if ( ws.Name == "FAD" )
                 {
@@ -130,6 +137,8 @@ namespace FileAuthorityDesigner
 
             // the output date
             object objOutputDate = worksheet.Cells[ROW_OUTPUTDATE, COL_OUTPUTDATE].Value;
+            // A date cell is read back as a DateTime.
+            if ( objOutputDate is DateTime ) objOutputDate = ( (DateTime)objOutputDate ).ToOADate();
             // Excel stores dates as OLE Automation serial numbers. A text or empty cell leaves
             // OutputDate as "".
             if ( objOutputDate is double )
@@ -139,12 +148,11 @@ namespace FileAuthorityDesigner
 
             // the IsOmitInherited flag (an empty cell reads as false)
             output.IsOmitInherited = ToText( worksheet.Cells[3, 53].Value ) != "";
+            output.IncompleteMark = ToText( worksheet.Cells[ROW_INCOMPLETE, COL_INCOMPLETE].Value );
 
-            IRange usedRange = worksheet.UsedRange;
-            // UsedRange need not start at row 0, so the last index is Row + RowCount - 1. For
-            // example, Row 0 and RowCount 120 give 119.
-            int nLastRow = usedRange.Row + usedRange.RowCount - 1;
-            int nLastColumn = usedRange.Column + usedRange.ColumnCount - 1;
+            // The used range starts at row 0: the last row and the last column holding a cell.
+            int nLastRow = worksheet.RowCount - 1;
+            int nLastColumn = LastColumn( worksheet );
 
             // the account columns
             Dictionary<int, string> accountColumns = new Dictionary<int, string>();
@@ -153,7 +161,7 @@ namespace FileAuthorityDesigner
             int nLastAccountColumn = COL_INHERITANCEFLG;
             if ( nLastColumn >= COL_AUTHORITY )
             {
-                object[,] accountNames = (object[,])worksheet.Cells[ROW_ACCOUNTNAME, COL_AUTHORITY, ROW_ACCOUNTNAME, nLastColumn].Value;
+                object[,] accountNames = Values( worksheet, ROW_ACCOUNTNAME, COL_AUTHORITY, ROW_ACCOUNTNAME, nLastColumn );
                 for ( int k = 0; k <= accountNames.GetUpperBound( 1 ); k++ )
                 {
                     string account = ToText( accountNames[0, k] );
@@ -189,9 +197,9 @@ namespace FileAuthorityDesigner
                 // 8..4500 are read as 8-2007, 2008-4007 and 4008-4500.
                 int i2 = Math.Min( nLastRow, i + READ_ROWS - 1 );
 
-                object[,] values = (object[,])worksheet.Cells[i, COL_FULLPATH, i2, COL_INHERITANCEFLG].Value;
+                object[,] values = Values( worksheet, i, COL_FULLPATH, i2, COL_INHERITANCEFLG );
                 object[,] authoritys = ( nLastAccountColumn >= COL_AUTHORITY )
-                    ? (object[,])worksheet.Cells[i, COL_AUTHORITY, i2, nLastAccountColumn].Value
+                    ? Values( worksheet, i, COL_AUTHORITY, i2, nLastAccountColumn )
                     : null;
 
                 for ( int r = 0; r <= i2 - i; r++ )
@@ -239,6 +247,74 @@ namespace FileAuthorityDesigner
             }
 
             return output;
+        }
+
+        /// <summary>
+        /// the values of a block of cells, indexed from 0
+        /// </summary>
+        private static object[,] Values( XSheet sheet, int nRow1, int nColumn1, int nRow2, int nColumn2 )
+        {
+            object[,] values = new object[nRow2 - nRow1 + 1, nColumn2 - nColumn1 + 1];
+            for ( int r = nRow1; r <= nRow2; r++ )
+            {
+                XRow row = sheet.GetRow( r );
+                for ( int c = nColumn1; row != null && c <= nColumn2; c++ )
+                {
+                    values[r - nRow1, c - nColumn1] = row.GetValue( c );
+                }
+            }
+            return values;
+        }
+
+        /// <summary>
+        /// the last column holding a cell on any row (-1 for an empty sheet)
+        /// </summary>
+        private static int LastColumn( XSheet sheet )
+        {
+            int nLast = -1;
+            for ( int r = 0; r < sheet.RowCount; r++ )
+            {
+                XRow row = sheet.GetRow( r );
+                if ( row != null && row.Count > 0 )
+                {
+                    nLast = Math.Max( nLast, row.ColumnAt( row.Count - 1 ) );
+                }
+            }
+            return nLast;
+        }
+
+        /// <summary>
+        /// A path typed in a box or read from a cell, as text: trimmed, "" for none.
+        /// </summary>
+        public static string ToPathText( object value )
+        {
+            return ToText( value );
+        }
+
+        /// <summary>
+        /// The mark for an output whose rows may lack permission data: when permissions were
+        /// output and the run stopped early, or went past the free edition's limit. "" for a
+        /// complete output.
+        /// </summary>
+        public static string IncompleteMarkFor( bool IsAuthorityChecked, bool IsAuthorityOutput, bool LicencePassed, bool IsIncomplete )
+        {
+            if ( !( IsAuthorityChecked && IsAuthorityOutput ) )
+            {
+                return "";
+            }
+            if ( IsIncomplete )
+            {
+                return "Incomplete:Stopped";
+            }
+            return LicencePassed ? "" : "Incomplete:Licence";
+        }
+
+        /// <summary>
+        /// Writes the incomplete mark into the header of the FAD sheet, where Load reads it back.
+        /// </summary>
+        public static void MarkIncomplete( XSheet sheet, string strMark )
+        {
+            sheet.Cells[ROW_INCOMPLETE, COL_INCOMPLETE].Value = strMark;
         }
 
         /// <summary>

@@ -33,6 +33,9 @@ namespace FileAuthorityDesigner
         public int Column;
         public SortOrder Order = SortOrder.Ascending;
 
+        /// <summary>shlwapi and user32 exist only on Windows; elsewhere the same order is computed here.</summary>
+        private static readonly bool s_IsWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
         [DllImport("shlwapi.dll", CharSet = CharSet.Unicode)]
         private static extern int StrCmpLogicalW(string x, string y);
 
@@ -78,9 +81,38 @@ namespace FileAuthorityDesigner
                 default: order = 0; break;
             }
             // StrCmpLogicalW orders "file2" before "file10", as Explorer does.
-            if (order == 0) order = StrCmpLogicalW(itemX.Text, itemY.Text);
+            if (order == 0) order = s_IsWindows ? StrCmpLogicalW(itemX.Text, itemY.Text) : CompareLogical(itemX.Text, itemY.Text);
 
             return Order == SortOrder.Descending ? -order : order;
+        }
+
+        /// <summary>
+        /// The order of StrCmpLogicalW: runs of digits compare by their value, the rest ignoring
+        /// case, so "file2" comes before "file10".
+        /// </summary>
+        internal static int CompareLogical(string x, string y)
+        {
+            int i = 0, j = 0;
+            while (i < x.Length && j < y.Length)
+            {
+                if (char.IsDigit(x[i]) && char.IsDigit(y[j]))
+                {
+                    int nStartX = i, nStartY = j;
+                    while (i < x.Length && char.IsDigit(x[i])) i++;
+                    while (j < y.Length && char.IsDigit(y[j])) j++;
+                    string strX = x.Substring(nStartX, i - nStartX).TrimStart('0'), strY = y.Substring(nStartY, j - nStartY).TrimStart('0');
+                    int n = strX.Length != strY.Length ? strX.Length.CompareTo(strY.Length) : string.CompareOrdinal(strX, strY);
+                    if (n != 0) return n;
+                }
+                else
+                {
+                    int n = string.Compare(x, i, y, j, 1, StringComparison.CurrentCultureIgnoreCase);
+                    if (n != 0) return n;
+                    i++;
+                    j++;
+                }
+            }
+            return (x.Length - i).CompareTo(y.Length - j);
         }
 
         /// <summary>
@@ -103,6 +135,7 @@ namespace FileAuthorityDesigner
         /// </summary>
         public void ShowSortIcon(ListView listView)
         {
+            if (!s_IsWindows) return;
             var hHeader = SendMessage(listView.Handle, LVM_GETHEADER, IntPtr.Zero, IntPtr.Zero);
             if (hHeader == IntPtr.Zero) return;
             for (int i = 0; i < listView.Columns.Count; i++) {

@@ -114,6 +114,12 @@ namespace FileAuthorityDesigner.Xlsx
         private static extern int SelectClipRgn(IntPtr hdc, IntPtr hrgn);
         #endregion
 
+        /// <summary>
+        /// gdi32 and user32 exist only on Windows; elsewhere the text is measured and drawn through
+        /// TextRenderer, and no HDC or HFont is ever taken.
+        /// </summary>
+        private static readonly bool s_IsWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
         private readonly Graphics m_g;
         private readonly GdiFontCache m_fonts;
         private IntPtr m_hdc = IntPtr.Zero;
@@ -177,6 +183,8 @@ namespace FileAuthorityDesigner.Xlsx
         /// </summary>
         public int MeasureWidth(string strText, Font font)
         {
+            if (!s_IsWindows)
+                return TextRenderer.MeasureText(this.m_g, strText, font, Size.Empty, TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix | TextFormatFlags.NoPadding).Width;
             IntPtr hdc = this.Hdc;
             IntPtr hSelectedFont = SelectObject(hdc, this.m_fonts.Get(font));
             RECT rc = new RECT();
@@ -194,6 +202,21 @@ namespace FileAuthorityDesigner.Xlsx
         /// </summary>
         public void Draw(string strText, Font font, Rectangle bounds, Rectangle clip, Color color, TextFormatFlags flags)
         {
+            if (!s_IsWindows)
+            {
+                // The clip replaces the Graphics' own clip for this text only, as on Windows.
+                System.Drawing.Drawing2D.GraphicsState state = this.m_g.Save();
+                try
+                {
+                    this.m_g.SetClip(clip);
+                    TextRenderer.DrawText(this.m_g, strText, font, bounds, color, flags | TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix);
+                }
+                finally
+                {
+                    this.m_g.Restore(state);
+                }
+                return;
+            }
             IntPtr hdc = this.Hdc;
             // Saves per call so the clip intersection, font and color don't pile up across calls;
             // the restore in finally runs even if a call throws.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 
 namespace FileAuthorityDesigner.Xlsx
 {
@@ -8,8 +9,11 @@ namespace FileAuthorityDesigner.Xlsx
 	/// </summary>
 	public class XSheet
 	{
-		/// <summary>シートが持つ最大行数</summary>
+		/// <summary>エクセルのシートの最大行数。これを超えるワークブックはテキストで保存します。</summary>
 		public const int MAX_ROWS = 1048576;
+
+		/// <summary>シートが持てる最大行数（画面表示の上限と同じ）</summary>
+		public const int MAX_SHEET_ROWS = 100000000;
 
 		/// <summary>シートが持つ最大列数</summary>
 		public const int MAX_COLUMNS = 16384;
@@ -35,6 +39,12 @@ namespace FileAuthorityDesigner.Xlsx
 		/// <summary>既定の行の高さ</summary>
 		public double DefaultRowHeight = 13.5;
 
+		/// <summary>スクロール位置とウィンドウ枠の固定</summary>
+		public readonly XWindowInfo WindowInfo;
+
+		/// <summary>シート内へのハイパーリンク一覧</summary>
+		public readonly List<XHyperlink> Hyperlinks = new List<XHyperlink>();
+
 		/// <summary>シートが持つ行一覧</summary>
 		private readonly List<XRow> m_rows = new List<XRow> { };
 
@@ -45,6 +55,7 @@ namespace FileAuthorityDesigner.Xlsx
 		{
 			Workbook = workbook;
 			Name = strName;
+			WindowInfo = new XWindowInfo(this);
 		}
 
 		/// <summary>行数を取得します</summary>
@@ -68,7 +79,7 @@ namespace FileAuthorityDesigner.Xlsx
 		/// <returns>シートの行</returns>
 		public XRow GetOrAddRow(int nRow)
 		{
-			if (nRow < 0 || nRow >= MAX_ROWS)
+			if (nRow < 0 || nRow >= MAX_SHEET_ROWS)
 				throw new ArgumentOutOfRangeException("nRow", nRow, "row");
 
 			// The list is padded with nulls so the list index equals the row index. Creating row
@@ -426,10 +437,13 @@ namespace FileAuthorityDesigner.Xlsx
 			set
 			{
 				// Writes every cell in the range, and setting null removes values. On Cells this
-				// visits all MAX_ROWS × MAX_COLUMNS positions.
+				// visits all MAX_ROWS × MAX_COLUMNS positions. A two-dimensional array is spread
+				// over the range from its top-left cell; cells beyond the array are cleared.
+				var array = value as object[,];
 				for (int i = Row1; i <= Row2; i++)
 					for (int j = Column1; j <= Column2; j++)
-						Sheet.SetValue(i, j, value);
+						Sheet.SetValue(i, j, array == null ? value
+							: i - Row1 < array.GetLength(0) && j - Column1 < array.GetLength(1) ? array[i - Row1, j - Column1] : null);
 			}
 		}
 
@@ -480,5 +494,217 @@ namespace FileAuthorityDesigner.Xlsx
 			get { return Sheet.Workbook.Styles.IsBold(Sheet.GetStyle(Row1, Column1)); }
 			set { ChangeStyle(new XStyleChange { Bold = value }); }
 		}
+
+		/// <summary>範囲左上を基準にしたセルを取得します</summary>
+		public XRange this[int nRow, int nColumn]
+		{
+			get { return new XRange(Sheet, Row1 + nRow, Column1 + nColumn, Row1 + nRow, Column1 + nColumn); }
+		}
+
+		/// <summary>範囲左上を基準にした範囲を取得します</summary>
+		public XRange this[int nRow1, int nColumn1, int nRow2, int nColumn2]
+		{
+			get { return new XRange(Sheet, Row1 + nRow1, Column1 + nColumn1, Row1 + nRow2, Column1 + nColumn2); }
+		}
+
+		/// <summary>フォント</summary>
+		public XFont Font { get { return new XFont(this); } }
+
+		/// <summary>塗りつぶし</summary>
+		public XInterior Interior { get { return new XInterior(this); } }
+
+		/// <summary>罫線</summary>
+		public XBorders Borders { get { return new XBorders(this); } }
+
+		/// <summary>左上のセルの表示形式を取得/設定します</summary>
+		public string NumberFormat
+		{
+			get { return Sheet.Workbook.Styles.Get(Sheet.GetStyle(Row1, Column1)).NumberFormat; }
+			set { ChangeStyle(new XStyleChange { NumberFormat = value }); }
+		}
+
+		/// <summary>左上のセルの横位置を取得/設定します</summary>
+		public XHAlign HorizontalAlignment
+		{
+			get
+			{
+				string str = Sheet.Workbook.Styles.Get(Sheet.GetStyle(Row1, Column1)).Horizontal;
+				return str == "left" ? XHAlign.Left : str == "center" ? XHAlign.Center : str == "right" ? XHAlign.Right : XHAlign.General;
+			}
+			set { ChangeStyle(new XStyleChange { HorizontalAlignment = value.ToString().ToLowerInvariant() }); }
+		}
+
+		/// <summary>範囲の列の幅（文字数）を取得/設定します</summary>
+		public double ColumnWidth
+		{
+			get
+			{
+				var column = Sheet.FindColumn(Column1);
+				return column != null ? column.Width : 8.43;
+			}
+			set
+			{
+				for (int j = Column1; j <= Column2; j++)
+				{
+					var column = Sheet.FindColumn(j);
+					if (column == null)
+					{
+						column = new XColumn { Min = j, Max = j, Style = -1 };
+						Sheet.Columns.Add(column);
+					}
+					else if (column.Min != j || column.Max != j)
+					{
+						// A wider range is split around j, so that the col elements never overlap.
+						Sheet.Columns.Remove(column);
+						if (column.Min < j) Sheet.Columns.Add(new XColumn { Min = column.Min, Max = j - 1, Width = column.Width, Style = column.Style, Hidden = column.Hidden });
+						if (column.Max > j) Sheet.Columns.Add(new XColumn { Min = j + 1, Max = column.Max, Width = column.Width, Style = column.Style, Hidden = column.Hidden });
+						column = new XColumn { Min = j, Max = j, Style = column.Style, Hidden = column.Hidden };
+						Sheet.Columns.Add(column);
+					}
+					column.Width = value;
+				}
+			}
+		}
+
+		/// <summary>範囲の行全体</summary>
+		public XRange EntireRow { get { return new XRange(Sheet, Row1, 0, Row2, XSheet.MAX_COLUMNS - 1); } }
+
+		/// <summary>範囲の行の値と Style をクリアします（行全体の範囲のとき）。それ以外はセルの値だけをクリアします。</summary>
+		public void ClearContents()
+		{
+			if (Column1 == 0 && Column2 == XSheet.MAX_COLUMNS - 1)
+			{
+				for (int i = Row1; i <= Row2; i++)
+					Sheet.ClearRow(i);
+			}
+			else
+				Value = null;
+		}
+
+		/// <summary>この範囲にオートフィルターを設定します</summary>
+		public void AutoFilter()
+		{
+			Sheet.AutoFilter = this;
+		}
+
+		/// <summary>この範囲のシートをアクティブにします</summary>
+		public void Select()
+		{
+			Sheet.Workbook.ActiveSheet = Sheet;
+		}
+	}
+
+	/// <summary>範囲のフォント</summary>
+	public sealed class XFont
+	{
+		private readonly XRange m_range;
+		internal XFont(XRange range) { m_range = range; }
+
+		public bool Bold
+		{
+			get { return m_range.Bold; }
+			set { m_range.Bold = value; }
+		}
+
+		public XUnderline Underline
+		{
+			get { return m_range.Sheet.Workbook.Styles.Get(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1)).Underline ? XUnderline.Single : XUnderline.None; }
+			set { m_range.ChangeStyle(new XStyleChange { Underline = value != XUnderline.None }); }
+		}
+
+		public Color Color
+		{
+			get { return m_range.Sheet.Workbook.Styles.GetCellFormat(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1), m_range.Sheet.Workbook.Colors).FontColor; }
+			set { m_range.ChangeStyle(new XStyleChange { FontColor = value }); }
+		}
+	}
+
+	/// <summary>範囲の塗りつぶし</summary>
+	public sealed class XInterior
+	{
+		private readonly XRange m_range;
+		internal XInterior(XRange range) { m_range = range; }
+
+		public Color Color
+		{
+			get { return m_range.Sheet.Workbook.Styles.GetCellFormat(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1), m_range.Sheet.Workbook.Colors).FillColor; }
+			set { m_range.ChangeStyle(new XStyleChange { FillColor = value }); }
+		}
+	}
+
+	/// <summary>範囲の罫線一覧</summary>
+	public sealed class XBorders
+	{
+		private readonly XRange m_range;
+		internal XBorders(XRange range) { m_range = range; }
+
+		public XBorder this[XBordersIndex index] { get { return new XBorder(m_range); } }
+	}
+
+	/// <summary>範囲の下罫線。線の種類と太さから罫線の種類を決めます。</summary>
+	public sealed class XBorder
+	{
+		private readonly XRange m_range;
+		internal XBorder(XRange range) { m_range = range; }
+
+		private string CurrentStyle
+		{
+			get { return m_range.Sheet.Workbook.Styles.Get(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1)).Bottom.Style; }
+		}
+
+		public XLineStyle LineStyle
+		{
+			get { return string.IsNullOrEmpty(CurrentStyle) || CurrentStyle == "none" ? XLineStyle.None : XLineStyle.Continuous; }
+			set { m_range.ChangeStyle(new XStyleChange { BottomBorderStyle = value == XLineStyle.None ? "none" : StyleName(Weight) }); }
+		}
+
+		public XBorderWeight Weight
+		{
+			get { return CurrentStyle == "thick" ? XBorderWeight.Thick : CurrentStyle == "medium" ? XBorderWeight.Medium : XBorderWeight.Thin; }
+			set { m_range.ChangeStyle(new XStyleChange { BottomBorderStyle = StyleName(value) }); }
+		}
+
+		public Color Color
+		{
+			get { return m_range.Sheet.Workbook.Styles.GetCellFormat(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1), m_range.Sheet.Workbook.Colors).Bottom.Color; }
+			set { m_range.ChangeStyle(new XStyleChange { BottomBorderColor = value }); }
+		}
+
+		private static string StyleName(XBorderWeight weight)
+		{
+			return weight == XBorderWeight.Thick ? "thick" : weight == XBorderWeight.Medium ? "medium" : "thin";
+		}
+	}
+
+	/// <summary>シートのスクロール位置とウィンドウ枠の固定</summary>
+	public sealed class XWindowInfo
+	{
+		private readonly XSheet m_sheet;
+		internal XWindowInfo(XSheet sheet) { m_sheet = sheet; }
+
+		/// <summary>表示の先頭の行と列</summary>
+		public int ScrollRow, ScrollColumn;
+
+		/// <summary>ウィンドウ枠の固定に使う行数と列数</summary>
+		public int SplitRows, SplitColumns;
+
+		/// <summary>真にすると SplitRows と SplitColumns でウィンドウ枠を固定します</summary>
+		public bool FreezePanes
+		{
+			get { return m_sheet.FreezeRows > 0 || m_sheet.FreezeColumns > 0; }
+			set
+			{
+				m_sheet.FreezeRows = value ? SplitRows : 0;
+				m_sheet.FreezeColumns = value ? SplitColumns : 0;
+			}
+		}
+	}
+
+	/// <summary>シート内のセルへのハイパーリンク。Location は "#'シート'!A1" の形です。</summary>
+	public sealed class XHyperlink
+	{
+		public int Row;
+		public int Column;
+		public string Location;
 	}
 }

@@ -66,7 +66,7 @@ namespace FileAuthorityDesigner.Xlsx
 				// Sheets are written before styles.xml and sharedStrings.xml because writing cells
 				// adds shared strings and derived date styles that those parts then serialize.
 				for (int i = 0; i < workbook.Sheets.Count; i++)
-					WriteSheet(zip, "xl/worksheets/sheet" + (i + 1) + ".xml", workbook.Sheets[i], i == 0, sharedIndex, sharedStrings, dateStyles);
+					WriteSheet(zip, "xl/worksheets/sheet" + (i + 1) + ".xml", workbook.Sheets[i], i == ActiveIndex(workbook), sharedIndex, sharedStrings, dateStyles);
 				WriteSharedStrings(zip, sharedStrings);
 				WriteBytes(zip, "xl/styles.xml", workbook.Styles.ToBytes());
 				if (workbook.ThemeXml != null)
@@ -244,6 +244,26 @@ namespace FileAuthorityDesigner.Xlsx
 					xml.WriteAttributeString("ref", sheet.AutoFilter.Address);
 					xml.WriteEndElement();
 				}
+
+				// Links inside the workbook ("#'Sheet'!A1") follow autoFilter; links to other
+				// places would need relationships and are not written.
+				bool HasLinks = false;
+				foreach (XHyperlink link in sheet.Hyperlinks)
+				{
+					if (link.Location == null || !link.Location.StartsWith("#", StringComparison.Ordinal))
+						continue;
+					if (!HasLinks)
+					{
+						xml.WriteStartElement("hyperlinks", NS_MAIN);
+						HasLinks = true;
+					}
+					xml.WriteStartElement("hyperlink", NS_MAIN);
+					xml.WriteAttributeString("ref", XlsxRef.Cell(link.Row, link.Column));
+					xml.WriteAttributeString("location", link.Location.Substring(1));
+					xml.WriteEndElement();
+				}
+				if (HasLinks)
+					xml.WriteEndElement();
 
 				xml.WriteEndElement();
 				xml.WriteEndDocument();
@@ -456,6 +476,8 @@ namespace FileAuthorityDesigner.Xlsx
 
 				xml.WriteStartElement("bookViews", NS_MAIN);
 				xml.WriteStartElement("workbookView", NS_MAIN);
+				if (ActiveIndex(workbook) > 0)
+					xml.WriteAttributeString("activeTab", ActiveIndex(workbook).ToString(CultureInfo.InvariantCulture));
 				xml.WriteEndElement();
 				xml.WriteEndElement();
 
@@ -505,6 +527,12 @@ namespace FileAuthorityDesigner.Xlsx
 
 				xml.WriteEndDocument();
 			}
+		}
+
+		/// <summary>アクティブなシートの位置（指定がなければ 0）</summary>
+		private static int ActiveIndex(XWorkbook workbook)
+		{
+			return Math.Max(0, workbook.Sheets.IndexOf(workbook.ActiveSheet));
 		}
 
 		/// <summary>セル参照または範囲を表す絶対参照文字列を取得します</summary>
