@@ -30,6 +30,8 @@ namespace FileAuthorityDesigner.Tests
                     new ErrForm(new[] { "error one" }),
                     new PurchaseDialog(),
                     new PIDWin_RegFormFAD1(),
+                    new LDAP_Password(),
+                    new NTAccountViewer(),
                 };
                 foreach (Form form in forms)
                 {

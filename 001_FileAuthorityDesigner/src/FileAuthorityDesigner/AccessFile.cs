@@ -47,7 +47,7 @@ namespace FileAuthorityDesigner
                         try
                         {
                             // ドメインに参加しているWindows PCのみ動作
-                            if (TorvoLio_API_NetApi32.IsJoinDomain_ThisPC_Machine)
+                            if (NetServers.IsThisPCJoinedToDomain)
                             {
                                 Dictionary<String, String> dcListWk = new Dictionary<string, string>();
 
@@ -197,10 +197,10 @@ namespace FileAuthorityDesigner
             get
             {
                 //サーバ名のない絶対パスを得る
-                String strNetPath = TorvoLio_API_NetApi32.GetNetSharePath(m_strFullPath).strNetFullPath;
+                String strNetPath = NetShares.GetSharePath(m_strFullPath).NetFullPath;
                 // Returned when both the normal lookup and the server fallback fail.
                 String retOwner = (String)"Unknown";
-                String ServerName = (String)TorvoLio_API_NetApi32.GetServerNameFromFullPah(strNetPath).value.ToUpper();
+                String ServerName = (String)NetShares.GetServerName(strNetPath).ToUpper();
                 try  
                 {
                     //取り方の種類によって\\ServerName\を返す場合有り。マスク不能。

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.DirectoryServices;
 
-using Weldaria.Common.Object;
+using FileAuthorityDesigner.Lib;
 
 namespace FileAuthorityDesigner
 {
@@ -20,22 +20,20 @@ namespace FileAuthorityDesigner
                 if (Static_GetThisPC_Shares_Sub == null || IsUseCache == false)
                 {
 
-                    STRUCT_strServerName_Original MachineAccountName = new STRUCT_strServerName_Original();
+                    string MachineAccountName = AccountDirectory.ThisPCMachineName;
 
-                    MachineAccountName.value = TorvoLio_Directory.GetThisPC_Machine_ShortName().value;
-
-                    TorvoLio_API_NetApi32.SHARE_INFO_1[] Shares = TorvoLio_API_NetApi32.EnumNetShares(MachineAccountName);
+                    NetShares.ShareInfo[] Shares = NetShares.Enum(MachineAccountName);
 
 
                     if (Shares != null)
                     {
-                        foreach (TorvoLio_API_NetApi32.SHARE_INFO_1 Share in Shares)
+                        foreach (NetShares.ShareInfo Share in Shares)
                         {
                             // Type 0 is a plain disk share; printer, device, IPC and admin-flagged
                             // entries have other type values and are left out.
-                            if (Share.shi1_type == 0)
+                            if (Share.IsDisk)
                             {
-                                string strShareFolderFullName = TorvoLio_API_NetApi32.NetShareGetInfo_Path(MachineAccountName, Share.shi1_netname);
+                                string strShareFolderFullName = NetShares.GetLocalPath(MachineAccountName, Share.Name);
                                 if (strShareFolderFullName != null)
                                 {
                                     // The table is created only when a share resolves to a path,
@@ -47,14 +45,15 @@ namespace FileAuthorityDesigner
                                     }
                                     // Keys are share names and values local paths; a repeated
                                     // share name keeps the last path.
-                                    strLocalShareFolders[Share.shi1_netname] = strShareFolderFullName;
+                                    strLocalShareFolders[Share.Name] = strShareFolderFullName;
                                 }
                             }
                         }
                     }
+                    Static_GetThisPC_Shares_Sub = strLocalShareFolders;
                 }
 
-                return strLocalShareFolders;
+                return Static_GetThisPC_Shares_Sub;
             }
         }
 
@@ -83,7 +82,7 @@ namespace FileAuthorityDesigner
 
             System.Collections.Hashtable ShareChildFolders = null;
 
-            if (TorvoLio_API_NetApi32.IsThisPC_FullPath(strFolder))
+            if (NetShares.IsThisPC(strFolder))
             {
                 var ShareFolders = ShareFolder.GetThisPC_Shares_Cache();
 

@@ -49,16 +49,11 @@ namespace FileAuthorityDesigner
                 }
             }
 
-            //入力は同じ SID を 2 件入れたコレクションで変換する
-            IdentityReferenceCollection array = new IdentityReferenceCollection(2);
-            array.Add(sid);
-            array.Add(sid);
-
             // Two threads may translate the same SID at once. Both store the same kind of result
             // and the last write wins.
             try
             {
-                name = array.Translate(typeof(NTAccount))[0];
+                name = sid.Translate(typeof(NTAccount));
             }
             catch (IdentityNotMappedException)
             {

@@ -21,6 +21,7 @@ using System.Linq;
 using System.Management;
 using System.Security.AccessControl;
 using System.Windows.Forms;
+using WinNT;
 
 namespace FileAuthorityDesigner
 {
@@ -1407,13 +1408,13 @@ namespace FileAuthorityDesigner
                         {
                             // SchemaFilter restricts Children to these classes; with both ticked,
                             // groups and users are enumerated together.
-                            directoryEntry.Children.SchemaFilter.Add("Group");
+                            WinNTProvider.SchemaFilter(directoryEntry).Add("Group");
                         }
                         if (this.m_ThreadParamUserList_SearchAccount.IscheckBoxUser)
                         {
-                            directoryEntry.Children.SchemaFilter.Add("User");
+                            WinNTProvider.SchemaFilter(directoryEntry).Add("User");
                         }
-                        foreach (DirectoryEntry directoryEntry2 in directoryEntry.Children)
+                        foreach (DirectoryEntry directoryEntry2 in WinNTProvider.Children(directoryEntry))
                         {
                             if (IsCancelOutputThread()) return;
                             this.m_ThreadParamUserList_SearchAccount.ConvertTorvolioD_NTAccountPropertyNT(directoryEntry2);

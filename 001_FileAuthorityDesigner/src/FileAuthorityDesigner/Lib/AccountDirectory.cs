@@ -28,6 +28,7 @@ using System.IO.Compression;
 using System.ComponentModel;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
+using WinNT;
 
 namespace FileAuthorityDesigner.Lib
 {
@@ -475,6 +476,12 @@ namespace FileAuthorityDesigner.Lib
         {
 	        try
 	        {
+		        // Mono cannot bind RootDSE without a server: there the domain this machine has
+		        // joined gives the naming context through its DNS name.
+		        if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+		        {
+			        return ConvertDnsDomainNameToDnDc(NetServers.GetDnsDomainName(NetServers.GetDomainInfo(ThisPCMachineName).DomainOrWorkgroupName));
+		        }
 		        using (DirectoryEntry directoryEntry = new DirectoryEntry(LDAP_PREFIX + "RootDSE"))
 		        {
 			        return directoryEntry.Properties["defaultNamingContext"][0] as string;
@@ -549,7 +556,11 @@ namespace FileAuthorityDesigner.Lib
 		        {
 			        failed = s_winNTRootFailed.ContainsKey(serverNameOriginal);
 		        }
-		        if (failed == false)
+		        if (WinNTProvider.Active)
+		        {
+			        winNTRoot = WinNTProvider.RootPath(LdapSearcher.WithServer(GetThisPCLdapPath()), serverNameOriginal);
+		        }
+		        else if (failed == false)
 		        {
 			        using (DirectoryEntry directoryEntry = new DirectoryEntry("WinNT://" + serverNameOriginal + ",Computer"))
 			        {
@@ -620,16 +631,16 @@ namespace FileAuthorityDesigner.Lib
 		        {
 			        // SchemaFilter limits enumeration to Group and User objects, so other object
 			        // classes under the computer are not visited.
-			        source.Children.SchemaFilter.Add("Group");
-			        source.Children.SchemaFilter.Add("User");
-					foreach (DirectoryEntry directoryEntry in source.Children)
+			        WinNTProvider.SchemaFilter(source).Add("Group");
+			        WinNTProvider.SchemaFilter(source).Add("User");
+					foreach (DirectoryEntry directoryEntry in WinNTProvider.Children(source))
 					{
 						if (find == WinNTFind.SearchLoop_Compare_UpperCase)
 						{
 							if (IsSearchByAccountName)
 							{
 								// 1文字目が大文字小文字を区別するので、自作で実装する。
-								if (string.Compare(directoryEntry.Name.ToString(), samAccountName.ToString(), true) != 0)
+								if (string.Compare(WinNTProvider.Name(directoryEntry), samAccountName.ToString(), true) != 0)
 								{
 									continue;
 								}
@@ -646,7 +657,7 @@ namespace FileAuthorityDesigner.Lib
 							}
 						}
 						// SIDの比較
-						else if (directoryEntry.Properties[NT_PROPERTY_OBJECTSID].Count > 0 && 0 == string.Compare(AccountName.GetIdentityReference((byte[])directoryEntry.Properties[NT_PROPERTY_OBJECTSID][0]).ToString(), samAccountName.ToString(), true))
+						else if (directoryEntry.Properties[NT_PROPERTY_OBJECTSID].Count > 0 && 0 == string.Compare(AccountName.GetIdentityReference(directoryEntry.Properties[NT_PROPERTY_OBJECTSID][0]).ToString(), samAccountName.ToString(), true))
 						{
 							// Reached only when the entry has an objectSid whose string form
 							// equals samAccountName ignoring case; entries without an objectSid
@@ -658,7 +669,7 @@ namespace FileAuthorityDesigner.Lib
 		        return null;
 	        }
 	        // WinNT名から取得
-	        return new DirectoryEntry(GetWinNTRoot(serverNameOriginal) + "/" + samAccountName);
+	        return new DirectoryEntry(WinNTProvider.Active ? WinNTProvider.ChildPath(GetWinNTRoot(serverNameOriginal), samAccountName) : GetWinNTRoot(serverNameOriginal) + "/" + samAccountName);
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using System.Collections;
 using System.DirectoryServices;
 using System.Drawing;
 using System.Security.Principal;
+using WinNT;
 
 namespace FileAuthorityDesigner.Lib
 {
@@ -145,7 +146,7 @@ namespace FileAuthorityDesigner.Lib
 			{
 				// Reading NativeObject forces the bind; any exception means the entry is unusable
 				// and the method returns false.
-				object nativeObject = directoryEntry.NativeObject;
+				object nativeObject = WinNTProvider.NativeObject(directoryEntry);
 				isSuccess = true;
 			}
 			catch
@@ -193,7 +194,7 @@ namespace FileAuthorityDesigner.Lib
 				{
 					case DataType.WellKnown:
 					case DataType.AD: return m_name.SamAccountName;
-					case DataType.NT: return (m_directoryEntry == null ? "" : m_directoryEntry.Name);
+					case DataType.NT: return (m_directoryEntry == null ? "" : WinNTProvider.Name(m_directoryEntry));
 					default: throw NoData();
 				}
 			}
@@ -211,7 +212,7 @@ namespace FileAuthorityDesigner.Lib
 					case DataType.AD:
 						if (m_searchResult != null)
 						{
-							if (m_searchResult.Properties["name"].Count > 0)
+							if (m_searchResult.Properties["name"]?.Count > 0)
 							{
 								// Only the first value of the name attribute is used; a value that
 								// is not a string gives null through the as cast.
@@ -250,7 +251,7 @@ namespace FileAuthorityDesigner.Lib
 					case DataType.AD:
 						if (m_searchResult != null)
 						{
-							if (m_searchResult.Properties["Description"].Count > 0)
+							if (m_searchResult.Properties["Description"]?.Count > 0)
 							{
 								v = m_searchResult.Properties["Description"][0] as string;
 							}
@@ -372,12 +373,12 @@ namespace FileAuthorityDesigner.Lib
 					case DataType.AD:
 						if (m_searchResult != null)
 						{
-							if (m_searchResult.Properties["objectsid"].Count > 0)
+							if (m_searchResult.Properties["objectsid"]?.Count > 0)
 							{
 								// objectsid holds the binary SID, which is converted to an
 								// IdentityReference; the result is null when the attribute is
 								// missing.
-								identityReference = AccountName.GetIdentityReference((byte[])m_searchResult.Properties["objectsid"][0]);
+								identityReference = AccountName.GetIdentityReference(m_searchResult.Properties["objectsid"][0]);
 							}
 						}
 						break;
@@ -386,7 +387,7 @@ namespace FileAuthorityDesigner.Lib
 						{
 							if (m_directoryEntry.Properties["objectSid"].Count > 0)
 							{
-								identityReference = AccountName.GetIdentityReference((byte[])m_directoryEntry.Properties["objectSid"][0]);
+								identityReference = AccountName.GetIdentityReference(m_directoryEntry.Properties["objectSid"][0]);
 							}
 						}
 						break;
@@ -489,7 +490,7 @@ namespace FileAuthorityDesigner.Lib
 		{
 			//ADsPath（もしくはdistinguished name (DN)): https://msdn.microsoft.com/ja-jp/library/windows/desktop/ms675449(v=vs.85).aspx
 			ArrayList array = new ArrayList();
-			if (searchResult.Properties[strPropertyName].Count > 0)
+			if (searchResult.Properties[strPropertyName]?.Count > 0)
 			{
 				for (int nC = 0; nC < searchResult.Properties[strPropertyName].Count; nC++)
 				{

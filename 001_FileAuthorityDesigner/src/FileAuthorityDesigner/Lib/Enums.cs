@@ -26,6 +26,16 @@ namespace FileAuthorityDesigner.Lib
         /// is tested against this before its output buffer is touched.
         /// </summary>
         public const int NERR_Success = 0;
+        public const int NO_ERROR = 0;
+        /// <summary>
+        /// Information levels: the number picks the structure the API fills (SERVER_INFO_101,
+        /// LOCALGROUP_MEMBERS_INFO_2, LOCALGROUP_USERS_INFO_0, SHARE_INFO_1/2/502).
+        /// </summary>
+        public const int SERVER_INFO_LEVEL_101 = 101;
+        public const int INFO_LEVEL_2 = 2;
+        public const int LEVEL_0 = 0;
+        public const int SHARE_INFO_LEVEL_1 = 1;
+        public const int SHARE_INFO_LEVEL_502 = 502;
         /// <summary>
         /// Passed as prefMaxLen so the API allocates a buffer large enough for every entry in one
         /// call, instead of returning the data in pieces.
