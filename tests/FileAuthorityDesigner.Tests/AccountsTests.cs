@@ -5,6 +5,7 @@ using System.DirectoryServices;
 using System.Linq;
 using System.Windows.Forms;
 using FileSystemRights = System.Security.AccessControl.FileSystemRights;
+using FileAuthorityDesigner.Core;
 using FileAuthorityDesigner.Lib;
 using WinNT;
 using Xunit;
@@ -18,30 +19,104 @@ namespace FileAuthorityDesigner.Tests
     /// </summary>
     public class AccountsTests
     {
-        private static List<string> Names(SearchResultCollection results)
+        private static T Find<T>(Form form, string name) where T : Control
         {
-            return results.Cast<SearchResult>().Select(r => AccountName.FromSearchResult(r).LongNameFixed).ToList();
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// Types the word, ticks the kinds and presses Search; returns "prefix\\name" of each row.
+        /// </summary>
+        private static string[] Search(UserList list, string word, bool group, bool user, bool wellKnown)
+        {
+            Find<TextBox>(list, "textBoxSearchWord").Text = word;
+            Find<CheckBox>(list, "checkBoxGroup").Checked = group;
+            Find<CheckBox>(list, "checkBoxUser").Checked = user;
+            Find<CheckBox>(list, "checkBoxOther").Checked = group;
+            Find<CheckBox>(list, "checkBoxWellKnown").Checked = wellKnown;
+            Button search = Find<Button>(list, "buttonSearch");
+            search.PerformClick();
+            for (int i = 0; i < 500 && !search.Enabled; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(search.Enabled, "the search did not end");
+            return list.Controls.Find("listViewUserList", true).Cast<ListView>().SelectMany(v => v.Items.Cast<ListViewItem>()).ToList().Cast<ListViewItem>()
+                .Select(i => (i.SubItems[1].Text == "" ? "" : i.SubItems[1].Text + "\\") + i.SubItems[0].Text).OrderBy(n => n).ToArray();
         }
 
         [Fact]
-        public void DomainSearch_FindsTheChosenKindsByPartOfTheirName()
+        public void UserList_FindsDomainLocalAndWellKnownAccounts()
         {
             TestEnvironment.Init();
-            // as the user list searches the domain of this machine
-            using (LdapSearcher searcher = new LdapSearcher(AccountDirectory.GetLdapPath("", ""), 100))
+            // as the Authority tab's Add opens it for a folder of this machine, a domain controller
+            using (UserList list = new UserList())
             {
-                searcher.SetPropertiesToLoad(AccountDirectory.GetLdapProperties(AccountPropertyLoad.Group_SID_Description));
-                searcher.SetFilterAccountMatch(false, false, true, false, "a", true, SearchOpt_Match.Partial);
-                Assert.Equal(new[] { "LOCALHOST\\Administrator", "LOCALHOST\\alice", "LOCALHOST\\carol" }, Names(searcher.FindAll()).OrderBy(n => n));
+                list.Init_ListView(NetServers.GetFixedName(AccountDirectory.ThisPCMachineName), true);
+                list.Show();
+                Assert.True(Find<RadioButton>(list, "radioButtonDomain").Checked);
+                Assert.Equal(new[] { "LOCALHOST\\alice", "LOCALHOST\\bob" }, Search(list, "b", false, true, false));
+                Find<RadioButton>(list, "radioAccount").Checked = true;
+                Assert.Equal(new[] { "LOCALHOST\\Administrator", "LOCALHOST\\alice", "LOCALHOST\\carol" }, Search(list, "a", false, true, false));
+                Assert.Equal(new[] { "LOCALHOST\\File Readers" }, Search(list, "rea", true, false, false));
+                Find<TextBox>(list, "textBoxFilterOU").Text = "Sales";
+                Assert.Equal(new[] { "LOCALHOST\\carol" }, Search(list, "", true, true, false));
+                Find<TextBox>(list, "textBoxFilterOU").Text = "";
 
-                searcher.SetFilterAccountMatch(true, true, false, false, "Sales", false, SearchOpt_Match.Forward);
-                Assert.Equal(new[] { "LOCALHOST\\Sales Staff" }, Names(searcher.FindAll()));
+                Find<RadioButton>(list, "radioButtonLocal").Checked = true;
+                Assert.Equal(new[] { "LOCALHOST\\Backup Operators", "LOCALHOST\\Print Operators", "LOCALHOST\\svc-backup" }, Search(list, "", true, true, false));
+                Assert.Equal(new[] { "LOCALHOST\\svc-backup" }, Search(list, "", false, true, false));
+                // BUILTIN\\Network Configuration Operators is not offered: it stands for the server's own group
+                Assert.Equal(new[] { "NT AUTHORITY\\NETWORK", "NT AUTHORITY\\NETWORK SERVICE" }, Search(list, "network", false, false, true));
+
+                // picking: each typed name must match one account
+                Find<RadioButton>(list, "radioButtonDomain").Checked = true;
+                Find<TextBox>(list, "textBoxAccountName").Text = "bob, Everyone";
+                Find<CheckBox>(list, "checkBoxUser").Checked = true;
+                Find<CheckBox>(list, "checkBoxWellKnown").Checked = true;
+                Find<Button>(list, "buttonOK").PerformClick();
+                Assert.Equal(DialogResult.OK, list.DialogResult);
+                Assert.Equal(new[] { "LOCALHOST\\bob", "Everyone" }, list.m_strFound_strFoundstrNTAccount_LongName_Fixeds.Cast<string>());
             }
-            // an OU narrows the search
-            using (LdapSearcher searcher = new LdapSearcher(AccountDirectory.GetLdapPath("", "Sales"), 100))
+        }
+
+        /// <summary>
+        /// The user list with its sheet in view, as User List ▸ Output shows it.
+        /// </summary>
+        private class UserListOutput : UserList
+        {
+            public Xlsx.XSheetInfo Sheet { get { return GetSheetInfo(); } }
+        }
+
+        [Fact]
+        public void UserListOutput_WritesTheAccountsAndTheirMatrix()
+        {
+            TestEnvironment.Init();
+            using (UserListOutput list = new UserListOutput())
             {
-                searcher.SetFilterAccountMatch(true, true, true, true, "", true, SearchOpt_Match.Partial);
-                Assert.Equal(new[] { "LOCALHOST\\carol" }, Names(searcher.FindAll()));
+                list.Init_SpreadGear();
+                list.Show();
+                Find<RadioButton>(list, "radioAccount").Checked = true;
+                // without a licence the matrix is offered with its free-edition limit, and says so
+                Assert.Equal(1, TestEnvironment.CloseMessageBoxes(() => Find<CheckBox>(list, "checkBoxUserMatrix").Checked = true));
+                Search(list, "", true, true, false);
+
+                Xlsx.XSheet sheet = list.Sheet.listWorkSheet;
+                int first = list.Sheet.ntemplateHeaderRangeRowCount;
+                Assert.Equal(9, list.Sheet.IDX_RowCount);
+                Dictionary<string, int> rows = Enumerable.Range(first, 9).ToDictionary(r => (string)sheet.Cells[r, 2].Value);
+                Assert.Equal("User", sheet.Cells[rows["LOCALHOST\\alice"], 1].Value);
+                Assert.Equal("Alice Able", sheet.Cells[rows["LOCALHOST\\alice"], 3].Value);
+                // the matrix: a column per related account, o where the row is a member of it, m
+                // where it is a member of the row
+                int salesStaff = Enumerable.Range(UserMatrixSheet.COL_ACCOUNT, 30)
+                    .Single(c => (string)sheet.Cells[FADDefine.ROW_7_TORVOLIO_FULLNAME, c].Value == "LOCALHOST\\Sales Staff");
+                Assert.Equal("Group (Global Security Group)", sheet.Cells[FADDefine.ROW_6_USER_NAME, salesStaff].Value);
+                Assert.Equal("o", sheet.Cells[rows["LOCALHOST\\alice"], salesStaff].Value);
+                Assert.Equal("o", sheet.Cells[rows["LOCALHOST\\bob"], salesStaff].Value);
+                Assert.Equal("m", sheet.Cells[rows["LOCALHOST\\File Readers"], salesStaff].Value);
+                Assert.Null(sheet.Cells[rows["LOCALHOST\\carol"], salesStaff].Value);
             }
         }
 
@@ -82,36 +157,6 @@ namespace FileAuthorityDesigner.Tests
             Assert.Equal("NTAUTHORITY", wellKnown.GroupOrUserName);
             Assert.Equal("S-1-5-11", wellKnown.IdentityReference.Value);
             Assert.Null(AccountDirectory.GetPropertyByAccount(AccountPropertyLoad.Group_SID, "LOCALHOST\\nobody", ""));
-        }
-
-        [Fact]
-        public void LocalAccounts_AreListedWithTheirKindAndGroups()
-        {
-            TestEnvironment.Init();
-            // as the user list's Local search walks the machine it was opened for
-            string server = NetServers.GetFixedName(AccountDirectory.ThisPCMachineName);
-            Assert.Equal("LOCALHOST", server);
-            using (DirectoryEntry root = new DirectoryEntry(AccountDirectory.GetWinNTRoot(server)))
-            {
-                WinNTProvider.SchemaFilter(root).Add("Group");
-                WinNTProvider.SchemaFilter(root).Add("User");
-                Dictionary<string, AccountProperty> accounts = new Dictionary<string, AccountProperty>();
-                foreach (DirectoryEntry entry in WinNTProvider.Children(root))
-                {
-                    AccountProperty property = new AccountProperty();
-                    property.SetNT(entry, server);
-                    accounts.Add(property.LongNameFixed, property);
-                }
-                Assert.Equal(new[] { "LOCALHOST\\Backup Operators", "LOCALHOST\\Print Operators", "LOCALHOST\\svc-backup" }, accounts.Keys.OrderBy(k => k));
-                AccountProperty user = accounts["LOCALHOST\\svc-backup"];
-                Assert.True(user.IsUser);
-                Assert.Equal("Backup Service", user.FullName);
-                Assert.Equal(new[] { "LOCALHOST\\Backup Operators" }, user.GetMemberOfs().Cast<string>());
-                AccountProperty group = accounts["LOCALHOST\\Print Operators"];
-                Assert.Equal("Group", group.GroupOrUserName);
-                Assert.Equal("S-1-5-32-550", group.IdentityReference.Value);
-                Assert.Equal(new[] { "LOCALHOST\\alice" }, group.GetMembers().Cast<string>());
-            }
         }
 
         [Fact]

@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
 using FileAuthorityDesigner.Lib;
 using Xunit;
 
@@ -22,6 +25,29 @@ namespace FileAuthorityDesigner.Tests
                 FADDefine.Init_Dic();
                 FADConfig.fadConval = new FADConVal();
             }
+        }
+
+        /// <summary>
+        /// Runs the action and presses OK on each message box it shows (Mono's are modal windows
+        /// of the class MessageBoxForm); returns how many there were.
+        /// </summary>
+        public static int CloseMessageBoxes(Action action)
+        {
+            int count = 0;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        count++;
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return count;
         }
     }
 }

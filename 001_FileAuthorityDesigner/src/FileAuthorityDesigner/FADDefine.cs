@@ -1294,6 +1294,31 @@ namespace FileAuthorityDesigner
 			// {0} permissions to remove, {1} selected changes.
 			Lib.Messages.SetMessage(11010, "{0} permissions will be removed by the {1} selected changes.\r\nIs the edited workbook correct? Do you want to continue?", "選んだ {1} 件の変更で、{0} 件の権限を取り除きます。\r\n編集したワークブックは正しいですか？続けますか？");
 			Lib.Messages.SetMessage(11011, "This row was output without permission data (limit of the free edition), so its permissions cannot be edited.", "この行は権限の情報なしで出力されたため（無料版の制限）、権限を編集できません。");
+			// Operation names of the event log (FADEventLog): 11000 + event id.
+			Lib.Messages.SetMessage(11110, "Change permissions", "アクセス権の変更");
+			Lib.Messages.SetMessage(11111, "Change permissions (failed)", "アクセス権の変更（失敗）");
+			Lib.Messages.SetMessage(11120, "Change inheritance", "継承の変更");
+			Lib.Messages.SetMessage(11130, "Replace child permissions", "子の権限の置換");
+			Lib.Messages.SetMessage(11140, "Take ownership", "所有権の取得");
+			Lib.Messages.SetMessage(11141, "Take ownership (failed)", "所有権の取得（失敗）");
+			Lib.Messages.SetMessage(11210, "Batch mode on", "バッチモード開始");
+			Lib.Messages.SetMessage(11220, "Batch mode off", "バッチモード終了");
+			Lib.Messages.SetMessage(11230, "Clear batch settings", "バッチ設定のクリア");
+			Lib.Messages.SetMessage(11240, "Open batch settings", "バッチ設定を開く");
+			Lib.Messages.SetMessage(11250, "Save batch settings", "バッチ設定の保存");
+			Lib.Messages.SetMessage(11260, "Edit permissions for batch", "権限をバッチ用に編集");
+			Lib.Messages.SetMessage(11270, "Edit inheritance for batch", "継承をバッチ用に編集");
+			Lib.Messages.SetMessage(11280, "Edit replacement for batch", "置換をバッチ用に編集");
+			Lib.Messages.SetMessage(11310, "Apply batch settings", "バッチ設定の適用");
+			Lib.Messages.SetMessage(11320, "Batch settings applied", "バッチ設定の適用完了");
+			Lib.Messages.SetMessage(11321, "Apply batch settings (failed)", "バッチ設定の適用（失敗）");
+			Lib.Messages.SetMessage(11510, "Add network place", "ネットワークの場所の追加");
+			Lib.Messages.SetMessage(11520, "Remove network place", "ネットワークの場所の削除");
+			Lib.Messages.SetMessage(11710, "Save permission report", "権限一覧の保存");
+			Lib.Messages.SetMessage(11730, "Show permission report", "権限一覧の表示");
+			Lib.Messages.SetMessage(11740, "Save user list", "ユーザー一覧の保存");
+			Lib.Messages.SetMessage(11750, "Search user list", "ユーザー一覧の検索");
+			Lib.Messages.SetMessage(11760, "Show user list", "ユーザー一覧の表示");
         }
     }
 }

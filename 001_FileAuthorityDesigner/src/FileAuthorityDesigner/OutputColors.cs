@@ -1,5 +1,6 @@
 /*
- * Colours of the report sheets: the header row and the rule under the share section.
+ * Colours of the report sheets: the header row, the rule under the share section and the
+ * account columns.
  */
 using System.Drawing;
 
@@ -12,5 +13,11 @@ namespace FileAuthorityDesigner
 
         /// <summary>Rule under the share section of the permission report.</summary>
         public static readonly Color Rule = Color.Blue;
+
+        /// <summary>Account header cells: the account's own colour (groups, users).</summary>
+        public static Color GroupOrUser(Lib.AccountProperty account)
+        {
+            return account.ColorGroupOrUser;
+        }
     }
 }

@@ -155,6 +155,8 @@ namespace FileAuthorityDesigner
             // topRow 2 and a span of 2. The column is always taken from the placeholder.
             if (layout != null && m_sgformulaBar != null && m_sgformulaBar.Parent == layout)
             {
+                // Mono knows the positions only after a layout pass.
+                layout.PerformLayout();
                 TableLayoutPanelCellPosition barPos = layout.GetPositionFromControl(m_sgformulaBar);
                 TableLayoutPanelCellPosition viewPos = layout.GetPositionFromControl(m_wbv);
                 int topRow = Math.Min(barPos.Row, viewPos.Row);

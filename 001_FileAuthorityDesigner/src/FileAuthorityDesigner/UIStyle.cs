@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 
@@ -347,6 +348,47 @@ namespace FileAuthorityDesigner
       parent.Controls.Add(description);
       return description;
     }
+
+
+    // Flash the taskbar button of a window that is not in front, so the
+    // end of a long job is seen (Windows only).
+    public static void  FlashIfInactive(Form form)
+    {
+      if(Form.ActiveForm == form || Environment.OSVersion.Platform != PlatformID.Win32NT)
+        return;
+
+      FLASHWINFO          info;
+
+      info.cbSize = (uint)Marshal.SizeOf(typeof(FLASHWINFO));
+      info.hwnd = form.Handle;
+      info.dwFlags = FLASHW_ALL | FLASHW_TIMERNOFG;
+      info.uCount = 0;
+      info.dwTimeout = 0;
+      FlashWindowEx(ref info);
+    }
+    #endregion
+
+
+    #region  Native
+
+
+    private const uint  FLASHW_ALL = 3;
+    private const uint  FLASHW_TIMERNOFG = 12;
+
+
+    [StructLayout(LayoutKind.Sequential)]
+    private struct FLASHWINFO
+    {
+      public uint     cbSize;
+      public IntPtr   hwnd;
+      public uint     dwFlags;
+      public uint     uCount;
+      public uint     dwTimeout;
+    }
+
+
+    [DllImport("user32.dll")]
+    private static extern bool  FlashWindowEx(ref FLASHWINFO info);
     #endregion
   }
 }
