@@ -218,6 +218,8 @@ namespace FileAuthorityDesigner.Tests
             Assert.Equal("Everyone", aces[0].Name);
             Assert.Equal(AceType.Allow, aces[0].aceType);
             Assert.Equal(FileSystemRights.ReadAndExecute | FileSystemRights.Synchronize, aces[0].fileSystemRights);
+            Assert.Equal("LOCALHOST\\Sales Staff", aces[1].Name);
+            Assert.Equal("LOCALHOST\\bob", aces[2].Name);
             Assert.Equal(AceType.Deny, aces[2].aceType);
             Assert.Equal(FileSystemRights.FullControl, aces[2].fileSystemRights);
             Assert.Null(NetShares.GetDacl(AccountDirectory.ThisPCMachineName, "Nothing"));

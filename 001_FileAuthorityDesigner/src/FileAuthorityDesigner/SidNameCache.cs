@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Principal;
+using FileAuthorityDesigner.Lib;
+using Lsa;
 
 namespace FileAuthorityDesigner
 {
@@ -59,6 +61,11 @@ namespace FileAuthorityDesigner
             {
                 // Unmappable SIDs are cached too, so they are not queried again.
                 name = sid;//名前が引けない SID は SID のまま返す
+                // Off Windows there is no LSA to ask: its stand-in looks in this PC's directory.
+                if (LsaLookup.Active)
+                {
+                    name = LsaLookup.ToName(sid, LdapSearcher.WithServer(AccountDirectory.GetThisPCLdapPath()), NetServers.GetDomainInfo(AccountDirectory.ThisPCMachineName).DomainOrWorkgroupName) ?? name;
+                }
             }
 
             lock (s_cache) 
