@@ -160,45 +160,37 @@ namespace FileAuthorityDesigner.Tests
         }
 
         [Fact]
-        public void LdapPasswordTestConnection_SucceedsOnlyWithTheRightPassword()
+        public void LdapPassword_TestsTheSignInAndStoresItProtected()
         {
             TestEnvironment.Init();
-            // as the LDAP password dialog's test button does
-            string path = AccountDirectory.GetLdapPath("localhost", "");
-            using (LdapSearcher searcher = new LdapSearcher(path, "CN=Alice Able,CN=Users,DC=localhost", "alice-secret", true))
-            {
-                Assert.NotNull(searcher.FindOne());
-            }
-            using (LdapSearcher searcher = new LdapSearcher(path, "CN=Alice Able,CN=Users,DC=localhost", "wrong", true))
-            {
-                Assert.ThrowsAny<Exception>(() => searcher.FindOne());
-            }
-        }
-
-        [Fact]
-        public void StoredPasswords_AreProtectedAndUsedForTheirDomain()
-        {
-            TestEnvironment.Init();
-            string protectedPassword = LdapPasswordStore.Protect("alice-secret");
-            Assert.NotEqual("alice-secret", protectedPassword);
-            Assert.Equal("alice-secret", LdapPasswordStore.Unprotect(protectedPassword));
-
-            LdapPasswordEntry entry = new LdapPasswordEntry();
-            entry.strDNSDomainName.value = "LocalHost";
-            entry.strNTAccount_LongName_Fixed.value = "CN=Alice Able,CN=Users,DC=localhost";
-            entry.strNTAccount_Password.value = LdapPasswordStore.Protect("wrong");
+            string failed = Messages.Message(FADDefine.MESSAGE_0000001304_LDAPPassword_TestConnect_NG).Trim();
             try
             {
-                LdapPasswordStore.Apply(new List<LdapPasswordEntry> { entry });
-                AccountDirectory.LdapCredential credential;
-                Assert.True(AccountDirectory.TryGetLdapCredential("localhost", out credential));
-                Assert.Equal("wrong", credential.Password);
+                using (LDAP_Password dialog = new LDAP_Password())
+                {
+                    dialog.Show();
+                    Find<TextBox>(dialog, "textBoxDNSDomainName_0").Text = "localhost";
+                    Find<TextBox>(dialog, "textBoxNTAccount_LongName_Fixed_0").Text = "CN=Alice Able,CN=Users,DC=localhost";
+                    Find<TextBox>(dialog, "textBoxNTAccount_Password_0").Text = "alice-secret";
+                    int failures = TestEnvironment.LogLinesWith(failed).Length;
+                    Assert.Equal(1, TestEnvironment.CloseMessageBoxes(() => Find<Button>(dialog, "buttonTestConnect_0").PerformClick()));
+                    Assert.Equal(failures, TestEnvironment.LogLinesWith(failed).Length);
+                    Find<TextBox>(dialog, "textBoxNTAccount_Password_0").Text = "wrong";
+                    Assert.Equal(1, TestEnvironment.CloseMessageBoxes(() => Find<Button>(dialog, "buttonTestConnect_0").PerformClick()));
+                    Assert.Equal(failures + 1, TestEnvironment.LogLinesWith(failed).Length);
+
+                    Find<Button>(dialog, "RegButton").PerformClick();
+                }
+                LdapPasswordEntry entry = Assert.Single(FADConfig.fadConval.LDAPPasswords);
+                Assert.NotEqual("wrong", entry.strNTAccount_Password.value);
+                Assert.Equal("wrong", LdapPasswordStore.Unprotect(entry.strNTAccount_Password.value));
                 // lookups in that domain now sign in with the stored account, and fail with it
                 Assert.ThrowsAny<Exception>(() => AccountDirectory.FindOneLdapByAccount(AccountDirectory.GetThisPCLdapPath(), LdapLoad.SetPropertiesToLoad_All, "alice", null));
             }
             finally
             {
-                LdapPasswordStore.Apply(new List<LdapPasswordEntry>());
+                FADConfig.fadConval.LDAPPasswords.Clear();
+                LdapPasswordStore.Apply(FADConfig.fadConval.LDAPPasswords);
             }
             Assert.NotNull(AccountDirectory.FindOneLdapByAccount(AccountDirectory.GetThisPCLdapPath(), LdapLoad.SetPropertiesToLoad_All, "alice", null));
         }

@@ -8,12 +8,6 @@ namespace FileAuthorityDesigner.Tests
 {
     public class FADLogTests
     {
-        private static string[] LogLinesWith(string marker)
-        {
-            string file = Path.Combine(FADLog.LogFolder, "FAD_" + DateTime.Now.ToString("yyyyMMdd") + ".log");
-            return File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Contains(marker)).ToArray() : new string[0];
-        }
-
         [Fact]
         public void Error_WritesOneEntryWithItsPlaceAndTheException()
         {
@@ -22,7 +16,7 @@ namespace FileAuthorityDesigner.Tests
 
             FADLog.Error("copy failed " + marker, new InvalidOperationException("inner text"));
 
-            string[] fields = LogLinesWith(marker).Single().Split('\t');
+            string[] fields = TestEnvironment.LogLinesWith(marker).Single().Split('\t');
             Assert.Equal("ERROR", fields[1]);
             Assert.StartsWith("FADLogTests.cs(Error_WritesOneEntryWithItsPlaceAndTheException:", fields[3]);
             Assert.Equal("copy failed " + marker, fields[4]);
@@ -41,17 +35,17 @@ namespace FileAuthorityDesigner.Tests
                 FADLog.Info("info off " + marker);
                 FADLog.Summary("summary off " + marker);
                 FADLog.Error("error off " + marker, null);
-                Assert.Equal(new[] { "ERROR" }, LogLinesWith(marker).Select(l => l.Split('\t')[1]));
+                Assert.Equal(new[] { "ERROR" }, TestEnvironment.LogLinesWith(marker).Select(l => l.Split('\t')[1]));
 
                 FADLog.IsDetail = true;
                 Assert.True(FADConfig.fadConval.DEBUG);
                 FADLog.Info("info on " + marker);
                 FADLog.Summary("summary on " + marker);
-                Assert.Equal(new[] { "ERROR", "INFO", "SUMMARY" }, LogLinesWith(marker).Select(l => l.Split('\t')[1]));
+                Assert.Equal(new[] { "ERROR", "INFO", "SUMMARY" }, TestEnvironment.LogLinesWith(marker).Select(l => l.Split('\t')[1]));
 
                 FADConfig.fadConval.LogEnabled = false;
                 FADLog.Error("error disabled " + marker, null);
-                Assert.Equal(3, LogLinesWith(marker).Length);
+                Assert.Equal(3, TestEnvironment.LogLinesWith(marker).Length);
             }
             finally
             {

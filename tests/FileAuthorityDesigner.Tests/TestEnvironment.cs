@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FileAuthorityDesigner.Lib;
@@ -25,6 +26,15 @@ namespace FileAuthorityDesigner.Tests
                 FADDefine.Init_Dic();
                 FADConfig.fadConval = new FADConVal();
             }
+        }
+
+        /// <summary>
+        /// Today's lines of the program's log that hold the text.
+        /// </summary>
+        public static string[] LogLinesWith(string text)
+        {
+            string file = Path.Combine(FADLog.LogFolder, "FAD_" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+            return File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Contains(text)).ToArray() : new string[0];
         }
 
         /// <summary>
