@@ -1,8 +1,9 @@
 /*
- * Stand-in for the Windows Local Security Authority's name lookup (SID to account name), which
- * Mono has only for the well-known SIDs. Off Windows the domain's and the machines' accounts are
- * looked up by their objectSid in the directory stand-in, under the domain path the caller gives;
- * the NetBIOS name the caller gives becomes the account's prefix.
+ * Stand-in for the Windows Local Security Authority's name lookups (SID to account name and back),
+ * which Mono has only for the well-known SIDs, and for the groups of the signed-in user's token.
+ * Off Windows the domain's and the machines' accounts are looked up by their objectSid or
+ * sAMAccountName in the directory stand-in, under the domain path the caller gives; the NetBIOS
+ * name the caller gives becomes the account's prefix.
  */
 using System;
 using System.DirectoryServices;
@@ -21,6 +22,25 @@ namespace Lsa
         {
             SearchResult result = FindOne(domainPath, "objectSid", sid.Value, "sAMAccountName");
             return result == null ? null : new NTAccount(netBiosName, result.Properties["sAMAccountName"][0].ToString());
+        }
+
+        /// <summary>
+        /// The SID of NETBIOS\name (the prefix is not looked at); null when the directory has none.
+        /// </summary>
+        public static SecurityIdentifier ToSid(NTAccount account, string domainPath)
+        {
+            string name = account.Value.Substring(account.Value.IndexOf('\\') + 1);
+            SearchResult result = FindOne(domainPath, "sAMAccountName", name, "objectSid");
+            return result == null ? null : new SecurityIdentifier(result.Properties["objectSid"][0].ToString());
+        }
+
+        /// <summary>
+        /// The groups a plain sign-in puts in the user's token: Everyone, Authenticated Users and
+        /// Users (this machine's user is no account of the directory).
+        /// </summary>
+        public static SecurityIdentifier[] LogonSids()
+        {
+            return new[] { new SecurityIdentifier("S-1-1-0"), new SecurityIdentifier("S-1-5-11"), new SecurityIdentifier("S-1-5-32-545") };
         }
 
         private static SearchResult FindOne(string domainPath, string attribute, string value, string load)

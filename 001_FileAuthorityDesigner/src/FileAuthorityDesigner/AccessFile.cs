@@ -93,6 +93,15 @@ namespace FileAuthorityDesigner
             Init(strFullPath, IsDirectory);
         }
 
+        /// <summary>
+        /// Takes the item's file information as the caller has already read it.
+        /// </summary>
+        public void SetFileSystemInfo(FileSystemInfo fileSystemInfo)
+        {
+            m_directoryInfo = fileSystemInfo as DirectoryInfo;
+            m_fileInfo = fileSystemInfo as FileInfo;
+        }
+
         public static void ClearOwnerCache()
         {
             sidbfLoaded.Clear();
@@ -154,7 +163,7 @@ namespace FileAuthorityDesigner
             {
                 if (m_fileSecurity == null)
                 {
-                    m_fileSecurity = System.IO.File.GetAccessControl(m_strFullPath);
+                    m_fileSecurity = (FileSecurity)SecurityStore.Read(m_strFullPath, false, AccessControlSections.Access | AccessControlSections.Owner | AccessControlSections.Group);
                 }
                 return m_fileSecurity;
             }
@@ -166,7 +175,7 @@ namespace FileAuthorityDesigner
             {
                 if (m_directorySecurity == null)
                 {
-                    m_directorySecurity =System.IO.Directory.GetAccessControl(m_strFullPath);
+                    m_directorySecurity = (DirectorySecurity)SecurityStore.Read(m_strFullPath, true, AccessControlSections.Access | AccessControlSections.Owner | AccessControlSections.Group);
                 }
                 return m_directorySecurity;
             }

@@ -130,6 +130,18 @@ namespace FileAuthorityDesigner
 
       list = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
+      // Off Windows the NTFS stand-in knows where each inherited entry comes from.
+      if(Ntfs.NtfsSecurity.Active)
+      {
+        foreach(KeyValuePair<CommonAce, string> source in Ntfs.NtfsSecurity.InheritedFrom(strPath, IsDirectory))
+        {
+          string strSourceKey = SourceKey(source.Key.SecurityIdentifier, source.Key.AceQualifier == AceQualifier.AccessDenied ? AccessControlType.Deny : AccessControlType.Allow, source.Key.InheritanceFlags, source.Key.PropagationFlags);
+          if(!list.ContainsKey(strSourceKey))
+            list.Add(strSourceKey, source.Value);
+        }
+        return list;
+      }
+
       if(dacl == null)
         return list;
 

@@ -74,5 +74,26 @@ namespace FileAuthorityDesigner
             }
             return name;
         }
+
+        //============================================================
+        // アカウント名を SID に変換する(新しい権限のため)
+        //============================================================
+        public static SecurityIdentifier ToSid(string longName)
+        {
+            try
+            {
+                return (SecurityIdentifier)new NTAccount(longName).Translate(typeof(SecurityIdentifier));
+            }
+            catch (IdentityNotMappedException) when (LsaLookup.Active)
+            {
+                // Off Windows there is no LSA to ask: its stand-in looks in this PC's directory.
+                SecurityIdentifier sid = LsaLookup.ToSid(new NTAccount(longName), LdapSearcher.WithServer(AccountDirectory.GetThisPCLdapPath()));
+                if (sid == null)
+                {
+                    throw;
+                }
+                return sid;
+            }
+        }
     }
 }

@@ -43,6 +43,8 @@ namespace FileAuthorityDesigner.Lib
 		/// 　　　　　　　　　　ファイルなら最後の文字が"　"（全角スペース）なら"."を追加する</param>
 		public static string GetFullPathFix(string fullPath, bool isDirectory)
 		{
+			// Off Windows paths have no \\?\ form and no \ separator: they stay as they are.
+			if (System.IO.Path.DirectorySeparatorChar != '\\') { return (fullPath); }
 			// Reads the last character, so the path must not be empty.
 			string LastMojiStr = fullPath.Substring(fullPath.Length - 1);
 			if (isDirectory)

@@ -55,6 +55,7 @@ namespace FileAuthorityDesigner.Lib
 
         public static SharePath GetSharePath(string fullPath)
         {
+            fullPath = LongPath.RemovePrefix(fullPath);
             SharePath sharePath;
             sharePath.ServerName = AccountDirectory.ThisPCMachineName;
             sharePath.NetName = "";

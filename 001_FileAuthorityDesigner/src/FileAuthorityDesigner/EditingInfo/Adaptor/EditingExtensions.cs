@@ -61,10 +61,10 @@ namespace FileAuthorityDesigner.EditingInfo.Adaptor
 
         // DirectoryInfo.GetAccessControlの置き換え
         public static DirectorySecurity GetAccessControlEx(this DirectoryInfo info, MergedSecurity editing)
-            => editing != null ? (DirectorySecurity)editing.FileSystemSecurity.Core : info.GetAccessControl(AccessControlSections.Access | AccessControlSections.Owner);
+            => editing != null ? (DirectorySecurity)editing.FileSystemSecurity.Core : (DirectorySecurity)SecurityStore.Read(info.FullName, true, AccessControlSections.Access | AccessControlSections.Owner);
 
         public static FileSecurity GetAccessControlEx(this FileInfo info, MergedSecurity editing)
-            => editing != null ? (FileSecurity)editing.FileSystemSecurity.Core : info.GetAccessControl(AccessControlSections.Access | AccessControlSections.Owner);
+            => editing != null ? (FileSecurity)editing.FileSystemSecurity.Core : (FileSecurity)SecurityStore.Read(info.FullName, false, AccessControlSections.Access | AccessControlSections.Owner);
 
         // セキュリティ情報をもとに編集情報を生成する拡張メンバ
         public static MergedSecurity SetDiffData(this MergedSecurity edting, FileSystemSecurity security)
