@@ -168,18 +168,43 @@ namespace FileAuthorityDesigner.Tests
 
             string file = m_root + ".xml";
             editing.SaveFile(file);
+            string saved = File.ReadAllText(file);
             EditingRoot loaded = new EditingRoot();
             loaded.LoadFile(file);
-            File.Delete(file);
             Assert.True(EditingExtensions.HasDiff(loaded, m_root));
+            // loaded, it saves the same again
+            loaded.SaveFile(file);
+            Assert.Equal(saved, File.ReadAllText(file));
+            File.Delete(file);
 
             List<string> log = new List<string>();
             loaded.BatchExecute(log.Add);
             Assert.Empty(log);
+            // a second apply changes nothing
+            string applied = File.ReadAllText(m_root + ".ntfs");
+            loaded.BatchExecute(log.Add);
+            Assert.Equal(applied, File.ReadAllText(m_root + ".ntfs"));
             Assert.False(EditingExtensions.HasDiff(loaded, m_root));
             Assert.Equal(new[] { "Allow LOCALHOST\\Sales Staff Modify, Synchronize", "Allow LOCALHOST\\carol ReadAndExecute, Synchronize", "Allow NT AUTHORITY\\SYSTEM FullControl" }, Entries(m_root, true));
             Assert.All(Entries(m_file, false), e => Assert.StartsWith("[", e));
             Assert.Equal(3, Entries(m_file, false).Length);
+        }
+
+        [Fact]
+        public void Batch_ClearDropsEdits_AndAVanishedPathIsReported()
+        {
+            EditingRoot editing = new EditingRoot();
+            EditingExtensions.RemoveInheritance(editing, m_file, RemoveInheritanceOption.Remove);
+            Assert.True(EditingExtensions.HasDiff(editing, m_file));
+            EditingExtensions.ClearEditingData(editing, m_file);
+            Assert.False(EditingExtensions.HasDiff(editing, m_file));
+
+            EditingExtensions.SetInheritance(editing, m_child);
+            EditingExtensions.RemoveInheritance(editing, m_file, RemoveInheritanceOption.Remove);
+            File.Delete(m_file);
+            List<string> log = new List<string>();
+            editing.BatchExecute(log.Add);
+            Assert.StartsWith(m_file, Assert.Single(log));
         }
     }
 }
