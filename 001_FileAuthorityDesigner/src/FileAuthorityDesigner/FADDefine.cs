@@ -1294,6 +1294,18 @@ namespace FileAuthorityDesigner
 			// {0} permissions to remove, {1} selected changes.
 			Lib.Messages.SetMessage(11010, "{0} permissions will be removed by the {1} selected changes.\r\nIs the edited workbook correct? Do you want to continue?", "選んだ {1} 件の変更で、{0} 件の権限を取り除きます。\r\n編集したワークブックは正しいですか？続けますか？");
 			Lib.Messages.SetMessage(11011, "This row was output without permission data (limit of the free edition), so its permissions cannot be edited.", "この行は権限の情報なしで出力されたため（無料版の制限）、権限を編集できません。");
+			// Notes of the password check (PasswordDetector): what was found, or why a file was not judged.
+			Lib.Messages.SetMessage(10408, "Office document encrypted with a password to open", "開くためのパスワードで暗号化された Office 文書");
+			Lib.Messages.SetMessage(10410, "Office 97-2003 document with a password to open", "開くためのパスワードが付いた Office 97-2003 文書");
+			Lib.Messages.SetMessage(10418, "PDF encrypted with a password", "パスワードで暗号化された PDF");
+			Lib.Messages.SetMessage(10420, "ZIP with encrypted entries", "暗号化されたエントリのある ZIP");
+			Lib.Messages.SetMessage(10421, "The file could not be opened", "ファイルを開けませんでした");
+			Lib.Messages.SetMessage(10422, "Not a valid file of its type", "この種類のファイルとして正しくありません");
+			// Create folder, rename and delete of the file list (FileOperations); {0} is the number of items.
+			Lib.Messages.SetMessage(10507, "New name:", "新しい名前：");
+			Lib.Messages.SetMessage(10508, "A name cannot contain any of these characters: \\ / : * ? \" < > |", "名前に次の文字は使えません：\\ / : * ? \" < > |");
+			Lib.Messages.SetMessage(10509, "Delete these {0} items?", "この {0} 個の項目を削除しますか？");
+			Lib.Messages.SetMessage(10510, "The operation failed.", "操作できませんでした。");
 			// Operation names of the event log (FADEventLog): 11000 + event id.
 			Lib.Messages.SetMessage(11110, "Change permissions", "アクセス権の変更");
 			Lib.Messages.SetMessage(11111, "Change permissions (failed)", "アクセス権の変更（失敗）");

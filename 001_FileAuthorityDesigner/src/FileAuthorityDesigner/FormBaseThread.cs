@@ -61,7 +61,7 @@ namespace FileAuthorityDesigner
         /// <summary>
         /// Unlike CallBackError, this shows the caller's message and icon rather than ex.Message.
         /// </summary>
-        protected void CallBackErrorDetail(string strMessage, MessageBoxIcon messageBoxIcon, Exception ex)
+        protected void CallBackErrorDetail(string strMessage, MessageBoxIcon messageBoxIcon, Exception ex = null)
         {
             FADLog.Error(strMessage, ex);
             Lib.UI.MessageDialog.Show(this, strMessage, Text, MessageBoxButtons.OK, messageBoxIcon);

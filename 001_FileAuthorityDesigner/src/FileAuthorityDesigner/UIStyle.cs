@@ -350,6 +350,16 @@ namespace FileAuthorityDesigner
     }
 
 
+    // Grey hint text shown in an empty text box (Windows only), also while
+    // it has the focus when showWhenFocused is set.
+    public static void  SetCueBanner(TextBox textBox, string text, bool showWhenFocused)
+    {
+      if(Environment.OSVersion.Platform != PlatformID.Win32NT)
+        return;
+      SendMessage(textBox.Handle, EM_SETCUEBANNER, (IntPtr)(showWhenFocused ? 1 : 0), text);
+    }
+
+
     // Flash the taskbar button of a window that is not in front, so the
     // end of a long job is seen (Windows only).
     public static void  FlashIfInactive(Form form)
@@ -370,6 +380,13 @@ namespace FileAuthorityDesigner
 
 
     #region  Native
+
+
+    private const int  EM_SETCUEBANNER = 0x1501;
+
+
+    [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+    private static extern IntPtr  SendMessage(IntPtr hWnd, int msg, IntPtr wParam, string lParam);
 
 
     private const uint  FLASHW_ALL = 3;

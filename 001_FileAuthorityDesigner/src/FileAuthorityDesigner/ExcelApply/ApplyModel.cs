@@ -442,6 +442,8 @@ namespace FileAuthorityDesigner.ExcelApply
         public DateTime CheckedAt;
         public int Rows;
         public int Accounts;
+        /// <summary>Rows without permission data, left out of the comparison.</summary>
+        public int SkippedRows;
         public List<ApplyItem> Items = new List<ApplyItem>();
     }
 }

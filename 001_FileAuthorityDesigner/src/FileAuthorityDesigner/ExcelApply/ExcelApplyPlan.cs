@@ -43,6 +43,22 @@ namespace FileAuthorityDesigner.ExcelApply
         /// </summary>
         public static ApplyPlan Build(string strFile , ApplyOptions options , Func<bool> IsCancel , Action<int , int> progress)
         {
+            return Build(strFile , options , null , IsCancel , progress);
+        }
+
+        /// <summary>
+        /// The cell an edit was made in: the row's path and the account of its column.
+        /// </summary>
+        public static string CellKey(string strPath , string strAccount)
+        {
+            return strPath.TrimEnd('\\' , '/') + "|" + strAccount;
+        }
+
+        /// <summary>
+        /// onlyCells: compare only these cells (CellKey; null for every cell).
+        /// </summary>
+        public static ApplyPlan Build(string strFile , ApplyOptions options , ICollection<string> onlyCells , Func<bool> IsCancel , Action<int , int> progress)
+        {
             var load = AuthorityOutput.Load(strFile);
             var plan = new ApplyPlan();
             plan.SourceFile = strFile;
@@ -78,6 +94,14 @@ namespace FileAuthorityDesigner.ExcelApply
                 if (null != progress) if ((0 == nIndex % 50) || (nIndex == load.Entries.Count)) progress(nIndex,load.Entries.Count);
 
                 var strPath = entry.FullPath;
+
+                // A row output without permission data (free-edition limit) says nothing about the
+                // permissions: it is skipped rather than read as "no permissions".
+                if (string.IsNullOrEmpty(entry.InheritanceFlg) && (0 == entry.Authorities.Count))
+                {
+                    plan.SkippedRows++;
+                    continue;
+                }
 
                 if (null != options)
                 {
@@ -127,6 +151,7 @@ namespace FileAuthorityDesigner.ExcelApply
                 foreach (var pair in load.DisplayNames)
                 {
                     var strAccount = pair.Key;
+                    if ((null != onlyCells) && !onlyCells.Contains(CellKey(entry.FullPath , strAccount))) continue;
                     string strCell;
                     // An account without a cell in this row passes null to Parse.
                     entry.Authorities.TryGetValue(strAccount , out strCell);
@@ -192,6 +217,30 @@ namespace FileAuthorityDesigner.ExcelApply
                 }
             }
             return plan;
+        }
+
+        /// <summary>
+        /// How many permissions the selected changes take away (not how many rows they are).
+        /// </summary>
+        public static int SelectedRemoveCount(ApplyPlan plan)
+        {
+            int nCount = 0;
+            foreach (var item in plan.Items)
+            {
+                if (!item.IsSelected || (null != item.Error) || (ApplyKind.Inheritance == item.Kind)) continue;
+                foreach (var ace in item.Before)
+                    if (!item.After.Exists(a => a.Key == ace.Key)) nCount++;
+            }
+            return nCount;
+        }
+
+        /// <summary>
+        /// Removals worth a second question: ten or more, and at least half as many as the
+        /// selected changes.
+        /// </summary>
+        public static bool IsManyRemovals(int nRemovalCount , int nSelected)
+        {
+            return (10 <= nRemovalCount) && (nSelected <= nRemovalCount * 2);
         }
 
         /// <summary>
@@ -299,9 +348,7 @@ namespace FileAuthorityDesigner.ExcelApply
         private static FileSystemSecurity GetSecurity(string strPath , bool isDirectory)
         {
             string strFixed = ResolvePath(strPath , isDirectory);
-            if (isDirectory)
-                return new DirectoryInfo(strFixed).GetAccessControl(AccessControlSections.Access);
-            return new FileInfo(strFixed).GetAccessControl(AccessControlSections.Access);
+            return SecurityStore.Read(strFixed , isDirectory , AccessControlSections.Access);
         }
 
         /// <summary>
@@ -453,8 +500,7 @@ namespace FileAuthorityDesigner.ExcelApply
                     // One write covers all applied items of the path; if it throws, the catch
                     // marks each item still without a Result as failed.
                     string fullPath = ResolvePath(path , IsDirectory);
-                    if (IsDirectory) ((DirectoryInfo)new DirectoryInfo(fullPath)).SetAccessControl((DirectorySecurity)security);
-                    else ((FileInfo)new FileInfo(fullPath)).SetAccessControl((FileSecurity)security);
+                    SecurityStore.Write(fullPath , IsDirectory , security);
 
                     // 再読込して確認
                     string verifyError;
