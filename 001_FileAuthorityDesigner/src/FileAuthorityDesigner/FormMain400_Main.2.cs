@@ -18,24 +18,10 @@ using System.DirectoryServices;
 
 using FileAuthorityDesigner.Lib;
 using FileAuthorityDesigner.Core;
-using FileAuthorityDesigner.FileSystem;
-using FileAuthorityDesigner.EventLog;
 using FileAuthorityDesigner.EditingInfo.Adaptor;
-using FileAuthorityDesigner.DataTable;
-using FileAuthorityDesigner.Adaptor.Explorer;
-using FileAuthorityDesigner.Explorer;
-using FileAuthorityDesigner.PIDManager;
 using FileAuthorityDesigner.StartCommand;
-using FileAuthorityDesigner.WMI;
-using FileAuthorityDesigner.PrintProperty;
 using FileAuthorityDesigner.Lib.UI;
 
-using static FAD.Classes.FormMain_Util;
-using static FAD.Main.Display.Util;
-using static FAD.Common;
-using static FAD.FormMain_Common;
-using static MultiCommon.AryUtil;
-using static MultiCommon.Util;
 
 
 namespace FileAuthorityDesigner
@@ -184,14 +170,14 @@ namespace FileAuthorityDesigner
 		}
 
 		/// <summary>
-		/// The default item goes through FADLanguages.Apply(0) instead of setting Lib.Messages.LCID
-		/// directly; menuItem_Click_Sub then reads LCID back, whichever way it was set.
+		/// The default item picks the language from the current culture; menuItem_Click_Sub then
+		/// reads LCID back, whichever way it was set.
 		/// </summary>
 		private void menuItemDefault_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
-				FADLanguages.Apply(0);
+				Lib.Messages.SetCurrentCultureLCID();
 				menuItem_Click_Sub(sender);
 
 			}

@@ -6,13 +6,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Resources;
-using SgWbVw;
-using FAD;
-using FAD.Const;
-using FAD.Core;
-using FAD.Helper;
-using FAD.UI.Forms;
-using FAD.Util;
 
 #endregion
 
