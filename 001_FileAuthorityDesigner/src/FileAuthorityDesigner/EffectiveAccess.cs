@@ -5,7 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Security.Principal;
 using FileAuthorityDesigner.Lib;
-using SpreadsheetGear;
+using FileAuthorityDesigner.Xlsx;
 
 namespace FileAuthorityDesigner
 {
@@ -226,10 +226,10 @@ namespace FileAuthorityDesigner
                 }
             }
 
-            IWorkbook workbook = Factory.GetWorkbook();
-            IWorksheet wsResult = workbook.Worksheets[0];
+            XWorkbook workbook = XWorkbook.New();
+            XSheet wsResult = workbook.Worksheets[0];
             wsResult.Name = Msg( 10171 );
-            IWorksheet wsIdentity = workbook.Worksheets.Add();
+            XSheet wsIdentity = workbook.AddSheet("");
             wsIdentity.Name = Msg( 10172 );
 
             // title
@@ -253,12 +253,12 @@ namespace FileAuthorityDesigner
             };
             for ( int i = 0; i < COLUMN_Count; i++ )
             {
-                IRange cell = wsResult.Cells[ROW_Header, i];
+                XRange cell = wsResult.Cells[ROW_Header, i];
                 cell.Value = aHeader[i];
                 cell.Font.Bold = true;
                 cell.Font.Color = Color.White;
                 cell.Interior.Color = AuthorityOutput.HeaderBack;
-                cell.HorizontalAlignment = HAlign.Center;
+                cell.HorizontalAlignment = XHAlign.Center;
             }
 
             int nOverflow = Convert.ToInt32( 1000000 );
@@ -289,7 +289,7 @@ namespace FileAuthorityDesigner
 
                 // Spans rows ROW_Header+1+start through ROW_Header+end, which is end - start rows
                 // and matches the chunk.
-                IRange range = wsResult.Cells[ROW_Header + 1 + start, COLUMN_No, ROW_Header + end, COLUMN_Deny];
+                XRange range = wsResult.Cells[ROW_Header + 1 + start, COLUMN_No, ROW_Header + end, COLUMN_Deny];
                 // Text format stops paths and permission text from being converted to numbers or
                 // dates.
                 range.NumberFormat = "@";
@@ -334,7 +334,7 @@ namespace FileAuthorityDesigner
             string[] aIdentityHeader = { Msg( 10096 ), Msg( 10141 ), "SID" };
             for ( int i = 0; i < aIdentityHeader.Length; i++ )
             {
-                IRange cell = wsIdentity.Cells[0, i];
+                XRange cell = wsIdentity.Cells[0, i];
                 cell.Value = aIdentityHeader[i];
                 cell.Font.Bold = true;
                 cell.Font.Color = Color.White;
@@ -360,7 +360,7 @@ namespace FileAuthorityDesigner
             {
                 Directory.CreateDirectory( strDirectory );
             }
-            workbook.SaveAs( strReport, FileFormat.OpenXMLWorkbook );
+            workbook.SaveAs( strReport );
         }
 
         private static string Msg( int nMessageID )

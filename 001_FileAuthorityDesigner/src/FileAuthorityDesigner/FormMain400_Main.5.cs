@@ -6,6 +6,7 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 using FileAuthorityDesigner.Lib;
 using FileAuthorityDesigner.Lib.UI;
+using Weldaria.Win.Class;
 using System.Net.NetworkInformation;
 using System.Linq;
 using static PID.PIDCore;

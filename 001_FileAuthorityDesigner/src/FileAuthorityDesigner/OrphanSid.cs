@@ -5,7 +5,7 @@ using System.IO;
 using System.Security.Principal;
 using System.Text.RegularExpressions;
 using FileAuthorityDesigner.Lib;
-using SpreadsheetGear;
+using FileAuthorityDesigner.Xlsx;
 
 namespace FileAuthorityDesigner
 {
@@ -287,12 +287,11 @@ namespace FileAuthorityDesigner
         /// <param name="strReport">出力ファイルパス</param>
         public static void Write( Plan plan, List<Item> items, bool IsRemove, Result result, string strReport )
         {
-            IWorkbook book = Factory.GetWorkbook();
-            IWorksheet sheet = book.Worksheets[0];
+            XWorkbook book = XWorkbook.New();
+            XSheet sheet = book.Worksheets[0];
             sheet.Name = Msg(10201); // 権限一覧
 
-            IWorksheet sidSheet = book.Worksheets.Add();
-            sidSheet.Name = "SID";
+            XSheet sidSheet = book.AddSheet("SID");
 
             // タイトル、出力元、備考
             sheet.Cells[ROW_Title, 0].Value = Msg(10202); // 削除済みアカウント残留権限
@@ -302,12 +301,12 @@ namespace FileAuthorityDesigner
             string[] astrHeader = { "No", Msg(10098), Msg(10099), Msg(10142), "SID", Msg(10206), Msg(10100), Msg(10101), Msg(10102), Msg(10207) };
             for (int c = 0; c < COLUMN_Count; c++)
             {
-                IRange cval = sheet.Cells[ROW_Header, c];
+                XRange cval = sheet.Cells[ROW_Header, c];
                 cval.Value = astrHeader[c];
                 cval.Font.Bold = true;
                 cval.Font.Color = Color.White;
                 cval.Interior.Color = AuthorityOutput.HeaderBack;
-                cval.HorizontalAlignment = HAlign.Center;
+                cval.HorizontalAlignment = XHAlign.Center;
             }
             int nLimit = Convert.ToInt32(1000000);
             // The five rows above the data use up part of the 1,000,000-row cap. With the header
@@ -335,7 +334,7 @@ namespace FileAuthorityDesigner
                     cvals[ix, COLUMN_Deny] = item.Deny ? "○" : "";
                     cvals[ix, COLUMN_Result] = item.Result;
                 }
-                IRange range = sheet.Cells[ROW_Header + 1 + r, 0, ROW_Header + rEnd, COLUMN_Count - 1];
+                XRange range = sheet.Cells[ROW_Header + 1 + r, 0, ROW_Header + rEnd, COLUMN_Count - 1];
                 // Text format keeps paths, SIDs and permission strings from being converted to
                 // numbers or dates.
                 range.NumberFormat = "@";
@@ -365,7 +364,7 @@ namespace FileAuthorityDesigner
             string[] astrSidHeader = { "SID", Msg(10206), Msg(10132), Msg(10133) };
             for (int c = 0; c < astrSidHeader.Length; c++)
             {
-                IRange cval = sidSheet.Cells[0, c];
+                XRange cval = sidSheet.Cells[0, c];
                 cval.Value = astrSidHeader[c];
                 cval.Font.Bold = true;
                 cval.Font.Color = Color.White;
@@ -391,7 +390,7 @@ namespace FileAuthorityDesigner
             string strOutPath = Path.GetDirectoryName(Path.GetFullPath(strReport));
             // Creates the report folder first, because the save does not create it.
             if (! Directory.Exists(strOutPath)) Directory.CreateDirectory(strOutPath);
-            book.SaveAs(strReport, FileFormat.OpenXMLWorkbook);
+            book.SaveAs(strReport);
         }
 
         private const int COLUMN_No = 0;

@@ -1,5 +1,5 @@
 using FileAuthorityDesigner.Lib;
-using SpreadsheetGear;
+using FileAuthorityDesigner.Xlsx;
 using System;
 using System.Collections.Generic;
 using System.DirectoryServices;
@@ -300,10 +300,10 @@ namespace FileAuthorityDesigner
         /// <param name="strReport">出力ファイル名</param>
         public static void Write(Plan plan, List<Account> accounts, List<Item> items, bool IsRemove, Result result, string strReport)
         {
-            IWorkbook workbook = Factory.GetWorkbook();
-            IWorksheet accountSheet = workbook.Worksheets[0];
+            XWorkbook workbook = XWorkbook.New();
+            XSheet accountSheet = workbook.Worksheets[0];
             accountSheet.Name = Msg(10325);
-            IWorksheet itemSheet = workbook.Worksheets.Add();
+            XSheet itemSheet = workbook.AddSheet("");
             itemSheet.Name = Msg(10326);
             //条件
             string strConditions = ConditionsText(plan.Conditions);
@@ -376,7 +376,7 @@ namespace FileAuthorityDesigner
             string strDirectory = Path.GetDirectoryName(Path.GetFullPath(strReport));
             // Creates the target folder first, because saving into a missing folder fails.
             if (!Directory.Exists(strDirectory)) { Directory.CreateDirectory(strDirectory); }
-            workbook.SaveAs(strReport, FileFormat.OpenXMLWorkbook);
+            workbook.SaveAs(strReport);
         }
 
         /// <summary>
@@ -389,16 +389,16 @@ namespace FileAuthorityDesigner
         /// <param name="headers">項目名</param>
         /// <param name="values">データ</param>
         /// <param name="widths">項目幅</param>
-        private static void WriteSheet(IWorksheet ws, string strTitle, string strOutput, string strNote, string[] headers, object[,] values, int[] widths)
+        private static void WriteSheet(XSheet ws, string strTitle, string strOutput, string strNote, string[] headers, object[,] values, int[] widths)
         {
             ws.Cells[ROW_Title, 0].Value = strTitle; ws.Cells[ROW_Title, 0].Font.Bold = true;
             ws.Cells[ROW_Output, 0].Value = strOutput;
             ws.Cells[ROW_Note, 0].Value = strNote;
             for (int i = 0; i < headers.Length; i++)
             {
-                IRange header = ws.Cells[ROW_Header, i];
+                XRange header = ws.Cells[ROW_Header, i];
                 header.Value = headers[i]; header.Font.Bold = true; header.Font.Color = Color.White;
-                header.Interior.Color = AuthorityOutput.HeaderBack; header.HorizontalAlignment = SpreadsheetGear.HAlign.Center;
+                header.Interior.Color = AuthorityOutput.HeaderBack; header.HorizontalAlignment = XHAlign.Center;
 
                 // Setting the width on a title-row cell sizes the whole column. widths needs at
                 // least as many entries as headers.
@@ -418,7 +418,7 @@ namespace FileAuthorityDesigner
 
                 // The block from start to end lands on sheet rows ROW_Header+1+start through
                 // ROW_Header+end inclusive. For the first block that is rows 5 to 5,004.
-                IRange dataRange = ws.Cells[ROW_Header + 1 + start, 0, ROW_Header + end, headers.Length - 1];
+                XRange dataRange = ws.Cells[ROW_Header + 1 + start, 0, ROW_Header + end, headers.Length - 1];
                 dataRange.NumberFormat = "@";
                 dataRange.Value = chunk;
             }

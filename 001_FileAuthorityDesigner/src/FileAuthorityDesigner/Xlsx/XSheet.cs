@@ -162,6 +162,12 @@ namespace FileAuthorityDesigner.Xlsx
 		/// <value>範囲</value>
 		public XRange Cells { get { return new XRange(this, 0, 0, XSheet.MAX_ROWS - 1, XSheet.MAX_COLUMNS - 1); } }
 
+		/// <summary>このシートをアクティブにします</summary>
+		public void Select()
+		{
+			Workbook.ActiveSheet = this;
+		}
+
 		/// <summary>指定されたセルを表す範囲を取得します</summary>
 		/// <param name="nRow">行位置</param> 
 		/// <param name="nColumn">列位置</param> 
