@@ -1215,6 +1215,13 @@ namespace FileAuthorityDesigner
 			Lib.Messages.SetMessage(10525, "Inheritance", "継承");
 			Lib.Messages.SetMessage(10526, "After (target)", "変更後（移行先）");
 			Lib.Messages.SetMessage(10531, "Risk Check", "リスクチェック");
+			Lib.Messages.SetMessage(10532, "Risk check: folders / files on which broad groups have more than read access", "リスクチェック：広いグループに読み取りより強い権限があるフォルダー／ファイル");
+			Lib.Messages.SetMessage(10533, "Lists, from an authority output (xlsx), the folders / files on which broad groups (Everyone, Anonymous Logon, Authenticated Users, Users, Domain Users) are allowed more than read access (write, modify, full control or special rights)." + "\r\n" + "Nothing on the folders is changed.",
+				"権限出力（xlsx）から、広いグループ（Everyone、Anonymous Logon、Authenticated Users、Users、Domain Users）に読み取りより強い権限（書き込み、変更、フルコントロール、特殊なアクセス許可）が許可されているフォルダー／ファイルを一覧にします。" + "\r\n" + "フォルダーは変更しません。");
+			Lib.Messages.SetMessage(10534, "The risk check was created. Rows: ", "リスクチェックを作成しました。行数：");
+			Lib.Messages.SetMessage(10535, "Specify the authority output and the report to create.", "権限出力と作成するレポートを指定してください。");
+			Lib.Messages.SetMessage(10536, "No folders / files give broad groups more than read access.", "広いグループに読み取りより強い権限があるフォルダー／ファイルはありません。");
+			Lib.Messages.SetMessage(10537, "RiskCheck", "リスクチェック");
 			Lib.Messages.SetMessage(10552, "Skipped: inheritance is not turned off, because other changes of this folder / file are not applied.", "飛ばしました：このフォルダー・ファイルのほかの変更を反映しないため、継承をやめません。");
 			Lib.Messages.SetMessage(10554, "Confirm applying", "反映する前の確認");
 

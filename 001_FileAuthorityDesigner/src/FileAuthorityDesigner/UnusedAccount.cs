@@ -389,7 +389,7 @@ namespace FileAuthorityDesigner
         /// <param name="headers">項目名</param>
         /// <param name="values">データ</param>
         /// <param name="widths">項目幅</param>
-        private static void WriteSheet(XSheet ws, string strTitle, string strOutput, string strNote, string[] headers, object[,] values, int[] widths)
+        internal static void WriteSheet(XSheet ws, string strTitle, string strOutput, string strNote, string[] headers, object[,] values, int[] widths)
         {
             ws.Cells[ROW_Title, 0].Value = strTitle; ws.Cells[ROW_Title, 0].Font.Bold = true;
             ws.Cells[ROW_Output, 0].Value = strOutput;

@@ -121,6 +121,9 @@ namespace FileAuthorityDesigner.DiskUsage
                 // Any exception while a drive is queried just leaves that drive out of the list.
                 try
                 {
+                    // Off Windows no drive is NTFS: the local roots are offered, as their scanner's
+                    // stand-in walks any folder tree.
+                    if (Path.DirectorySeparatorChar == '/' && drive.DriveType == DriveType.Fixed && drive.IsReady) { m_comboDrive.Items.Add(drive.Name); continue; }
                     if (drive.DriveType != DriveType.Fixed || !drive.IsReady || drive.DriveFormat != "NTFS") continue;
                     m_comboDrive.Items.Add(drive.Name.Substring(0, 2));
                 }
