@@ -190,6 +190,27 @@ namespace FileAuthorityDesigner
             return mos.Get();
         }
 
+        /// <summary>
+        /// Name and WMI drive type (2 removable, 3 local, 4 network, 5 CD-ROM) of each logical
+        /// disk. Off Windows, where WMI is missing, they come from the drives .NET reports.
+        /// </summary>
+        protected System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, int>> DriveList()
+        {
+            if (System.IO.Path.DirectorySeparatorChar == '/')
+            {
+                // DriveType numbers its kinds as WMI does.
+                foreach (System.IO.DriveInfo drive in System.IO.DriveInfo.GetDrives())
+                {
+                    yield return new System.Collections.Generic.KeyValuePair<string, int>(drive.Name, (int)drive.DriveType);
+                }
+                yield break;
+            }
+            foreach (System.Management.ManagementObject managementObject in GetDrives())
+            {
+                yield return new System.Collections.Generic.KeyValuePair<string, int>(managementObject["Name"].ToString(), int.Parse(managementObject["DriveType"].ToString()));
+            }
+        }
+
         protected string FormatDate( DateTime dtDate )
         {
             // The date and time follow the current culture's short patterns, so the shown text

@@ -1066,12 +1066,12 @@ namespace FileAuthorityDesigner
                 int selectedImage = 0;
                 // Nodes[0] is My Computer, the first node ListTreeTop adds.
                 TreeNodeCollection tnc = m_tvFolders.Nodes[0].Nodes;
-                foreach (ManagementObject managementObject in GetDrives())
+                foreach (KeyValuePair<string, int> drive in DriveList())
                 {
-                    string vstrCaption = managementObject["Name"].ToString();
-                    // DriveType is read as a number from the WMI object and mapped to a tree icon;
-                    // types not in the switch get images 1 and 2.
-                    int intDriveType = int.Parse(managementObject["DriveType"].ToString());
+                    string vstrCaption = drive.Key;
+                    // DriveType is the WMI number of the drive, mapped to a tree icon; types not
+                    // in the switch get images 1 and 2.
+                    int intDriveType = drive.Value;
                     switch (intDriveType)
                     {
                         case 2: //removable

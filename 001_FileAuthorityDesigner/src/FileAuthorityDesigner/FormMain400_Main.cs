@@ -716,7 +716,7 @@ namespace FileAuthorityDesigner
             Rectangle wa = Screen.FromControl(this).WorkingArea;
             // Scale never drops below 1, so displays under 96 DPI still get the 1100x760 base
             // client size.
-            float scale = Math.Max(1f, DeviceDpi / 96f);
+            float scale = Math.Max(1f, WindowDpi() / 96f);
             Size clientWant = new Size((int)Math.Round(1100 * scale), (int)Math.Round(760 * scale));
             Size frame = Size - ClientSize;
             // The wanted client size plus the window frame is capped at the working area. At 120
