@@ -189,9 +189,12 @@ namespace Ntfs
             return false;
         }
 
+        /// <summary>
+        /// The program writes Windows paths: its '\\' separators name the same items as '/'.
+        /// </summary>
         private static string Normalize(string path)
         {
-            string full = Path.GetFullPath(path);
+            string full = Path.GetFullPath(path.Replace('\\', Path.DirectorySeparatorChar));
             return full.Length > 1 ? full.TrimEnd(Path.DirectorySeparatorChar) : full;
         }
 

@@ -104,8 +104,8 @@ namespace FileAuthorityDesigner.Tests
 
                 Xlsx.XSheet sheet = list.Sheet.listWorkSheet;
                 int first = list.Sheet.ntemplateHeaderRangeRowCount;
-                Assert.Equal(9, list.Sheet.IDX_RowCount);
-                Dictionary<string, int> rows = Enumerable.Range(first, 9).ToDictionary(r => (string)sheet.Cells[r, 2].Value);
+                Assert.Equal(10, list.Sheet.IDX_RowCount);
+                Dictionary<string, int> rows = Enumerable.Range(first, 10).ToDictionary(r => (string)sheet.Cells[r, 2].Value);
                 Assert.Equal("User", sheet.Cells[rows["LOCALHOST\\alice"], 1].Value);
                 Assert.Equal("Alice Able", sheet.Cells[rows["LOCALHOST\\alice"], 3].Value);
                 // the matrix: a column per related account, o where the row is a member of it, m

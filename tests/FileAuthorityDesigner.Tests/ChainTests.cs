@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using FileAuthorityDesigner.Lib;
+using FileAuthorityDesigner.Xlsx;
 using Xunit;
 
 namespace FileAuthorityDesigner.Tests
@@ -45,6 +46,51 @@ namespace FileAuthorityDesigner.Tests
             finally
             {
                 if (saved == null) { File.Delete(file); } else { File.WriteAllText(file, saved); }
+            }
+        }
+
+        [Fact]
+        public void OutputTab_WritesEachItemsRightsPerAccount_UnlicensedOnlyForTheFirstRows()
+        {
+            TestEnvironment.Init();
+            string root = Path.Combine(Path.GetTempPath(), "fad-" + Guid.NewGuid().ToString("N"));
+            for (int i = 0; i < 12; i++)
+            {
+                Directory.CreateDirectory(Path.Combine(root, "d" + i.ToString("00")));
+            }
+            string store = root + ".ntfs";
+            File.WriteAllText(store, root + "\t1\t\tD:(A;OICI;FA;;;SY)(A;OICI;0x1200a9;;;BU)\n");
+            Environment.SetEnvironmentVariable("FAD_NTFS_DATA", store);
+            try
+            {
+                using (MainWindow window = new MainWindow())
+                {
+                    window.Show();
+                    Assert.Equal(1, TestEnvironment.CloseMessageBoxes(() => window.OutputPermissions(root)));
+                    XSheet fad = window.Workbook["FAD"];
+                    int system = Enumerable.Range(57, 10).First(c => (fad.Cells[7, c].Value as string ?? "").StartsWith(@"NT AUTHORITY\SYSTEM;"));
+                    // BUILTIN\Users is named after the machine it belongs to
+                    int users = Enumerable.Range(57, 10).First(c => (fad.Cells[7, c].Value as string ?? "").Contains(@"\Users;"));
+                    // the report's rows from 8 on: the shares of this machine, then the folder and its 12
+                    // subfolders; without a licence, rights stop after ten rows (the notice says so)
+                    int[] items = Enumerable.Range(8, 30).Where(r => fad.Cells[r, 42].Value != null).ToArray();
+                    Assert.Equal(13, items.Length);
+                    Assert.Equal("NInf", fad.Cells[items[0], 56].Value);
+                    foreach (int r in items)
+                    {
+                        bool IsRoot = r == items[0];
+                        Assert.Equal(r - 8 < 10 ? (IsRoot ? "F+1" : "[F+1]") : null, fad.Cells[r, system].Value);
+                        Assert.Equal(r - 8 < 10 ? (IsRoot ? "E+1" : "[E+1]") : null, fad.Cells[r, users].Value);
+                    }
+                    Assert.Contains(items, r => r - 8 >= 10);
+                    Assert.Equal("Incomplete:Licence", fad.Cells[4, 54].Value);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("FAD_NTFS_DATA", null);
+                Directory.Delete(root, true);
+                File.Delete(store);
             }
         }
 

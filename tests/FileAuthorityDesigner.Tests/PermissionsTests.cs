@@ -119,17 +119,33 @@ namespace FileAuthorityDesigner.Tests
         }
 
         [Fact]
-        public void Inheritance_OffWithCopy_OffWithRemove_AndOnAgain()
+        public void AuthorityTab_InheritanceOffWithCopy_AndOnAgain_ThroughItsQuestions()
         {
-            AccessRuleDGV child = new AccessRuleDGV(m_child, true, Grid(true), null);
-            child.SetAccessRuleProtectionCopy();
-            Assert.Equal(new[] { "Allow LOCALHOST\\Sales Staff Modify, Synchronize", "Allow NT AUTHORITY\\SYSTEM FullControl" }, Entries(m_child, true));
-            // the file now inherits from the folder's own (copied) entries
-            Assert.Equal(2, Entries(m_file, false).Length);
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                window.SelectFolder(m_child);
+                TestEnvironment.PressInDialogs(() =>
+                {
+                    window.InheritanceBox.Checked = false;
+                    window.WaitUntil(() => !new AccessRule(m_child, true).AreAccessRulesNotProtected && window.InheritanceBox.Enabled);
+                }, Messages.Message(1010));
+                Assert.Equal(new[] { "Allow LOCALHOST\\Sales Staff Modify, Synchronize", "Allow NT AUTHORITY\\SYSTEM FullControl" }, Entries(m_child, true));
+                // the file now inherits from the folder's own (copied) entries
+                Assert.Equal(2, Entries(m_file, false).Length);
 
-            child.SetAccessRuleProtectionNotProtect();
-            Assert.Equal(new[] { "Allow LOCALHOST\\Sales Staff Modify, Synchronize", "Allow NT AUTHORITY\\SYSTEM FullControl", "[Allow LOCALHOST\\Sales Staff Modify, Synchronize]", "[Allow NT AUTHORITY\\SYSTEM FullControl]" }, Entries(m_child, true));
+                TestEnvironment.PressInDialogs(() =>
+                {
+                    window.InheritanceBox.Checked = true;
+                    window.WaitUntil(() => new AccessRule(m_child, true).AreAccessRulesNotProtected && window.InheritanceBox.Enabled);
+                }, Messages.Message(FADDefine.MESSAGE_0000001009_OK));
+                Assert.Equal(new[] { "Allow LOCALHOST\\Sales Staff Modify, Synchronize", "Allow NT AUTHORITY\\SYSTEM FullControl", "[Allow LOCALHOST\\Sales Staff Modify, Synchronize]", "[Allow NT AUTHORITY\\SYSTEM FullControl]" }, Entries(m_child, true));
+            }
+        }
 
+        [Fact]
+        public void Inheritance_OffWithRemove_LeavesNoEntries()
+        {
             AccessRuleDGV file = new AccessRuleDGV(m_file, false, Grid(false), null);
             file.SetAccessRuleProtectionDelete();
             Assert.Empty(Entries(m_file, false));

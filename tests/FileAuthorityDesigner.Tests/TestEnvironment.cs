@@ -38,6 +38,25 @@ namespace FileAuthorityDesigner.Tests
         }
 
         /// <summary>
+        /// Runs the action and presses the button with the text in each modal dialog it shows.
+        /// </summary>
+        public static void PressInDialogs(Action action, string buttonText)
+        {
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Button button in Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<Button>()).Where(b => b.Text == buttonText).ToList())
+                    {
+                        button.PerformClick();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        /// <summary>
         /// Runs the action and presses OK on each message box it shows (Mono's are modal windows
         /// of the class MessageBoxForm); returns how many there were.
         /// </summary>

@@ -244,7 +244,7 @@ namespace FileAuthorityDesigner.Tests
                 fad.Cells[8 + r, 57].Value = rows[r][5];
                 fad.Cells[8 + r, 58].Value = rows[r][6];
             }
-            AuthorityOutput.MarkIncomplete(fad, AuthorityOutput.IncompleteMarkFor(true, true, false, false));
+            AuthorityOutput.MarkIncomplete(fad, AuthorityOutput.IncompleteMarkFor(true, false, false, false));
 
             string file = TempFile(".xlsx");
             try
@@ -272,8 +272,9 @@ namespace FileAuthorityDesigner.Tests
                 File.Delete(file);
             }
             Assert.Equal("", AuthorityOutput.IncompleteMarkFor(true, true, true, false));
+            Assert.Equal("", AuthorityOutput.IncompleteMarkFor(true, true, false, false));
             Assert.Equal("Incomplete:Stopped", AuthorityOutput.IncompleteMarkFor(true, true, true, true));
-            Assert.Equal("", AuthorityOutput.IncompleteMarkFor(true, false, false, true));
+            Assert.Equal("", AuthorityOutput.IncompleteMarkFor(false, false, false, true));
         }
 
         [Fact]

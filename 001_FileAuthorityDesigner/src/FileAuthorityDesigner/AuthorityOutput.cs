@@ -292,13 +292,13 @@ namespace FileAuthorityDesigner
         }
 
         /// <summary>
-        /// The mark for an output whose rows may lack permission data: when permissions were
-        /// output and the run stopped early, or went past the free edition's limit. "" for a
-        /// complete output.
+        /// The mark for an output whose rows may lack permission data: when permissions were asked
+        /// for and the run stopped early, or the free edition's limit switched them off during the
+        /// run (IsAuthorityOutput is then false). "" for a complete output.
         /// </summary>
         public static string IncompleteMarkFor( bool IsAuthorityChecked, bool IsAuthorityOutput, bool LicencePassed, bool IsIncomplete )
         {
-            if ( !( IsAuthorityChecked && IsAuthorityOutput ) )
+            if ( !IsAuthorityChecked )
             {
                 return "";
             }
@@ -306,7 +306,7 @@ namespace FileAuthorityDesigner
             {
                 return "Incomplete:Stopped";
             }
-            return LicencePassed ? "" : "Incomplete:Licence";
+            return ( LicencePassed || IsAuthorityOutput ) ? "" : "Incomplete:Licence";
         }
 
         /// <summary>

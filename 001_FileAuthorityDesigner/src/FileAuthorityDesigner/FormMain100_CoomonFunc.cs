@@ -133,6 +133,9 @@ namespace FileAuthorityDesigner
                 // becomes "C:\Data" once the doubled separator after the drive root is collapsed.
                 strFullPathTreeNode = strFullPathTreeNode.Substring( MYCOMPUTER.Length + 1 );
                 strFullPathTreeNode = strFullPathTreeNode.Replace( "\\\\", "\\" );
+                // Off Windows the drive is the root "/", which the tree's separator follows the
+                // same way: "PC\/\tmp" gives "/tmp".
+                if ( System.IO.Path.DirectorySeparatorChar == '/' ) strFullPathTreeNode = strFullPathTreeNode.Replace( "/\\", "/" );
 
             }
             else

@@ -131,6 +131,8 @@ namespace FileAuthorityDesigner
                 m_splitContainerAutolity = splitContainerAutolity;
                 m_lvFiles = lvFiles;
                 m_lvFiles.GetType().GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(m_lvFiles, true, null);
+                // The designer makes the file list virtual; its rows come from the tab's buffer.
+                InitFileListVirtual();
                 m_dgvACL = dgvACL;
                 m_dgvACL.EnableHeadersVisualStyles = false;
                 m_dgvACL.GetType().GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(m_dgvACL, true, null);

@@ -1,0 +1,78 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using FileAuthorityDesigner.Xlsx;
+
+namespace FileAuthorityDesigner.Tests
+{
+    /// <summary>
+    /// The main window as a user drives it: folders clicked in the tree, the Output tab's
+    /// report, the Authority tab's inheritance box.
+    /// </summary>
+    internal class MainWindow : FormMain400_Main
+    {
+        public XWorkbook Workbook { get { return m_xWorkbook; } }
+
+        public CheckBox InheritanceBox { get { return m_checkAreAccessRulesProtected; } }
+
+        /// <summary>
+        /// Clicks the folder's nodes under My Computer, from its drive down; each click lists the
+        /// node's subfolders, and at last its permissions, in the background.
+        /// </summary>
+        public void SelectFolder(string folder)
+        {
+            Application.DoEvents();
+            TreeNode node = m_tvFolders.Nodes[0].Nodes.Cast<TreeNode>().First(n => folder.StartsWith(n.Text));
+            foreach (string name in folder.Substring(node.Text.Length).Split(Path.DirectorySeparatorChar).Where(n => n != ""))
+            {
+                Click(node, () => node.Nodes.Count > 0);
+                node = node.Nodes.Cast<TreeNode>().First(n => n.Text == name);
+            }
+            Click(node, () => m_textBoxAutholityFolderPath.Text.EndsWith(node.Text) && m_dgvACL.Rows.Count > 0 && !IsDoingList);
+        }
+
+        /// <summary>
+        /// Lets the window work until the condition holds and its progress bar is gone, and for
+        /// the bar's last 100 ms step after that.
+        /// </summary>
+        public void WaitUntil(System.Func<bool> condition)
+        {
+            for (int i = 0; i < 1000 && !(condition() && !m_progressBarAutholity.Visible); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            for (int i = 0; i < 30; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        private void Click(TreeNode node, System.Func<bool> IsListed)
+        {
+            m_tvFolders.SelectedNode = node;
+            for (int i = 0; i < 1000 && !IsListed(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        public void OutputPermissions(string folder)
+        {
+            SelectFolder(folder);
+            Control page = m_buttonOutputList;
+            while (!(page is TabPage)) page = page.Parent;
+            ((TabControl)page.Parent).SelectedTab = (TabPage)page;
+            m_checkBoxOutputAutholity.Checked = true;
+            m_buttonOutputList.PerformClick();
+            for (int i = 0; i < 3000 && !m_buttonOutputSave.Enabled; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+    }
+}
