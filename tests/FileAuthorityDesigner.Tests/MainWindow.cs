@@ -16,6 +16,36 @@ namespace FileAuthorityDesigner.Tests
 
         public CheckBox InheritanceBox { get { return m_checkAreAccessRulesProtected; } }
 
+        public TreeView Tree { get { return m_tvFolders; } }
+
+        public DataGridView Grid { get { return m_dgvACL; } }
+
+        public ListView Files { get { return m_lvFiles; } }
+
+        public string Owner { get { return m_labelOwner.Text; } }
+
+        /// <summary>
+        /// Clicks an item of a shortcut menu (Mono's PerformClick does not tell the menu).
+        /// </summary>
+        public static void Click(ToolStripItem item)
+        {
+            typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(item.Owner, new object[] { new ToolStripItemClickedEventArgs(item) });
+        }
+
+        /// <summary>
+        /// The menu item reached through the captions with these message ids, from the menu bar.
+        /// </summary>
+        public MenuItem Item(params int[] anMessageID)
+        {
+            Menu menu = Menu;
+            foreach (int nMessageID in anMessageID)
+            {
+                menu = menu.MenuItems.Cast<MenuItem>().First(m => m.Text.TrimEnd('.') == FileAuthorityDesigner.Lib.Messages.Message(nMessageID).TrimEnd('.'));
+            }
+            return (MenuItem)menu;
+        }
+
         /// <summary>
         /// Clicks the folder's nodes under My Computer, from its drive down; each click lists the
         /// node's subfolders, and at last its permissions, in the background.
@@ -33,12 +63,12 @@ namespace FileAuthorityDesigner.Tests
         }
 
         /// <summary>
-        /// Lets the window work until the condition holds and its progress bar is gone, and for
-        /// the bar's last 100 ms step after that.
+        /// Lets the window work until the condition holds, and for a progress bar's last 100 ms
+        /// step after that.
         /// </summary>
         public void WaitUntil(System.Func<bool> condition)
         {
-            for (int i = 0; i < 1000 && !(condition() && !m_progressBarAutholity.Visible); i++)
+            for (int i = 0; i < 1000 && !condition(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(10);

@@ -125,20 +125,20 @@ namespace FileAuthorityDesigner.Tests
             {
                 window.Show();
                 window.SelectFolder(m_child);
-                TestEnvironment.PressInDialogs(() =>
+                TestEnvironment.Answer(() =>
                 {
                     window.InheritanceBox.Checked = false;
                     window.WaitUntil(() => !new AccessRule(m_child, true).AreAccessRulesNotProtected && window.InheritanceBox.Enabled);
-                }, Messages.Message(1010));
+                }, TestEnvironment.Press(Messages.Message(1010)));
                 Assert.Equal(new[] { "Allow LOCALHOST\\Sales Staff Modify, Synchronize", "Allow NT AUTHORITY\\SYSTEM FullControl" }, Entries(m_child, true));
                 // the file now inherits from the folder's own (copied) entries
                 Assert.Equal(2, Entries(m_file, false).Length);
 
-                TestEnvironment.PressInDialogs(() =>
+                TestEnvironment.Answer(() =>
                 {
                     window.InheritanceBox.Checked = true;
                     window.WaitUntil(() => new AccessRule(m_child, true).AreAccessRulesNotProtected && window.InheritanceBox.Enabled);
-                }, Messages.Message(FADDefine.MESSAGE_0000001009_OK));
+                }, TestEnvironment.Press(Messages.Message(FADDefine.MESSAGE_0000001009_OK)));
                 Assert.Equal(new[] { "Allow LOCALHOST\\Sales Staff Modify, Synchronize", "Allow NT AUTHORITY\\SYSTEM FullControl", "[Allow LOCALHOST\\Sales Staff Modify, Synchronize]", "[Allow NT AUTHORITY\\SYSTEM FullControl]" }, Entries(m_child, true));
             }
         }

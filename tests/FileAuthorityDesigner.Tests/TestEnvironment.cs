@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -11,7 +12,7 @@ using Xunit;
 namespace FileAuthorityDesigner.Tests
 {
     /// <summary>
-    /// The start-up steps that every test needs, done once for the test run.
+    /// The program's start-up, done once for the test run.
     /// </summary>
     internal static class TestEnvironment
     {
@@ -22,9 +23,8 @@ namespace FileAuthorityDesigner.Tests
             lock (s_lock)
             {
                 if (Messages.IsInitialized) return;
-                Messages.Init();
-                FADDefine.Init_Dic();
-                FADConfig.fadConval = new FADConVal();
+                // the program's own start-up, as Program.Main does it
+                Program.Init();
             }
         }
 
@@ -38,21 +38,66 @@ namespace FileAuthorityDesigner.Tests
         }
 
         /// <summary>
-        /// Runs the action and presses the button with the text in each modal dialog it shows.
+        /// Runs the action while a timer answers the modal windows it opens, in turn: each answer
+        /// is offered the topmost one and says whether it took it. A window left over once all
+        /// answers are given is closed and fails the test with its text.
         /// </summary>
-        public static void PressInDialogs(Action action, string buttonText)
+        public static void Answer(Action action, params Func<Form, bool>[] answers)
         {
+            Queue<Func<Form, bool>> queue = new Queue<Func<Form, bool>>(answers);
+            List<string> unexpected = new List<string>();
             using (Timer timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Button button in Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<Button>()).Where(b => b.Text == buttonText).ToList())
+                    Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                    if (form == null) return;
+                    if (queue.Count > 0)
                     {
-                        button.PerformClick();
+                        if (queue.Peek()(form)) queue.Dequeue();
+                        return;
                     }
+                    unexpected.Add(form.Text + ": " + string.Join(" ", AllControls(form).Select(c => c.Text)));
+                    form.Close();
                 };
                 timer.Start();
                 action();
+            }
+            Assert.Empty(unexpected);
+            Assert.Empty(queue);
+        }
+
+        /// <summary>An answer: types the texts into the window's text boxes in turn, then presses the button.</summary>
+        public static Func<Form, bool> Press(string buttonText, params string[] texts)
+        {
+            return form =>
+            {
+                Button button = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text == buttonText);
+                if (button == null) return false;
+                TextBox[] boxes = AllControls(form).OfType<TextBox>().ToArray();
+                for (int i = 0; i < texts.Length; i++)
+                {
+                    boxes[i].Text = texts[i];
+                }
+                button.PerformClick();
+                return true;
+            };
+        }
+
+        /// <summary>An answer: closes a message box.</summary>
+        public static bool CloseMessage(Form form)
+        {
+            if (form.GetType().Name != "MessageBoxForm") return false;
+            form.Close();
+            return true;
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                yield return control;
+                foreach (Control child in AllControls(control)) yield return child;
             }
         }
 

@@ -134,8 +134,8 @@ namespace FileAuthorityDesigner
                 strFullPathTreeNode = strFullPathTreeNode.Substring( MYCOMPUTER.Length + 1 );
                 strFullPathTreeNode = strFullPathTreeNode.Replace( "\\\\", "\\" );
                 // Off Windows the drive is the root "/", which the tree's separator follows the
-                // same way: "PC\/\tmp" gives "/tmp".
-                if ( System.IO.Path.DirectorySeparatorChar == '/' ) strFullPathTreeNode = strFullPathTreeNode.Replace( "/\\", "/" );
+                // same way, and the separators are the system's: "PC\/\tmp\a" gives "/tmp/a".
+                if ( System.IO.Path.DirectorySeparatorChar == '/' ) strFullPathTreeNode = strFullPathTreeNode.Replace( "/\\", "/" ).Replace( '\\', '/' );
 
             }
             else

@@ -22,6 +22,29 @@ namespace FileAuthorityDesigner
             Assembly entry = Assembly.GetEntryAssembly();
             UIMode.IsCUI = entry != null && string.Equals(entry.GetName().Name, "FADCmd", StringComparison.OrdinalIgnoreCase);
 
+            Init();
+
+            if (UIMode.IsCUI)
+            {
+                return StartCommand.CommandLine.Run(args);
+            }
+            if (args.Length > 0)
+            {
+                MessageDialog.Show(null, Messages.Message(1149), Messages.Message(100), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return 2;
+            }
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new FormMain400_Main());
+            return 0;
+        }
+
+        /// <summary>
+        /// Messages, settings, the log and its detail switch, the language and the stored LDAP
+        /// sign-ins; the licence status is the licence library's own.
+        /// </summary>
+        internal static void Init()
+        {
             Messages.Init();
             FADDefine.Init_Dic();
             FADConfig.fadConval = FADConVal.ReadConfig();
@@ -37,20 +60,6 @@ namespace FileAuthorityDesigner
                 CultureControl.SetCulture(strLang);
             }
             LdapPasswordStore.Apply(FADConfig.fadConval.LDAPPasswords);
-
-            if (UIMode.IsCUI)
-            {
-                return StartCommand.CommandLine.Run(args);
-            }
-            if (args.Length > 0)
-            {
-                MessageDialog.Show(null, Messages.Message(1149), Messages.Message(100), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return 2;
-            }
-            Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new FormMain400_Main());
-            return 0;
         }
     }
 }
