@@ -56,7 +56,7 @@ namespace FileAuthorityDesigner.Tests
             TreeNode node = m_tvFolders.Nodes[0].Nodes.Cast<TreeNode>().First(n => folder.StartsWith(n.Text));
             foreach (string name in folder.Substring(node.Text.Length).Split(Path.DirectorySeparatorChar).Where(n => n != ""))
             {
-                Click(node, () => node.Nodes.Count > 0);
+                Click(node, () => node.Nodes.Cast<TreeNode>().Any(n => n.Text == name));
                 node = node.Nodes.Cast<TreeNode>().First(n => n.Text == name);
             }
             Click(node, () => m_textBoxAutholityFolderPath.Text.EndsWith(node.Text) && m_dgvACL.Rows.Count > 0 && !IsDoingList);
@@ -83,6 +83,7 @@ namespace FileAuthorityDesigner.Tests
         private void Click(TreeNode node, System.Func<bool> IsListed)
         {
             m_tvFolders.SelectedNode = node;
+            node.Expand();
             for (int i = 0; i < 1000 && !IsListed(); i++)
             {
                 Application.DoEvents();

@@ -89,5 +89,134 @@ namespace FileAuthorityDesigner.Tests
                 Assert.False(Directory.Exists(Path.Combine(m_root, "Reports")));
             }
         }
+
+        [Fact]
+        public void NetworkPlaces_ConnectedAndDisconnected_AreKeptWhenTheWindowCloses()
+        {
+            // the places file ships beside the program (here the test runner)
+            string places = File.Exists(NetworkPlacesFile.FullPath) ? File.ReadAllText(NetworkPlacesFile.FullPath) : null;
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Settings.xml"), NetworkPlacesFile.FullPath, true);
+            string config = File.Exists(FADConVal.ConfigPath) ? File.ReadAllText(FADConVal.ConfigPath) : null;
+            try
+            {
+                MainWindow window = new MainWindow();
+                window.Show();
+                foreach (string place in new[] { @"\\FS01", @"\\LOCALHOST" })
+                {
+                    TestEnvironment.Answer(() => window.Item(18, 19).PerformClick(), TestEnvironment.Press(Messages.Message(1036), place));
+                }
+                TreeNode network = window.Tree.Nodes[1];
+                Assert.Equal(new[] { @"\\FS01", @"\\LOCALHOST" }, network.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                TestEnvironment.Answer(() =>
+                {
+                    window.Tree.SelectedNode = network.Nodes[0];
+                    window.Item(18, 20).PerformClick();
+                    window.Item(12, 13).PerformClick();
+                });
+                Assert.True(window.IsDisposed);
+                Assert.Equal(new[] { @"\\LOCALHOST" }, NetworkPlacesFile.Load());
+                Assert.Equal(new[] { @"\\LOCALHOST" }, FADConVal.ReadConfig().UNC);
+            }
+            finally
+            {
+                if (places == null) { File.Delete(NetworkPlacesFile.FullPath); } else { File.WriteAllText(NetworkPlacesFile.FullPath, places); }
+                File.Delete(NetworkPlacesFile.FullPath + "_Old");
+                if (config == null) { File.Delete(FADConVal.ConfigPath); } else { File.WriteAllText(FADConVal.ConfigPath, config); }
+            }
+        }
+
+        [Fact]
+        public void Language_JapaneseThenEnglish_RenamesTheMenusAndTabs()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                try
+                {
+                    window.Item(28, 29, 30).PerformClick();
+                    Assert.Equal(Messages.ENUM_LCID.JAPANESE, Messages.LCID);
+                    Assert.Equal("ファイル(&F)", window.Menu.MenuItems[0].Text);
+                    Assert.Equal(1041, FADConfig.fadConval.LICD);
+                }
+                finally
+                {
+                    window.Item(28, 29, 31).PerformClick();
+                }
+                Assert.Equal("File(&F)", window.Menu.MenuItems[0].Text);
+            }
+        }
+
+        [Fact]
+        public void Options_OwnerDisplayAndFolderPrefetch_ShowTheOwnerAndMarkFoldersWithSubfolders()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                try
+                {
+                    window.Item(28, 56).PerformClick();
+                    window.Item(28, 55).PerformClick();
+                    // the drive now shows that it can be opened
+                    Assert.NotEmpty(window.Tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "/").Nodes);
+                    window.SelectFolder(m_root);
+                    Assert.Equal(@"Alice Able (LOCALHOST\alice)", window.Owner);
+                }
+                finally
+                {
+                    window.Item(28, 56).PerformClick();
+                    window.Item(28, 55).PerformClick();
+                }
+                Assert.False(FADConfig.fadConval.OwnerSettingDisplay || FADConfig.fadConval.FETCHDIR);
+            }
+        }
+
+        [Fact]
+        public void LogMenu_DetailedLog_MarksTheTitleUntilItIsTurnedOff()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                string title = window.Text;
+                // turned on with a note of what the detailed log records
+                TestEnvironment.Answer(() => window.Item(28, 10281, 10282).PerformClick(), TestEnvironment.CloseMessage);
+                Assert.Equal(title + "  -  " + Messages.Message(10284), window.Text);
+                Assert.True(FADLog.IsDetail);
+                window.Item(28, 10281, 10282).PerformClick();
+                Assert.Equal(title, window.Text);
+            }
+        }
+
+        [Fact]
+        public void Licence_AKeyIsRefused_AndTheWindowStaysTheFreeEdition()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                // refused with a message; cancelled with a notice
+                TestEnvironment.Answer(() => window.Item(16, 17).PerformClick(),
+                    TestEnvironment.Press(MultiCommon.CultureControl.GetResString("FRM_REG_BTN_REG"), "FAD1-2345-6789-ABCD"),
+                    TestEnvironment.CloseMessage,
+                    TestEnvironment.Press(MultiCommon.CultureControl.GetResString("FRM_REG_BTN_CAN")),
+                    TestEnvironment.CloseMessage);
+                Assert.Contains("(" + Messages.Message(10051) + ")", window.Text);
+                Assert.Equal(Messages.Message(17), window.Item(16).MenuItems[0].Text);
+            }
+        }
+
+        [Fact]
+        public void Help_TheManualOpensOnlyAfterAYes()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                string question = null;
+                TestEnvironment.Answer(() => window.Item(23, 26).PerformClick(), form =>
+                {
+                    question = string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text));
+                    return TestEnvironment.Press("No")(form);
+                });
+                Assert.Equal("Yes No", question);
+            }
+        }
     }
 }

@@ -40,23 +40,27 @@ namespace FileAuthorityDesigner.Tests
         /// <summary>
         /// Runs the action while a timer answers the modal windows it opens, in turn: each answer
         /// is offered the topmost one and says whether it took it. A window left over once all
-        /// answers are given is closed and fails the test with its text.
+        /// answers are given, or that none takes, is closed and fails the test with its text.
         /// </summary>
         public static void Answer(Action action, params Func<Form, bool>[] answers)
         {
             Queue<Func<Form, bool>> queue = new Queue<Func<Form, bool>>(answers);
             List<string> unexpected = new List<string>();
+            int tries = 0;
             using (Timer timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (sender, e) =>
                 {
                     Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
                     if (form == null) return;
-                    if (queue.Count > 0)
+                    if (queue.Count > 0 && queue.Peek()(form))
                     {
-                        if (queue.Peek()(form)) queue.Dequeue();
+                        queue.Dequeue();
+                        tries = 0;
                         return;
                     }
+                    // a window no answer takes within five seconds is closed
+                    if (queue.Count > 0 && ++tries < 50) return;
                     unexpected.Add(form.Text + ": " + string.Join(" ", AllControls(form).Select(c => c.Text)));
                     form.Close();
                 };
@@ -79,7 +83,8 @@ namespace FileAuthorityDesigner.Tests
                 {
                     boxes[i].Text = texts[i];
                 }
-                button.PerformClick();
+                // clicked after this tick, so a window the click opens does not hold the timer
+                form.BeginInvoke((Action)button.PerformClick);
                 return true;
             };
         }

@@ -2429,6 +2429,8 @@ namespace FileAuthorityDesigner
                 // The trailing backslash makes a bare drive name such as "C:" mean its root
                 // instead of its current directory.
                 string strDir = filename + @"\";
+                // Off Windows a drive is a root such as "/", which already ends in its separator.
+                if (filename.EndsWith("/")) strDir = filename;
                 DirectoryInfo directoryInfo = new DirectoryInfo(strDir);
                 // EnumerateDirectories stops at the first folder, so large folders are not read in
                 // full. Access errors are swallowed and give false.
