@@ -27,7 +27,7 @@ namespace FileAuthorityDesigner.Tests
         /// <summary>
         /// Clicks an item of a shortcut menu (Mono's PerformClick does not tell the menu).
         /// </summary>
-        public static void Click(ToolStripItem item)
+        public static void ClickItem(ToolStripItem item)
         {
             typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(item.Owner, new object[] { new ToolStripItemClickedEventArgs(item) });
@@ -56,10 +56,10 @@ namespace FileAuthorityDesigner.Tests
             TreeNode node = m_tvFolders.Nodes[0].Nodes.Cast<TreeNode>().First(n => folder.StartsWith(n.Text));
             foreach (string name in folder.Substring(node.Text.Length).Split(Path.DirectorySeparatorChar).Where(n => n != ""))
             {
-                Click(node, () => node.Nodes.Cast<TreeNode>().Any(n => n.Text == name));
+                ClickNode(node, () => node.Nodes.Cast<TreeNode>().Any(n => n.Text == name));
                 node = node.Nodes.Cast<TreeNode>().First(n => n.Text == name);
             }
-            Click(node, () => m_textBoxAutholityFolderPath.Text.EndsWith(node.Text) && m_dgvACL.Rows.Count > 0 && !IsDoingList);
+            ClickNode(node, () => m_textBoxAutholityFolderPath.Text.EndsWith(node.Text) && m_dgvACL.Rows.Count > 0 && !IsDoingList);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace FileAuthorityDesigner.Tests
             }
         }
 
-        private void Click(TreeNode node, System.Func<bool> IsListed)
+        private void ClickNode(TreeNode node, System.Func<bool> IsListed)
         {
             m_tvFolders.SelectedNode = node;
             node.Expand();

@@ -66,7 +66,7 @@ namespace FileAuthorityDesigner.Tests
                 string created = Path.Combine(m_root, Messages.Message(10504));
                 TestEnvironment.Answer(() =>
                 {
-                    MainWindow.Click(menu["newfolder"]);
+                    MainWindow.ClickItem(menu["newfolder"]);
                     window.WaitUntil(() => FileNames(window).Length == 3);
                 });
                 Assert.True(Directory.Exists(created));
@@ -74,7 +74,7 @@ namespace FileAuthorityDesigner.Tests
                 window.Files.Items[Array.IndexOf(FileNames(window), Messages.Message(10504))].Selected = true;
                 TestEnvironment.Answer(() =>
                 {
-                    MainWindow.Click(menu["rename"]);
+                    MainWindow.ClickItem(menu["rename"]);
                     window.WaitUntil(() => FileNames(window).Contains("Reports"));
                     // the permissions shown are still those of the old name, which is gone: a message says so
                 }, TestEnvironment.Press(Messages.Message(FADDefine.MESSAGE_0000001009_OK), "Reports"), TestEnvironment.CloseMessage);
@@ -83,7 +83,7 @@ namespace FileAuthorityDesigner.Tests
                 window.Files.Items[Array.IndexOf(FileNames(window), "Reports")].Selected = true;
                 TestEnvironment.Answer(() =>
                 {
-                    MainWindow.Click(menu["delete"]);
+                    MainWindow.ClickItem(menu["delete"]);
                     window.WaitUntil(() => !FileNames(window).Contains("Reports"));
                 }, TestEnvironment.Press("Yes"), TestEnvironment.CloseMessage);
                 Assert.False(Directory.Exists(Path.Combine(m_root, "Reports")));

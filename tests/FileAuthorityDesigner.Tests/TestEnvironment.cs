@@ -47,12 +47,14 @@ namespace FileAuthorityDesigner.Tests
             Queue<Func<Form, bool>> queue = new Queue<Func<Form, bool>>(answers);
             List<string> unexpected = new List<string>();
             int tries = 0;
+            HashSet<Form> shown = new HashSet<Form>();
             using (Timer timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (sender, e) =>
                 {
                     Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
                     if (form == null) return;
+                    shown.Add(form);
                     if (queue.Count > 0 && queue.Peek()(form))
                     {
                         queue.Dequeue();
@@ -66,6 +68,11 @@ namespace FileAuthorityDesigner.Tests
                 };
                 timer.Start();
                 action();
+            }
+            // the program leaves some dialogs to the finalizer, which Mono's forms do not survive
+            foreach (Form form in shown.Where(f => !f.IsDisposed))
+            {
+                form.Dispose();
             }
             Assert.Empty(unexpected);
             Assert.Empty(queue);
