@@ -3,10 +3,13 @@
  * which Mono has only for the well-known SIDs, and for the groups of the signed-in user's token.
  * Off Windows the domain's and the machines' accounts are looked up by their objectSid or
  * sAMAccountName in the directory stand-in, under the domain path the caller gives; the NetBIOS
- * name the caller gives becomes the account's prefix.
+ * name the caller gives becomes the account's prefix. The token groups of an account are its
+ * groups found through memberOf, nested ones included.
  */
 using System;
+using System.Collections.Generic;
 using System.DirectoryServices;
+using System.Linq;
 using System.Security.Principal;
 
 namespace Lsa
@@ -41,6 +44,38 @@ namespace Lsa
         public static SecurityIdentifier[] LogonSids()
         {
             return new[] { new SecurityIdentifier("S-1-1-0"), new SecurityIdentifier("S-1-5-11"), new SecurityIdentifier("S-1-5-32-545") };
+        }
+
+        /// <summary>
+        /// The groups of the account with this SID, nested groups included, as the token groups
+        /// of Active Directory hold them: found through memberOf in the directory stand-in.
+        /// </summary>
+        public static List<SecurityIdentifier> TokenGroups(SecurityIdentifier sid, string domainPath)
+        {
+            List<SecurityIdentifier> groups = new List<SecurityIdentifier>();
+            Queue<string> pending = new Queue<string>(Values(FindOne(domainPath, "objectSid", sid.Value, "memberOf"), "memberOf"));
+            HashSet<string> seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            string server = domainPath.Substring(0, domainPath.IndexOf('/', "LDAP://".Length) + 1);
+            while (pending.Count > 0)
+            {
+                string dn = pending.Dequeue();
+                if (!seen.Add(dn)) continue;
+                using (DirectoryEntry group = new DirectoryEntry(server + dn))
+                using (DirectorySearcher searcher = new DirectorySearcher(group, "(objectClass=*)", new[] { "objectSid", "memberOf" }, SearchScope.Base))
+                {
+                    SearchResult result = searcher.FindOne();
+                    foreach (string groupSid in Values(result, "objectSid")) groups.Add(new SecurityIdentifier(groupSid));
+                    foreach (string parent in Values(result, "memberOf")) pending.Enqueue(parent);
+                }
+            }
+            return groups;
+        }
+
+        /// <summary>The values of an attribute of a result (none when the result or the attribute is missing).</summary>
+        private static IEnumerable<string> Values(SearchResult result, string attribute)
+        {
+            ResultPropertyValueCollection values = result == null ? null : result.Properties[attribute];
+            return values == null ? Enumerable.Empty<string>() : values.Cast<object>().Select(v => v.ToString()).ToList();
         }
 
         private static SearchResult FindOne(string domainPath, string attribute, string value, string load)

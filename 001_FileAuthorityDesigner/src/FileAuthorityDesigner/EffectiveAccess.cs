@@ -6,6 +6,7 @@ using System.IO;
 using System.Security.Principal;
 using FileAuthorityDesigner.Lib;
 using FileAuthorityDesigner.Xlsx;
+using Lsa;
 
 namespace FileAuthorityDesigner
 {
@@ -74,8 +75,9 @@ namespace FileAuthorityDesigner
             try
             {
                 // Translate throws for a name that cannot be mapped. That exception is rethrown
-                // with the account name attached.
-                objSid = (SecurityIdentifier)(new NTAccount( strAccount ).Translate( typeof( SecurityIdentifier ) ));
+                // with the account name attached. (SidNameCache asks the LSA's stand-in off
+                // Windows.)
+                objSid = SidNameCache.ToSid( strAccount );
             }
             catch ( Exception exp )
             {
@@ -89,8 +91,17 @@ namespace FileAuthorityDesigner
 
             try
             {
+                // Off Windows the directory stand-in has no binding by SID and no token groups:
+                // the LSA's stand-in follows memberOf instead.
+                if ( LsaLookup.Active )
+                {
+                    foreach ( SecurityIdentifier group in LsaLookup.TokenGroups( objSid, LdapSearcher.WithServer( AccountDirectory.GetThisPCLdapPath() ) ) )
+                    {
+                        Add( identities, aSids, group, Kind.Group );
+                    }
+                }
                 // Binding by SID means the account's distinguished name is not needed.
-                using ( DirectoryEntry entry = new DirectoryEntry( "LDAP://<SID=" + objSid.Value + ">" ) )
+                else using ( DirectoryEntry entry = new DirectoryEntry( "LDAP://<SID=" + objSid.Value + ">" ) )
                 {
                     // tokenGroups is a constructed attribute that needs a refresh
                     // (it holds the transitive group membership, including nested groups)

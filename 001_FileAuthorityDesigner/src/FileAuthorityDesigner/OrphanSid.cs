@@ -6,6 +6,7 @@ using System.Security.Principal;
 using System.Text.RegularExpressions;
 using FileAuthorityDesigner.Lib;
 using FileAuthorityDesigner.Xlsx;
+using Lsa;
 
 namespace FileAuthorityDesigner
 {
@@ -165,6 +166,8 @@ namespace FileAuthorityDesigner
         {
             try
             {
+                // Off Windows the LSA's stand-in answers for the directory's accounts.
+                if (LsaLookup.Active) return SidNameCache.Translate(new SecurityIdentifier(strSid)) is NTAccount;
                 new SecurityIdentifier(strSid).Translate(typeof(NTAccount));
                 return true;
             }

@@ -1,5 +1,6 @@
 using FileAuthorityDesigner.Lib;
 using FileAuthorityDesigner.Xlsx;
+using Lsa;
 using System;
 using System.Collections.Generic;
 using System.DirectoryServices;
@@ -29,7 +30,8 @@ namespace FileAuthorityDesigner
             plan.Conditions = conditions;
             plan.Output = AuthorityOutput.Load(strOutput);
             //自身のSIDは対象外とする
-            string strSelfSid = WindowsIdentity.GetCurrent().User.Value;
+            // (Off Windows the signed-in user is no account of the directory stand-in.)
+            string strSelfSid = LsaLookup.Active ? "" : WindowsIdentity.GetCurrent().User.Value;
             //条件ごとによる判定
             HashSet<string> hashManual = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (string strManual in conditions.Manual)
@@ -59,7 +61,8 @@ namespace FileAuthorityDesigner
                 SecurityIdentifier sid = null;
                 // Translate throws for names that do not resolve. The exception is swallowed and
                 // the account is left out of the plan.
-                try { sid = (SecurityIdentifier) new NTAccount(strID).Translate(typeof(SecurityIdentifier)); }
+                // (SidNameCache asks the LSA's stand-in off Windows.)
+                try { sid = SidNameCache.ToSid(strID); }
                 catch (Exception) { }
                 if (sid == null) { continue; }
                 Match match = s_regexDomainSid.Match(sid.Value);
@@ -132,9 +135,12 @@ namespace FileAuthorityDesigner
         {
             try
             {
-                // Binds directly to the object by SID. Base scope reads only that object.
-                using (DirectoryEntry entryRoot = new DirectoryEntry("LDAP://<SID=" + account.Sid + ">"))
-                using (DirectorySearcher searcher = new DirectorySearcher(entryRoot, "(objectClass=*)", s_aryAttributes, SearchScope.Base))
+                // Binds directly to the object by SID. Base scope reads only that object. Off
+                // Windows the directory stand-in has no binding by SID: the object is searched by
+                // its objectSid in the domain.
+                using (DirectoryEntry entryRoot = LsaLookup.Active ? new DirectoryEntry(LdapSearcher.WithServer(AccountDirectory.GetThisPCLdapPath())) : new DirectoryEntry("LDAP://<SID=" + account.Sid + ">"))
+                using (DirectorySearcher searcher = LsaLookup.Active ? new DirectorySearcher(entryRoot, "(objectSid=" + account.Sid + ")", s_aryAttributes, SearchScope.Subtree)
+                    : new DirectorySearcher(entryRoot, "(objectClass=*)", s_aryAttributes, SearchScope.Base))
                 {
                     SearchResult result = searcher.FindOne();
                     if (result == null) { account.Note = Msg(10318); return false; }
@@ -148,18 +154,23 @@ namespace FileAuthorityDesigner
                         if (strObjectClass == "computer") { return false; }//削除対象外
                         if (strObjectClass == "user") { isUser = true; }
                     }
-                    if (result.Properties["userAccountControl"].Count > 0)
+                    if (Has(result, "userAccountControl"))
                     { account.IsDisabled = (Convert.ToInt32(result.Properties["userAccountControl"][0]) & UF_ACCOUNTDISABLE) != 0; }
-                    if (result.Properties["lastLogonTimestamp"].Count > 0)
+                    if (Has(result, "lastLogonTimestamp"))
                     {
                         long lastLogonUtc = Convert.ToInt64(result.Properties["lastLogonTimestamp"][0]);
                         // The value is a FILETIME (100 ns ticks since 1601 UTC). FromFileTime
                         // converts it to local time. 0 means the account has never logged on.
                         if (lastLogonUtc > 0) { account.LastLogon = DateTime.FromFileTime(lastLogonUtc); }
                     }
-                    if (result.Properties["whenCreated"].Count > 0)
-                    { account.Created = ((DateTime) result.Properties["whenCreated"][0]).ToLocalTime(); }
-                    if (result.Properties["distinguishedName"].Count > 0)
+                    if (Has(result, "whenCreated"))
+                    {
+                        // Mono's directory client gives the generalized time as text.
+                        object created = result.Properties["whenCreated"][0];
+                        account.Created = (created as DateTime? ?? DateTime.ParseExact(created.ToString(), "yyyyMMddHHmmss.0Z", System.Globalization.CultureInfo.InvariantCulture,
+                            System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal)).ToLocalTime();
+                    }
+                    if (Has(result, "distinguishedName"))
                     {
                         string strDN = result.Properties["distinguishedName"][0].ToString();
                         int offsetOU = IndexOfParent(strDN);
@@ -177,6 +188,15 @@ namespace FileAuthorityDesigner
                 account.Note = Msg(10318);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The object has the attribute. (Mono leaves an attribute the object lacks out of the
+        /// result, where Windows gives it without values.)
+        /// </summary>
+        private static bool Has(SearchResult result, string strName)
+        {
+            return result.Properties[strName] != null && result.Properties[strName].Count > 0;
         }
 
         /// <summary>
