@@ -22,8 +22,9 @@ namespace FileAuthorityDesigner.Tests
         {
             TestEnvironment.Init();
             Directory.CreateDirectory(Path.Combine(Root, "tree", "a"));
-            // SYSTEM full control, Sales Staff modify, bob (disabled) read, and a deleted account
-            File.WriteAllText(Root + ".ntfs", Path.Combine(Root, "tree") + "\t1\t\tD:(A;OICI;FA;;;SY)(A;OICI;0x1301bf;;;" + Domain + "1105)(A;OICI;0x1200a9;;;" + Domain + "1104)(A;OICI;0x1200a9;;;" + Domain + "1999)\n");
+            // SYSTEM full control, Sales Staff modify, bob (disabled) read, a deleted account, and
+            // Domain Users modify
+            File.WriteAllText(Root + ".ntfs", Path.Combine(Root, "tree") + "\t1\t\tD:(A;OICI;FA;;;SY)(A;OICI;0x1301bf;;;" + Domain + "1105)(A;OICI;0x1200a9;;;" + Domain + "1104)(A;OICI;0x1200a9;;;" + Domain + "1999)(A;OICI;0x1301bf;;;" + Domain + "513)\n");
             Environment.SetEnvironmentVariable("FAD_NTFS_DATA", Root + ".ntfs");
             Report = Path.Combine(Root, "report.xlsx");
             string output;

@@ -143,7 +143,7 @@ namespace FileAuthorityDesigner {
             Controls.Add(m_textBoxManual);
             // The cue banner needs a window handle, so it is set in HandleCreated and is
             // re-applied if the handle is recreated.
-            m_textBoxManual.HandleCreated += (sender, e) => SetCueBanner(m_textBoxManual, Msg(10349));
+            m_textBoxManual.HandleCreated += (sender, e) => UIStyle.SetCueBanner(m_textBoxManual, Msg(10349), true);
             Label labelManualSample = new Label();
             labelManualSample.Text = Msg(10354);
             labelManualSample.Location = new Point(145, 148);
