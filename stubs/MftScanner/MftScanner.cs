@@ -46,10 +46,13 @@ namespace FileAuthorityDesigner.DiskUsage
             public long[] OnDisk;
             internal string Root;
 
-            /// <summary>The full path of a folder.</summary>
+            /// <summary>
+            /// The full path of a folder; the root's is the drive ("C:\"), the name the disk usage
+            /// tool shows, saves and compares it by, also off Windows where Drive is a root path.
+            /// </summary>
             public string PathOf(int frn)
             {
-                return frn == FRN_ROOT ? Root : Path.Combine(PathOf(Parent[frn]), Name[frn]);
+                return frn == FRN_ROOT ? Drive + ":\\" : Path.Combine(Parent[frn] == FRN_ROOT ? Root : PathOf(Parent[frn]), Name[frn]);
             }
         }
 

@@ -91,6 +91,15 @@ namespace FileAuthorityDesigner.Tests
             }
         }
 
+        /// <summary>
+        /// A double click on a cell of the shown report, which asks to edit it.
+        /// </summary>
+        public void EditCell(int nRow, int nColumn)
+        {
+            typeof(XSheetView).GetMethod("RaiseCellEditRequested", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(m_xView, new object[] { nRow, nColumn });
+        }
+
         public void OutputPermissions(string folder)
         {
             SelectFolder(folder);

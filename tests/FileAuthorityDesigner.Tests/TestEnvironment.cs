@@ -96,6 +96,19 @@ namespace FileAuthorityDesigner.Tests
             };
         }
 
+        /// <summary>An answer: names the file in an open or save dialog and accepts it.</summary>
+        public static Func<Form, bool> ChooseFile(string file)
+        {
+            return form =>
+            {
+                ComboBox name = AllControls(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                if (name == null || form.AcceptButton == null) return false;
+                name.Text = file;
+                form.BeginInvoke((Action)((Button)form.AcceptButton).PerformClick);
+                return true;
+            };
+        }
+
         /// <summary>An answer: closes a message box.</summary>
         public static bool CloseMessage(Form form)
         {
@@ -104,7 +117,7 @@ namespace FileAuthorityDesigner.Tests
             return true;
         }
 
-        private static IEnumerable<Control> AllControls(Control parent)
+        public static IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control control in parent.Controls)
             {

@@ -1301,7 +1301,8 @@ namespace FileAuthorityDesigner
             }
             if (m_outputStatusTimer != null)
             {
-                m_outputStatusTimer.Stop();
+                // This runs on the worker thread; the timer is stopped on the UI thread it runs on.
+                Dispatcher.Invoke(this, (MethodInvoker)m_outputStatusTimer.Stop);
             }
 
             try

@@ -530,7 +530,7 @@ namespace FileAuthorityDesigner.Core
 			// The trailing separator stops a root such as C:\Data from matching C:\Data2\x; rows
 			// outside the root are ignored, so an earlier result that covers a wider tree can
 			// still be compared.
-			string prefix = Folder.TrimEnd('\\') + "\\";
+			string prefix = Folder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 			foreach (Item it in PreviousResult.Files.Values)
 			{
 				if (it.Hash == null || !it.Path.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) || current.Contains(it.Path))

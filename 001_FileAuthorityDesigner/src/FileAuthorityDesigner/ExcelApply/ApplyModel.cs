@@ -390,7 +390,7 @@ namespace FileAuthorityDesigner.ExcelApply
                 // root itself maps to "D:\" rather than the drive-relative "D:".
                 return strTarget.EndsWith(":") ? strTarget + "\\" : strTarget;
             }
-            if (strPath.StartsWith(strRoot + "\\", StringComparison.OrdinalIgnoreCase))
+            if (strPath.StartsWith(strRoot + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 return TargetRoot.TrimEnd('\\') + strPath.Substring(strRoot.Length);
             return null;
         }

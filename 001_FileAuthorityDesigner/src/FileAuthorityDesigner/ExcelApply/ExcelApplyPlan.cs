@@ -279,7 +279,7 @@ namespace FileAuthorityDesigner.ExcelApply
             {
                 // The first candidate that translates wins; failures are swallowed and null is
                 // returned if none resolves.
-                try { return (SecurityIdentifier)new NTAccount(c).Translate(typeof(SecurityIdentifier)); }
+                try { return SidNameCache.ToSid(c); }
                 catch (Exception) { }
             }
             return null;
