@@ -494,6 +494,12 @@ namespace FileAuthorityDesigner.Xlsx
 					Sheet.SetStyle(i, j, styles.Derive(Sheet.GetStyle(i, j), change));
 		}
 
+		/// <summary>左上のセルのスタイル</summary>
+		internal XStyle TopLeftStyle { get { return Sheet.Workbook.Styles.Get(Sheet.GetStyle(Row1, Column1)); } }
+
+		/// <summary>左上のセルの書式（色を解決したもの）</summary>
+		internal XCellFormat TopLeftFormat { get { return Sheet.Workbook.Styles.GetCellFormat(Sheet.GetStyle(Row1, Column1), Sheet.Workbook.Colors); } }
+
 		/// <summary>左上のセルのボールドを取得/設定します</summary>
 		public bool Bold
 		{
@@ -525,7 +531,7 @@ namespace FileAuthorityDesigner.Xlsx
 		/// <summary>左上のセルの表示形式を取得/設定します</summary>
 		public string NumberFormat
 		{
-			get { return Sheet.Workbook.Styles.Get(Sheet.GetStyle(Row1, Column1)).NumberFormat; }
+			get { return TopLeftStyle.NumberFormat; }
 			set { ChangeStyle(new XStyleChange { NumberFormat = value }); }
 		}
 
@@ -534,7 +540,7 @@ namespace FileAuthorityDesigner.Xlsx
 		{
 			get
 			{
-				string str = Sheet.Workbook.Styles.Get(Sheet.GetStyle(Row1, Column1)).Horizontal;
+				string str = TopLeftStyle.Horizontal;
 				return str == "left" ? XHAlign.Left : str == "center" ? XHAlign.Center : str == "right" ? XHAlign.Right : XHAlign.General;
 			}
 			set { ChangeStyle(new XStyleChange { HorizontalAlignment = value.ToString().ToLowerInvariant() }); }
@@ -614,13 +620,13 @@ namespace FileAuthorityDesigner.Xlsx
 
 		public XUnderline Underline
 		{
-			get { return m_range.Sheet.Workbook.Styles.Get(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1)).Underline ? XUnderline.Single : XUnderline.None; }
+			get { return m_range.TopLeftStyle.Underline ? XUnderline.Single : XUnderline.None; }
 			set { m_range.ChangeStyle(new XStyleChange { Underline = value != XUnderline.None }); }
 		}
 
 		public Color Color
 		{
-			get { return m_range.Sheet.Workbook.Styles.GetCellFormat(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1), m_range.Sheet.Workbook.Colors).FontColor; }
+			get { return m_range.TopLeftFormat.FontColor; }
 			set { m_range.ChangeStyle(new XStyleChange { FontColor = value }); }
 		}
 	}
@@ -633,7 +639,7 @@ namespace FileAuthorityDesigner.Xlsx
 
 		public Color Color
 		{
-			get { return m_range.Sheet.Workbook.Styles.GetCellFormat(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1), m_range.Sheet.Workbook.Colors).FillColor; }
+			get { return m_range.TopLeftFormat.FillColor; }
 			set { m_range.ChangeStyle(new XStyleChange { FillColor = value }); }
 		}
 	}
@@ -655,7 +661,7 @@ namespace FileAuthorityDesigner.Xlsx
 
 		private string CurrentStyle
 		{
-			get { return m_range.Sheet.Workbook.Styles.Get(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1)).Bottom.Style; }
+			get { return m_range.TopLeftStyle.Bottom.Style; }
 		}
 
 		public XLineStyle LineStyle
@@ -672,7 +678,7 @@ namespace FileAuthorityDesigner.Xlsx
 
 		public Color Color
 		{
-			get { return m_range.Sheet.Workbook.Styles.GetCellFormat(m_range.Sheet.GetStyle(m_range.Row1, m_range.Column1), m_range.Sheet.Workbook.Colors).Bottom.Color; }
+			get { return m_range.TopLeftFormat.Bottom.Color; }
 			set { m_range.ChangeStyle(new XStyleChange { BottomBorderColor = value }); }
 		}
 
