@@ -14,6 +14,8 @@ namespace FileAuthorityDesigner.Tests
     {
         public XWorkbook Workbook { get { return m_xWorkbook; } }
 
+        public XSheetView View { get { return m_xView; } }
+
         public CheckBox InheritanceBox { get { return m_checkAreAccessRulesProtected; } }
 
         public TreeView Tree { get { return m_tvFolders; } }

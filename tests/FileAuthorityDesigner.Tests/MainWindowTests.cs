@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -122,6 +123,56 @@ namespace FileAuthorityDesigner.Tests
                 if (places == null) { File.Delete(NetworkPlacesFile.FullPath); } else { File.WriteAllText(NetworkPlacesFile.FullPath, places); }
                 File.Delete(NetworkPlacesFile.FullPath + "_Old");
                 if (config == null) { File.Delete(FADConVal.ConfigPath); } else { File.WriteAllText(FADConVal.ConfigPath, config); }
+            }
+        }
+
+        [Fact]
+        public void OutputTab_TheReportIsShownUnderTheOptions()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                TestEnvironment.CloseMessageBoxes(() => window.OutputPermissions(m_root));
+                // the view takes the area of its table, under the Output tab's options
+                Rectangle view = window.View.Bounds;
+                Assert.True(window.View.Visible && view.Height > 100 && window.View.Parent.ClientRectangle.Contains(view), view.ToString());
+            }
+        }
+
+        [Fact]
+        public void OutputTab_SavedAsText_DatesReadAsDates()
+        {
+            string text = m_root + ".tsv";
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                TestEnvironment.CloseMessageBoxes(() => window.OutputPermissions(m_root));
+                Button save = TestEnvironment.AllControls(window).OfType<Button>().Single(b => b.Name == "buttonOutputSave");
+                TestEnvironment.Answer(save.PerformClick, TestEnvironment.ChooseFile(text), TestEnvironment.CloseMessage);
+            }
+            try
+            {
+                Assert.Contains(DateTime.Now.ToString("yyyy/MM/dd"), File.ReadAllText(text));
+            }
+            finally
+            {
+                File.Delete(text);
+            }
+        }
+
+        [Fact]
+        public void OutputTab_ReverseInherited_FollowsReverseLookup()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                CheckBox[] boxes = TestEnvironment.AllControls(window).OfType<CheckBox>().ToArray();
+                CheckBox lookup = boxes.Single(c => c.Name == "checkBoxOutputReverseLookup");
+                boxes.Single(c => c.Name == "checkBoxOutputAutholity").Checked = true;
+                lookup.Checked = true;
+                Assert.True(boxes.Single(c => c.Name == "checkBoxOutputReverseLookupInherited").Enabled);
+                lookup.Checked = false;
+                Assert.False(boxes.Single(c => c.Name == "checkBoxOutputReverseLookupInherited").Enabled);
             }
         }
 

@@ -1504,6 +1504,7 @@ namespace FileAuthorityDesigner
 			this.checkBoxOutputReverseLookup.TabIndex = 25;
 			this.checkBoxOutputReverseLookup.Text = "Reverse Lookup (User)";
 			this.checkBoxOutputReverseLookup.UseVisualStyleBackColor = true;
+			this.checkBoxOutputReverseLookup.CheckedChanged += new System.EventHandler(this.checkBoxOutputReverseLookup_CheckedChanged);
 			// 
 			// checkBoxOutputReverseLookupInherited
 			// 

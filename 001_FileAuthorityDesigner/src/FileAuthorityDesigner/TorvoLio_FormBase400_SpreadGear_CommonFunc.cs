@@ -160,6 +160,9 @@ namespace FileAuthorityDesigner
                 TableLayoutPanelCellPosition barPos = layout.GetPositionFromControl(m_sgformulaBar);
                 TableLayoutPanelCellPosition viewPos = layout.GetPositionFromControl(m_wbv);
                 int topRow = Math.Min(barPos.Row, viewPos.Row);
+                // Mono would move the view out of cells the hidden placeholders still hold.
+                layout.Controls.Remove(m_sgformulaBar);
+                layout.Controls.Remove(m_wbv);
                 layout.Controls.Add(m_xView, viewPos.Column, topRow);
                 layout.SetRowSpan(m_xView, Math.Abs(viewPos.Row - barPos.Row) + 1);
             }

@@ -65,6 +65,8 @@ namespace FileAuthorityDesigner.Xlsx
 			if (value == null)
 				return "";
 			string strCode = string.IsNullOrEmpty(strNumberFormat) ? "General" : strNumberFormat;
+			// A date shows as a date whatever its cell's format, as the xlsx writer stores it.
+			if (value is DateTime && !IsDate(strCode)) strCode = XlsxWriter.DATE_FORMAT;
 			if (value is bool)
 				return (bool)value ? "TRUE" : "FALSE";
 			if (value is string)

@@ -23,7 +23,7 @@ namespace FileAuthorityDesigner.Xlsx
 		private const string NS_PKG_REL = "http://schemas.openxmlformats.org/package/2006/relationships";
 
 		/// <summary>新規の日付 Style に追加する NumberFormat コード。</summary>
-		private const string DATE_FORMAT = "yyyy/mm/dd h:mm";
+		internal const string DATE_FORMAT = "yyyy/mm/dd h:mm";
 
 		/// <summary>ワークブックを指定されたパスのファイルに保存します</summary>
 		/// <param name="workbook">ワークブック</param>
