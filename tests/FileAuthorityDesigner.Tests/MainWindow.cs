@@ -94,6 +94,25 @@ namespace FileAuthorityDesigner.Tests
         }
 
         /// <summary>
+        /// Types the path into the address bar and presses Enter.
+        /// </summary>
+        public void TypeAddress(string path)
+        {
+            TextBox box = m_textBoxOutputFolderPath.TextBoxObject;
+            box.Text = path;
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(box, new object[] { new KeyEventArgs(Keys.Return) });
+        }
+
+        /// <summary>
+        /// What the Share tab shows once the licence check has passed.
+        /// </summary>
+        public void ShowSharePermissions()
+        {
+            ListShareDacl();
+        }
+
+        /// <summary>
         /// A double click on a cell of the shown report, which asks to edit it.
         /// </summary>
         public void EditCell(int nRow, int nColumn)

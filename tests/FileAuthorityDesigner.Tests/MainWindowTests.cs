@@ -57,6 +57,94 @@ namespace FileAuthorityDesigner.Tests
         }
 
         [Fact]
+        public void AddressBar_GoesToALocalFolder_AndSaysWhenAPathIsMissing()
+        {
+            string docs = Path.Combine(m_root, "Docs");
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                TestEnvironment.Answer(() =>
+                {
+                    window.TypeAddress(docs);
+                    window.WaitUntil(() => window.Tree.SelectedNode != null && window.Tree.SelectedNode.Text == "Docs" && window.Grid.Rows.Count > 0);
+                });
+                Assert.Equal(Path.GetFileName(m_root), window.Tree.SelectedNode.Parent.Text);
+                TestEnvironment.Answer(() => window.TypeAddress(Path.Combine(docs, "missing")), TestEnvironment.CloseMessage);
+                Assert.Equal("Docs", window.Tree.SelectedNode.Text);
+            }
+        }
+
+        [Fact]
+        public void ShareTab_RefusedWithoutALicence_AndBehindTheCheckListsTheSharesPermissions()
+        {
+            // the stand-in's share Data made this test's folder
+            string shared = Path.Combine(m_root, "Docs"), standard = Environment.GetEnvironmentVariable("FAD_NETAPI_DATA");
+            File.WriteAllText(m_root + ".netapi", File.ReadAllText(standard).Replace("/srv/Data", shared));
+            Environment.SetEnvironmentVariable("FAD_NETAPI_DATA", m_root + ".netapi");
+            ShareFolder.GetThisPC_Shares();
+            try
+            {
+                using (MainWindow window = new MainWindow())
+                {
+                    window.Show();
+                    window.SelectFolder(shared);
+                    TabControl tabs = (TabControl)window.Controls.Find("tabPermmit", true).Single();
+                    TestEnvironment.Answer(() => tabs.SelectedIndex = 1, TestEnvironment.CloseMessage);
+                    Assert.Equal(0, tabs.SelectedIndex);
+                    Assert.True(window.Grid.Visible);
+
+                    TestEnvironment.Answer(window.ShowSharePermissions);
+                    DataGridView shares = (DataGridView)window.Controls.Find("dgvShare", true).Single();
+                    // the columns: account, type, full control, change, read
+                    Assert.Equal(new[] { "Everyone 311 False False True", @"LOCALHOST\Sales Staff 311 False True True", @"LOCALHOST\bob 312 True True True" },
+                        shares.Rows.Cast<DataGridViewRow>().Select(r => string.Join(" ", r.Cells[0].Value,
+                            r.Cells[1].Value.Equals(Messages.Message(311)) ? 311 : 312, r.Cells[2].Value, r.Cells[3].Value, r.Cells[4].Value)));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("FAD_NETAPI_DATA", standard);
+                ShareFolder.GetThisPC_Shares();
+                File.Delete(m_root + ".netapi");
+            }
+        }
+
+        [Fact]
+        public void DomainServers_ListTheDirectorysServers_AndAServersShares()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                TreeNode servers = window.Tree.Nodes[2];
+                Assert.Equal(Messages.Message(10279) + " (localhost)", servers.Text);
+                window.Tree.SelectedNode = servers;
+                window.WaitUntil(() => servers.Nodes.Count == 2);
+                Assert.Equal(new[] { @"\\FS01", @"\\LOCALHOST" }, servers.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                TreeNode controller = servers.Nodes[1];
+                window.Tree.SelectedNode = controller;
+                window.WaitUntil(() => controller.Nodes.Count == 2);
+                Assert.Equal(new[] { "NETLOGON", "SYSVOL" }, controller.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            }
+        }
+
+        [Fact]
+        public void Grid_ARowsTypeChanged_KeepsItsKindAndDisplayName_AndCanBeCommitted()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                window.SelectFolder(m_root);
+                DataGridViewRow sales = window.Grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["AccountName"].Value == @"LOCALHOST\Sales Staff");
+                window.WaitUntil(() => "Sales Staff".Equals(sales.Cells["DisplayName"].Value));
+                sales.Cells["AccessControlType"].Value = AccessRuleChoices.AccessControlTypeItems[1];
+                window.WaitUntil(() => "Sales Staff".Equals(sales.Cells["DisplayName"].Value));
+                Assert.Equal(new object[] { AccessRuleChoices.AccessControlTypeItems[1], "Sales Staff" }, new[] { sales.Cells["AccessControlType"].Value, sales.Cells["DisplayName"].Value });
+                Assert.NotEqual("", sales.Cells["GroupOrUser"].Value);
+                Assert.True(window.Controls.Find("buttonAutholityCommit", true).Single().Enabled);
+            }
+        }
+
+        [Fact]
         public void Browse_TheFileListsMenu_MakesRenamesAndDeletesAFolder()
         {
             using (MainWindow window = new MainWindow())

@@ -903,8 +903,11 @@ namespace FileAuthorityDesigner
                 try
                 {
                     // If the lookup fails, Domains stays empty and the caption leaves out the
-                    // domain in parentheses.
-                    Domains = IPGlobalProperties.GetIPGlobalProperties().DomainName;
+                    // domain in parentheses. Mono fills DomainName from the NIS domain: off
+                    // Windows the joined domain's DNS name is taken, as AccountDirectory does.
+                    Domains = Environment.OSVersion.Platform != PlatformID.Win32NT
+                        ? NetServers.GetDnsDomainName(NetServers.GetDomainInfo(AccountDirectory.ThisPCMachineName).DomainOrWorkgroupName)
+                        : IPGlobalProperties.GetIPGlobalProperties().DomainName;
                 }
                 catch (Exception ex)
                 {
@@ -1359,8 +1362,10 @@ namespace FileAuthorityDesigner
                 List<string> servers = new List<string>();
                 try
                 {
-                    // Enabled computer accounts whose operating system is a server.
-                    using (DirectorySearcher directorySearcher = new DirectorySearcher())
+                    // Enabled computer accounts whose operating system is a server. Mono has no
+                    // default search root: off Windows it is the domain's, as LdapSearcher names it.
+                    using (DirectorySearcher directorySearcher = Environment.OSVersion.Platform == PlatformID.Win32NT ? new DirectorySearcher()
+                        : new DirectorySearcher(new DirectoryEntry(LdapSearcher.WithServer(AccountDirectory.GetThisPCLdapPath()))))
                     {
                         directorySearcher.Filter = "(&(objectCategory=computer)(operatingSystem=*Server*)(!(userAccountControl:1.2.840.113556.1.4.803:=2)))";
                         directorySearcher.PropertiesToLoad.Add("name");
@@ -2873,11 +2878,11 @@ namespace FileAuthorityDesigner
             NavigateCancel();
             // The input goes through AuthorityOutput.ToPathText twice, with surrounding quotes
             // trimmed in between. Environment variables are then expanded, the long-path prefix
-            // removed and forward slashes turned into backslashes. For example,
+            // removed and forward slashes turned into the system's separator. For example,
             // "%SystemDrive%/Temp" becomes "C:\Temp" when SystemDrive is C:.
             string strPath = Environment.ExpandEnvironmentVariables(
                 AuthorityOutput.ToPathText(AuthorityOutput.ToPathText(strInput).Trim('"')));
-            strPath = LongPath.RemovePrefix(strPath).Replace('/', '\\');
+            strPath = LongPath.RemovePrefix(strPath).Replace('/', Path.DirectorySeparatorChar);
             if (strPath == "")
             {
                 return;
@@ -2937,8 +2942,9 @@ namespace FileAuthorityDesigner
                 {
                     // Local paths are matched on their first two characters against the drive
                     // nodes. For example, "C:\Users\x" finds the "C:" node and queues "Users" and
-                    // "x"; TrimEnd lets a node caption with or without a backslash match.
-                    string driveRoot = strPath.Substring(0, 2);
+                    // "x"; TrimEnd lets a node caption with or without a backslash match. Off
+                    // Windows the only root node is "/".
+                    string driveRoot = Path.DirectorySeparatorChar == '/' ? "/" : strPath.Substring(0, 2);
                     root = null;
                     foreach (TreeNode treeNode in m_treeNodeMyComputer.Nodes)
                     {
@@ -2953,10 +2959,10 @@ namespace FileAuthorityDesigner
                         NavigateFailed();
                         return;
                     }
-                    strRest = strPath.Substring(2);
+                    strRest = strPath.Substring(driveRoot.Length);
                 }
                 m_navigateRest = new Queue<string>(
-                    strRest.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries));
+                    strRest.Split(new char[] { '\\', Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries));
                 m_navigateFile = strFile;
                 NavigateNext(root);
             }
@@ -4112,7 +4118,16 @@ namespace FileAuthorityDesigner
             // Hands row changes to DGV_ChangeRowCombobox; the header row and changes made during a
             // fill are ignored.
             if (!IsDoingList && e.RowIndex >= 0)
+            {
                 m_accessRule.DGV_ChangeRowCombobox(e.RowIndex);
+                // As after a rights change, the rewritten row's kind and display name are looked
+                // up again and the change can be committed (Mono reports no dirty combo cell).
+                if (m_accessRule.IsAllRewrite)
+                {
+                    ThreadDisplayGroupOrUser();
+                }
+                Enabled_CommitAndRelaodAndReplaceChildButton(true);
+            }
         }
 
         protected void dgvACL_CellEnter_Sub(object sender, DataGridViewCellEventArgs e)

@@ -534,102 +534,14 @@ namespace FileAuthorityDesigner
 					return;
 				}
 
-				// A failed licence check switches back to tab 0 instead of setting e.Cancel.
+				// A failed licence check cancels the selection, as the checks above do.
 				if (!LicenseCheck.CheckLicStatus(this))
 				{
-					tabPermmit.SelectedIndex = 0;
+					e.Cancel = true;
 					return;
 				}
 
-				buttonAutholityCommit.Enabled =
-				buttonAutholityReload.Enabled =
-				buttonAutholityReplaceChild.Enabled = buttonTakeOwner.Enabled =
-				checkAreAccessRulesProtected.Enabled = buttonAutholityAdd.Enabled = buttonAutholityDelete.Enabled =
-				checkBoxbuttonAutholityDetail.Enabled = false;
-				// Removes index 0 once per row counted at the start, emptying the grid before it
-				// is refilled.
-				int nLen = dgvShare.Rows.Count;
-				for (int IX = 0; IX < nLen; IX++)
-				{
-					dgvShare.Rows.RemoveAt(0);
-				}
-
-				// On this PC, the share is found by matching its path plus a backslash against the
-				// full path, ignoring case. For example, a share whose path is C:\Data matches
-				// c:\data\. If no share matches, shareName stays empty when GetDacl is called. For
-				// other hosts, GetSharePath supplies both server and share names.
-				string strFullPath = GetFullPathFromTreeNodeFix(tvFolders.SelectedNode.FullPath, true);
-				string shareName = "";
-				string serverName;
-				Lib.ShareAce[] dacl;
-				if (NetShares.IsThisPC(strFullPath))
-				{
-					serverName = AccountDirectory.ThisPCMachineName;
-					Hashtable shares = ShareFolder.GetThisPC_Shares();
-					foreach (DictionaryEntry entry in shares)
-					{
-						if ((entry.Value.ToString() + "\\").ToLower() == strFullPath.ToLower())
-						{
-							shareName = entry.Key.ToString();
-							break;
-						}
-					}
-				}
-				else
-				{
-					Lib.NetShares.SharePath sp = Lib.NetShares.GetSharePath(strFullPath);
-					serverName = sp.ServerName;
-					shareName = sp.NetName;
-				}
-				// A null DACL shows a warning and returns early, leaving the grid empty and the
-				// permission controls disabled.
-				dacl = Lib.NetShares.GetDacl(serverName, shareName);
-				if (dacl == null)
-				{
-					MessageDialog.Show(this, Lib.Messages.Message(1264), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-					return;
-				}
-				nLen = 0;
-				// nLen is reused as the row index; after clearing, rows are appended from 0, so
-				// row nLen is always the one just added.
-				foreach (Lib.ShareAce ace in dacl)
-				{
-					dgvShare.Rows.Add();
-					dgvShare.Rows[nLen].Cells[0].Value = ace.Name;
-					// An aceType of 0 selects message 311 for the type column; every other type
-					// selects message 312.
-					if ((byte)ace.aceType == 0)
-					{
-						dgvShare.Rows[nLen].Cells[1].Value = Lib.Messages.Message(311);
-					}
-					else
-					{
-						dgvShare.Rows[nLen].Cells[1].Value = Lib.Messages.Message(312);
-					}
-					// Masks are tried widest first, and the first whose bits are all present
-					// decides the three checkboxes. For example, rights holding every bit of
-					// 2032127 set cells 2 to 4 true. Rights matching only 131241 set only cell 4
-					// true. Rights matching none leave the cells unset.
-					if (2032127 == (2032127 & (int)ace.fileSystemRights))
-					{
-						dgvShare.Rows[nLen].Cells[2].Value = true;
-						dgvShare.Rows[nLen].Cells[3].Value = true;
-						dgvShare.Rows[nLen].Cells[4].Value = true;
-					}
-					else if (197055 == (197055 & (int)ace.fileSystemRights))
-					{
-						dgvShare.Rows[nLen].Cells[2].Value = false;
-						dgvShare.Rows[nLen].Cells[3].Value = true;
-						dgvShare.Rows[nLen].Cells[4].Value = true;
-					}
-					else if (131241 == (131241 & (int)ace.fileSystemRights))
-					{
-						dgvShare.Rows[nLen].Cells[2].Value = false;
-						dgvShare.Rows[nLen].Cells[3].Value = false;
-						dgvShare.Rows[nLen].Cells[4].Value = true;
-					}
-					nLen++;
-				}
+				ListShareDacl();
 
 				#endregion 指定機能
 			}
@@ -640,6 +552,104 @@ namespace FileAuthorityDesigner
 				buttonAutholityReplaceChild.Enabled = buttonTakeOwner.Enabled =
 				checkAreAccessRulesProtected.Enabled = buttonAutholityAdd.Enabled = buttonAutholityDelete.Enabled =
 				checkBoxbuttonAutholityDetail.Enabled = true;
+			}
+		}
+
+		/// <summary>
+		/// Behind the licence check: the selected folder's share permissions in dgvShare, the
+		/// folder-permission controls disabled meanwhile.
+		/// </summary>
+		protected void ListShareDacl()
+		{
+			buttonAutholityCommit.Enabled =
+			buttonAutholityReload.Enabled =
+			buttonAutholityReplaceChild.Enabled = buttonTakeOwner.Enabled =
+			checkAreAccessRulesProtected.Enabled = buttonAutholityAdd.Enabled = buttonAutholityDelete.Enabled =
+			checkBoxbuttonAutholityDetail.Enabled = false;
+			// Removes index 0 once per row counted at the start, emptying the grid before it
+			// is refilled.
+			int nLen = dgvShare.Rows.Count;
+			for (int IX = 0; IX < nLen; IX++)
+			{
+				dgvShare.Rows.RemoveAt(0);
+			}
+
+			// On this PC, the share is found by matching its path plus a backslash against the
+			// full path, ignoring case. For example, a share whose path is C:\Data matches
+			// c:\data\ (off Windows the node path has no trailing separator: /srv/Data matches
+			// /srv/Data). If no share matches, shareName stays empty when GetDacl is called. For
+			// other hosts, GetSharePath supplies both server and share names.
+			string strFullPath = GetFullPathFromTreeNodeFix(tvFolders.SelectedNode.FullPath, true);
+			string shareName = "";
+			string serverName;
+			Lib.ShareAce[] dacl;
+			if (NetShares.IsThisPC(strFullPath))
+			{
+				serverName = AccountDirectory.ThisPCMachineName;
+				Hashtable shares = ShareFolder.GetThisPC_Shares();
+				foreach (DictionaryEntry entry in shares)
+				{
+					if ((entry.Value.ToString() + (Path.DirectorySeparatorChar == '/' ? "" : "\\")).ToLower() == strFullPath.ToLower())
+					{
+						shareName = entry.Key.ToString();
+						break;
+					}
+				}
+			}
+			else
+			{
+				Lib.NetShares.SharePath sp = Lib.NetShares.GetSharePath(strFullPath);
+				serverName = sp.ServerName;
+				shareName = sp.NetName;
+			}
+			// A null DACL shows a warning and returns early, leaving the grid empty and the
+			// permission controls disabled.
+			dacl = Lib.NetShares.GetDacl(serverName, shareName);
+			if (dacl == null)
+			{
+				MessageDialog.Show(this, Lib.Messages.Message(1264), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
+			nLen = 0;
+			// nLen is reused as the row index; after clearing, rows are appended from 0, so
+			// row nLen is always the one just added.
+			foreach (Lib.ShareAce ace in dacl)
+			{
+				dgvShare.Rows.Add();
+				dgvShare.Rows[nLen].Cells[0].Value = ace.Name;
+				// An aceType of 0 selects message 311 for the type column; every other type
+				// selects message 312.
+				if ((byte)ace.aceType == 0)
+				{
+					dgvShare.Rows[nLen].Cells[1].Value = Lib.Messages.Message(311);
+				}
+				else
+				{
+					dgvShare.Rows[nLen].Cells[1].Value = Lib.Messages.Message(312);
+				}
+				// Masks are tried widest first, and the first whose bits are all present
+				// decides the three checkboxes. For example, rights holding every bit of
+				// 2032127 set cells 2 to 4 true. Rights matching only 131241 set only cell 4
+				// true. Rights matching none leave the cells unset.
+				if (2032127 == (2032127 & (int)ace.fileSystemRights))
+				{
+					dgvShare.Rows[nLen].Cells[2].Value = true;
+					dgvShare.Rows[nLen].Cells[3].Value = true;
+					dgvShare.Rows[nLen].Cells[4].Value = true;
+				}
+				else if (197055 == (197055 & (int)ace.fileSystemRights))
+				{
+					dgvShare.Rows[nLen].Cells[2].Value = false;
+					dgvShare.Rows[nLen].Cells[3].Value = true;
+					dgvShare.Rows[nLen].Cells[4].Value = true;
+				}
+				else if (131241 == (131241 & (int)ace.fileSystemRights))
+				{
+					dgvShare.Rows[nLen].Cells[2].Value = false;
+					dgvShare.Rows[nLen].Cells[3].Value = false;
+					dgvShare.Rows[nLen].Cells[4].Value = true;
+				}
+				nLen++;
 			}
 		}
 

@@ -347,7 +347,8 @@ namespace FileAuthorityDesigner
         {
             try
             {
-                if (m_tvFolders.SelectedNode == null) return;
+                // Under Mono the selection can still name a node that a rebuild of the tree removed.
+                if (m_tvFolders.SelectedNode == null || m_tvFolders.SelectedNode.TreeView == null) return;
                 // Redrawing is suspended while the node is reloaded; EndUpdate in finally resumes
                 // it on failure too.
                 tvFolders.BeginUpdate();

@@ -84,6 +84,8 @@ namespace FileAuthorityDesigner
 
             if (NetShares.IsThisPC(strFolder))
             {
+                // Off Windows the folder comes without its trailing separator.
+                if (System.IO.Path.DirectorySeparatorChar == '/' && !strFolder.EndsWith("/")) strFolder += "/";
                 var ShareFolders = ShareFolder.GetThisPC_Shares_Cache();
 
                 if (ShareFolders != null)
@@ -91,10 +93,10 @@ namespace FileAuthorityDesigner
                     foreach (string strShareFolder in ShareFolders.Values)
                     {
                         // Only shares exactly one level below strFolder pass, so strFolder must
-                        // end with a backslash. With "D:\Data\", "D:\Data\Docs" passes and
+                        // end with a separator. With "D:\Data\", "D:\Data\Docs" passes and
                         // "D:\Data\Docs\Old" does not. With "D:\Data", the backslash after "Data"
                         // excludes "D:\Data\Docs".
-                        if (strShareFolder != strFolder && strShareFolder.StartsWith(strFolder) && strShareFolder.IndexOf("\\", strFolder.Length) == -1)
+                        if (strShareFolder != strFolder && strShareFolder.StartsWith(strFolder) && strShareFolder.IndexOf(System.IO.Path.DirectorySeparatorChar, strFolder.Length) == -1)
                         {
                             if (ShareChildFolders == null)
                             {
