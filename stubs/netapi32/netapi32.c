@@ -1,7 +1,8 @@
 /*
  * Stand-in for Windows' netapi32.dll (and mpr.dll's WNetGetConnectionW) on this machine: the
  * calls the program declares in NetNative, answered from a text data file named by the
- * environment variable FAD_NETAPI_DATA (see netapi32.data for its lines). Mono finds this library
+ * environment variable FAD_NETAPI_DATA (see netapi32.data for its lines). It also stands in for
+ * shell32.dll's ShellExecuteExW (the Windows shell, a host this machine lacks; see the end). Mono finds this library
  * through the dllmap in the program's config. Strings cross as UTF-16; every buffer handed out
  * is one block that NetApiBufferFree releases.
  */
@@ -404,4 +405,50 @@ int WNetGetConnectionW(const wchar16 *local, wchar16 *remote, int *length)
     if ((int)n + 1 > *length) { *length = (int)n + 1; return 234; /* ERROR_MORE_DATA */ }
     for (; i <= n; i++) remote[i] = (unsigned char)s.copy[2][i];
     return NERR_Success;
+}
+
+/* ---- shell32: ShellExecuteExW ----
+ * The Windows shell is not rebuilt: a request (the program asks only for the "properties" verb)
+ * is printed as one line, "shell32 <verb> <file>", to the file named by FAD_SHELL_LOG or else to
+ * standard output, and answered as done. */
+
+typedef struct {
+    uint32_t cbSize, fMask;
+    void *hwnd;
+    const wchar16 *lpVerb, *lpFile, *lpParameters, *lpDirectory;
+    int32_t nShow;
+    void *hInstApp, *lpIDList;
+    const wchar16 *lpClass;
+    void *hkeyClass;
+    uint32_t dwHotKey;
+    void *hIcon, *hProcess;
+} SHELLEXECUTEINFOW;
+
+/* UTF-16 text as UTF-8. */
+static void utf8(const wchar16 *w, char *out, size_t size)
+{
+    size_t n = 0;
+    for (; w != NULL && *w != 0 && n + 4 < size; w++) {
+        uint32_t c = *w;
+        if (c >= 0xD800 && c < 0xDC00 && w[1] >= 0xDC00 && w[1] < 0xE000) c = 0x10000 + ((c - 0xD800) << 10) + (*++w - 0xDC00);
+        if (c < 0x80) out[n++] = (char)c;
+        else if (c < 0x800) { out[n++] = (char)(0xC0 | c >> 6); out[n++] = (char)(0x80 | (c & 0x3F)); }
+        else if (c < 0x10000) { out[n++] = (char)(0xE0 | c >> 12); out[n++] = (char)(0x80 | (c >> 6 & 0x3F)); out[n++] = (char)(0x80 | (c & 0x3F)); }
+        else { out[n++] = (char)(0xF0 | c >> 18); out[n++] = (char)(0x80 | (c >> 12 & 0x3F)); out[n++] = (char)(0x80 | (c >> 6 & 0x3F)); out[n++] = (char)(0x80 | (c & 0x3F)); }
+    }
+    out[n] = 0;
+}
+
+int ShellExecuteExW(SHELLEXECUTEINFOW *info)
+{
+    char verb[64], file[4096];
+    const char *log = getenv("FAD_SHELL_LOG");
+    FILE *out = log ? fopen(log, "a") : stdout;
+    if (out == NULL) return 0;
+    utf8(info->lpVerb, verb, sizeof verb);
+    utf8(info->lpFile, file, sizeof file);
+    fprintf(out, "shell32 %s %s\n", verb[0] ? verb : "open", file);
+    if (out == stdout) fflush(out); else fclose(out);
+    info->hInstApp = (void *)(intptr_t)33;   /* above 32: done */
+    return 1;
 }

@@ -180,6 +180,30 @@ namespace FileAuthorityDesigner.Tests
         }
 
         [Fact]
+        public void FileList_Properties_AskTheShellForTheSelectedFile()
+        {
+            // the shell stand-in writes what it is asked here
+            Environment.SetEnvironmentVariable("FAD_SHELL_LOG", m_root + ".shell");
+            try
+            {
+                using (MainWindow window = new MainWindow())
+                {
+                    window.Show();
+                    window.SelectFolder(m_root);
+                    ListViewItem plan = window.Files.Items[Array.IndexOf(FileNames(window), "plan.txt")];
+                    plan.Selected = plan.Focused = true;
+                    TestEnvironment.Answer(() => MainWindow.ClickItem(window.Files.ContextMenuStrip.Items["properties"]));
+                }
+                Assert.Equal(new[] { "shell32 properties " + Path.Combine(m_root, "plan.txt") }, File.ReadAllLines(m_root + ".shell"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("FAD_SHELL_LOG", null);
+                File.Delete(m_root + ".shell");
+            }
+        }
+
+        [Fact]
         public void NetworkPlaces_ConnectedAndDisconnected_AreKeptWhenTheWindowCloses()
         {
             // the places file ships beside the program (here the test runner)
