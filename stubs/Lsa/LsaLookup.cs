@@ -4,7 +4,7 @@
  * Off Windows the domain's and the machines' accounts are looked up by their objectSid or
  * sAMAccountName in the directory stand-in, under the domain path the caller gives; the NetBIOS
  * name the caller gives becomes the account's prefix. The token groups of an account are its
- * groups found through memberOf, nested ones included.
+ * groups found through memberOf, nested ones included, and a user's primary group.
  */
 using System;
 using System.Collections.Generic;
@@ -48,12 +48,21 @@ namespace Lsa
 
         /// <summary>
         /// The groups of the account with this SID, nested groups included, as the token groups
-        /// of Active Directory hold them: found through memberOf in the directory stand-in.
+        /// of Active Directory hold them: found through memberOf in the directory stand-in. A
+        /// user's token also holds its primary group (primaryGroupID, Domain Users when absent),
+        /// which memberOf leaves out, and the groups that one is nested in.
         /// </summary>
         public static List<SecurityIdentifier> TokenGroups(SecurityIdentifier sid, string domainPath)
         {
             List<SecurityIdentifier> groups = new List<SecurityIdentifier>();
             Queue<string> pending = new Queue<string>(Values(FindOne(domainPath, "objectSid", sid.Value, "memberOf"), "memberOf"));
+            if (sid.AccountDomainSid != null && Values(FindOne(domainPath, "objectSid", sid.Value, "objectClass"), "objectClass").Contains("user", StringComparer.OrdinalIgnoreCase))
+            {
+                SecurityIdentifier primary = new SecurityIdentifier(sid.AccountDomainSid.Value + "-"
+                    + (Values(FindOne(domainPath, "objectSid", sid.Value, "primaryGroupID"), "primaryGroupID").FirstOrDefault() ?? "513"));
+                groups.Add(primary);
+                foreach (string parent in Values(FindOne(domainPath, "objectSid", primary.Value, "memberOf"), "memberOf")) pending.Enqueue(parent);
+            }
             HashSet<string> seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             string server = domainPath.Substring(0, domainPath.IndexOf('/', "LDAP://".Length) + 1);
             while (pending.Count > 0)

@@ -31,7 +31,10 @@ namespace FileAuthorityDesigner.DiskUsage
 
         public class Result
         {
-            /// <summary>The drive letter ("C"), or off Windows the root path as given.</summary>
+            /// <summary>
+            /// The drive letter ("C"), or off Windows the root path in a form a file name can hold:
+            /// "/" as "root", "/mnt/data" as "mnt_data".
+            /// </summary>
             public string Drive;
             public DateTime ScannedAt;
             /// <summary>milliseconds</summary>
@@ -48,7 +51,7 @@ namespace FileAuthorityDesigner.DiskUsage
 
             /// <summary>
             /// The full path of a folder; the root's is the drive ("C:\"), the name the disk usage
-            /// tool shows, saves and compares it by, also off Windows where Drive is a root path.
+            /// tool shows, saves and compares it by, also off Windows where Drive names a root path.
             /// </summary>
             public string PathOf(int frn)
             {
@@ -120,7 +123,7 @@ namespace FileAuthorityDesigner.DiskUsage
 
             Result result = new Result
             {
-                Drive = strDrive.TrimEnd(':'),
+                Drive = strDrive.EndsWith(":") ? strDrive.TrimEnd(':') : strDrive.Trim('/') == "" ? "root" : strDrive.Trim('/').Replace('/', '_'),
                 Root = strRoot,
                 ScannedAt = DateTime.Now,
                 Name = names.ToArray(),

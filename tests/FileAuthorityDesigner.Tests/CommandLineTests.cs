@@ -121,10 +121,11 @@ namespace FileAuthorityDesigner.Tests
         {
             string output;
             Assert.Equal(0, m_folder.Run(out output, "/access", @"LOCALHOST\alice", m_folder.Report, "/file", "access.xlsx"));
-            Assert.Contains(Messages.Message(10193) + "1", output);
+            Assert.Contains(Messages.Message(10193) + "2", output);
             Xlsx.XSheet sheet = Xlsx.XlsxReader.Read(Path.Combine(m_folder.Root, "access.xlsx")).Sheets[0];
-            // the row below the header: the folder, reached through the Sales Staff group
-            Assert.Equal(@"LOCALHOST\Sales Staff", sheet.Cells[5, 3].Value);
+            // the rows below the header: the folder, reached through the Sales Staff group and
+            // through Domain Users, alice's primary group
+            Assert.Equal(new[] { @"LOCALHOST\Domain Users", @"LOCALHOST\Sales Staff" }, new[] { sheet.Cells[5, 3].Value, sheet.Cells[6, 3].Value }.OrderBy(v => v));
         }
 
         [Fact]

@@ -54,6 +54,28 @@ namespace FileAuthorityDesigner.Tests
             }
         }
         [Fact]
+        public void TextEventLog_IsWrittenOnlyWhileLogsAreRecorded()
+        {
+            TestEnvironment.Init();
+            string marker = Guid.NewGuid().ToString("N");
+            string file = Path.Combine(FADLog.LogFolder, "FADEventlog_" + DateTime.Now.ToString("yyyyMMdd") + ".tsv");
+            bool IsText = FADConfig.fadConval.EvnetlogText;
+            try
+            {
+                FADConfig.fadConval.EvnetlogText = true;
+                FADEventLog.WriteEventLog(710, "on " + marker);
+                FADConfig.fadConval.LogEnabled = false;
+                FADEventLog.WriteEventLog(710, "off " + marker);
+                Assert.Equal(new[] { "on " + marker }, File.ReadAllLines(file).Where(l => l.Contains(marker)).Select(l => l.Split('\t').Last()));
+            }
+            finally
+            {
+                FADConfig.fadConval.EvnetlogText = IsText;
+                FADConfig.fadConval.LogEnabled = true;
+            }
+        }
+
+        [Fact]
         public void SupportZip_HoldsTheLogs_AndHidesNamesWhenMasked()
         {
             TestEnvironment.Init();

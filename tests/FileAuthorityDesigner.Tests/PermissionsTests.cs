@@ -222,5 +222,20 @@ namespace FileAuthorityDesigner.Tests
             editing.BatchExecute(log.Add);
             Assert.StartsWith(m_file, Assert.Single(log));
         }
+
+        [Fact]
+        public void Batch_AReplaceOfAVanishedFolderIsReported_AndTheRestIsApplied()
+        {
+            string other = Path.Combine(m_root, "Other");
+            Directory.CreateDirectory(other);
+            EditingRoot editing = new EditingRoot();
+            EditingExtensions.ExecuteReplace(editing, m_child);
+            EditingExtensions.RemoveInheritance(editing, other, RemoveInheritanceOption.Remove);
+            Directory.Delete(m_child, true);
+            List<string> log = new List<string>();
+            editing.BatchExecute(log.Add);
+            Assert.StartsWith(m_child, Assert.Single(log));
+            Assert.Empty(Entries(other, true));
+        }
     }
 }

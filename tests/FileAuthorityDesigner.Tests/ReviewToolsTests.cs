@@ -61,6 +61,33 @@ namespace FileAuthorityDesigner.Tests
         }
 
         [Fact]
+        public void UnusedAccounts_TheCheckShowsTheAccountsTheirPermissionsAndTheSummary()
+        {
+            string[] accounts = null;
+            int nPermissions = -1;
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                TestEnvironment.Answer(() => window.Item(28, 10342).PerformClick(),
+                    TestEnvironment.Press(Messages.Message(10228), m_folder.Report),
+                    form =>
+                    {
+                        Control[] controls = TestEnvironment.AllControls(form).ToArray();
+                        // done once the summary shows
+                        if (!controls.OfType<Label>().Any(l => l.Text.StartsWith(Messages.Message(10350).Substring(0, 10)))) return false;
+                        DataGridView[] grids = controls.OfType<DataGridView>().ToArray();
+                        DataGridView list = grids.Single(g => g.Columns[0].HeaderText == Messages.Message(10329));
+                        accounts = list.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
+                        nPermissions = grids.Single(g => g != list).RowCount;
+                        form.Close();
+                        return true;
+                    });
+            }
+            Assert.Contains(@"LOCALHOST\bob", accounts);
+            Assert.True(nPermissions > 0);
+        }
+
+        [Fact]
         public void OrphanSid_RemovedBehindTheLicenceCheck_LeavesTheOtherRules()
         {
             string tree = Path.Combine(m_folder.Root, "tree");

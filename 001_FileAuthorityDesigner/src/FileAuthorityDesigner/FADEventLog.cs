@@ -61,7 +61,8 @@ namespace FileAuthorityDesigner
                     FADLog.Error("FADEventLog; " + nEvent, ex);
                 }
             }
-            if (FADConfig.fadConval.EvnetlogText)
+            // The text event log is one of the logs that Log ▸ record logs turns off (message 10361).
+            if (FADConfig.fadConval.EvnetlogText && FADLog.IsEnabled)
             {
                 DateTime dtNow = DateTime.Now;
                 string strLine = string.Join("\t", new[] {

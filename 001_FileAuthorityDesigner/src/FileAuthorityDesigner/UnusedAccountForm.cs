@@ -371,6 +371,10 @@ namespace FileAuthorityDesigner {
                 return;
             }
             UnusedAccount.Account account = (UnusedAccount.Account)m_gridAccounts.Rows[e.RowIndex].Tag;
+            // Mono raises this while ShowAccounts adds the row, before its Tag names the account.
+            if (account == null) {
+                return;
+            }
             // The value is read back from the cell after the commit, and the Account in Tag is the
             // one the plan filters on in ShowRows.
             account.Selected = (bool)m_gridAccounts.Rows[e.RowIndex].Cells[ACOL_Selected].Value;

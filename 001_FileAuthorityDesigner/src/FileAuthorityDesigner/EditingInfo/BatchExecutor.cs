@@ -57,7 +57,19 @@ namespace FileAuthorityDesigner.EditingInfo
 
         private static void ReplaceBelow(IFileSystem fs, string folder, Action<string> logout)
         {
-            foreach (string path in fs.GetFilesAndDirectories(folder))
+            string[] paths;
+            try
+            {
+                paths = fs.GetFilesAndDirectories(folder);
+            }
+            catch (Exception e)
+            {
+                // A folder that cannot be listed (gone since) is reported as an item is by Write.
+                FADLog.Error(folder, e);
+                logout(folder + Environment.NewLine + e.Message);
+                return;
+            }
+            foreach (string path in paths)
             {
                 Write(fs, path, logout, security =>
                 {
