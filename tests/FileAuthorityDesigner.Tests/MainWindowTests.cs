@@ -165,8 +165,7 @@ namespace FileAuthorityDesigner.Tests
                 {
                     MainWindow.ClickItem(menu["rename"]);
                     window.WaitUntil(() => FileNames(window).Contains("Reports"));
-                    // the permissions shown are still those of the old name, which is gone: a message says so
-                }, TestEnvironment.Press(Messages.Message(FADDefine.MESSAGE_0000001009_OK), "Reports"), TestEnvironment.CloseMessage);
+                }, TestEnvironment.Press(Messages.Message(FADDefine.MESSAGE_0000001009_OK), "Reports"));
                 Assert.True(Directory.Exists(Path.Combine(m_root, "Reports")));
 
                 window.Files.Items[Array.IndexOf(FileNames(window), "Reports")].Selected = true;
@@ -174,7 +173,7 @@ namespace FileAuthorityDesigner.Tests
                 {
                     MainWindow.ClickItem(menu["delete"]);
                     window.WaitUntil(() => !FileNames(window).Contains("Reports"));
-                }, TestEnvironment.Press("Yes"), TestEnvironment.CloseMessage);
+                }, TestEnvironment.Press("Yes"));
                 Assert.False(Directory.Exists(Path.Combine(m_root, "Reports")));
             }
         }
