@@ -5513,7 +5513,8 @@ namespace FileAuthorityDesigner
                     // Clearing the children makes ExecutetvFolders rebuild them.
                     m_tvFolders.SelectedNode.Nodes.Clear();
                     ExecutetvFolders(m_tvFolders.SelectedNode);
-                    // The grid of the shown item is reloaded as well; the selected folder's, when a rename or delete removed it.
+                    // The grid of the shown item is reloaded as well; the selected folder's, when a
+                    // rename or delete removed it.
                     string shownPath = m_textBoxAutholityFolderPath.Text;
                     if (!File.Exists(shownPath) && !Directory.Exists(shownPath))
                     {
