@@ -187,6 +187,7 @@ namespace FileAuthorityDesigner.ExcelApply
             m_textMap.Location = new System.Drawing.Point(145, y);
             m_textMap.Size = new System.Drawing.Size(600, 62);
             m_textMap.Multiline = true;
+            m_textMap.AcceptsReturn = true;
             m_textMap.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             m_textMap.Anchor = (System.Windows.Forms.AnchorStyles.Top
                         | (System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right));
