@@ -18,7 +18,7 @@ namespace FileAuthorityDesigner
     /// </summary>
     internal class FileListSorter : IComparer
     {
-        private const int LVM_GETHEADER = 0x1007;
+        private const int LVM_GETHEADER = 0x101F;
         private const int HDM_GETITEM = 0x120B;
         private const int HDM_SETITEM = 0x120C;
         private const int HDI_FORMAT = 0x0004;
