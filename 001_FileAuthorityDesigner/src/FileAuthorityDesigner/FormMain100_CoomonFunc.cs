@@ -86,7 +86,7 @@ namespace FileAuthorityDesigner
         protected const int CONSD_TVF_nCDDriveType = 5;
         protected const int CONSD_TVF_nCDImage = 4;
         protected const int CONSD_TVF_nCDImageSelect = 4;
-        protected const string KEYNAME = @"Software\Microsoft\Windows\ShellNoRoam\MUICahe";
+        protected const string KEYNAME = @"Software\Microsoft\Windows\ShellNoRoam\MUICache";
 
         public string MYCOMPUTER = "";
         public string MYNETWORK = "";
