@@ -3903,18 +3903,18 @@ namespace FileAuthorityDesigner
 
         protected void buttonAutholityReload_Click_Sub(object sender, System.EventArgs e)
         {
-            if (m_batchMode)
-            {
-                m_editing.ClearEditingData(m_textBoxAutholityFolderPath.Text);
-                resetNodeColor();
-                setAllNodeColor();
-            }
             m_buttonAutholityAddBuff = false;
             EnableSplitContainerAutolity(false);
             try
             {
                 if (DialogResult.OK == TorvoLio_Message.Show(this, TorvoLio_MessageManager.Message(363), this.Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Question))
                 {
+                    if (m_batchMode)
+                    {
+                        m_editing.ClearEditingData(m_textBoxAutholityFolderPath.Text);
+                        resetNodeColor();
+                        setAllNodeColor();
+                    }
                     dgv_ListDGVAuthority(m_textBoxAutholityFolderPath.Text);
                 }
             }
@@ -4303,11 +4303,12 @@ namespace FileAuthorityDesigner
         {
             PropertySetAccessRuleProtected propertySetAccessRuleProtected = null;
             // ログ用コピー
-            AccessRule BeforeAccessRule = new AccessRule(m_accessRule.GetFullPath(), m_accessRule.IsDirectory);
-            BeforeAccessRule.ForceLoad_AccessControl();
+            AccessRule BeforeAccessRule = null;
             try
             {
                 propertySetAccessRuleProtected = (PropertySetAccessRuleProtected)state;
+                BeforeAccessRule = new AccessRule(m_accessRule.GetFullPath(), m_accessRule.IsDirectory);
+                BeforeAccessRule.ForceLoad_AccessControl();
                 SetAccessRuleProtected(propertySetAccessRuleProtected);
                 return;
             }
