@@ -26,6 +26,9 @@ namespace FileAuthorityDesigner.Tests
 
         public string Owner { get { return m_labelOwner.Text; } }
 
+        /// <summary>Batch mode, as its button sets it behind the edition's check.</summary>
+        public bool BatchMode { set { m_batchMode = value; } }
+
         /// <summary>
         /// Clicks an item of a shortcut menu (Mono's PerformClick does not tell the menu).
         /// </summary>

@@ -53,6 +53,11 @@ namespace FileAuthorityDesigner.Tests
                 Assert.Equal(new[] { @"NT AUTHORITY\SYSTEM Full control", @"LOCALHOST\Sales Staff Modify" },
                     window.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["AccountNameDisplay"].Value + " " + r.Cells["Access"].Value));
                 Assert.Equal(new[] { "Docs", "plan.txt" }, FileNames(window));
+                // My Computer chosen while a folder still loads: the folder's load is dropped
+                window.Tree.SelectedNode = window.Tree.SelectedNode.Nodes.Cast<TreeNode>().First(n => n.Text == "Docs");
+                window.Tree.SelectedNode = window.Tree.Nodes[0];
+                window.WaitUntil(() => true);
+                Assert.Equal(0, window.Grid.Rows.Count);
             }
         }
 

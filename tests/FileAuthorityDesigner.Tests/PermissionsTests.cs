@@ -140,6 +140,14 @@ namespace FileAuthorityDesigner.Tests
                     window.WaitUntil(() => new AccessRule(m_child, true).AreAccessRulesNotProtected && window.InheritanceBox.Enabled);
                 }, TestEnvironment.Press(Messages.Message(FADDefine.MESSAGE_0000001009_OK)));
                 Assert.Equal(new[] { "Allow LOCALHOST\\Sales Staff Modify, Synchronize", "Allow NT AUTHORITY\\SYSTEM FullControl", "[Allow LOCALHOST\\Sales Staff Modify, Synchronize]", "[Allow NT AUTHORITY\\SYSTEM FullControl]" }, Entries(m_child, true));
+
+                // a folder gone before its state could be read: a message, the box set back
+                Directory.Delete(m_child, true);
+                TestEnvironment.Answer(() =>
+                {
+                    window.InheritanceBox.Checked = false;
+                    window.WaitUntil(() => window.InheritanceBox.Checked && window.InheritanceBox.Enabled);
+                }, TestEnvironment.Press(Messages.Message(1010)), TestEnvironment.CloseMessage);
             }
         }
 
@@ -207,8 +215,20 @@ namespace FileAuthorityDesigner.Tests
         }
 
         [Fact]
-        public void Batch_ClearDropsEdits_AndAVanishedPathIsReported()
+        public void Batch_ClearDropsEdits_AReloadAnsweredCancelKeepsThem_AndAVanishedPathIsReported()
         {
+            using (MainWindow window = new MainWindow())
+            {
+                window.Show();
+                window.SelectFolder(m_child);
+                window.BatchMode = true;
+                TestEnvironment.Answer(() => window.InheritanceBox.Checked = false, TestEnvironment.Press(Messages.Message(1010)));
+                // Reload answered Cancel keeps the folder's edits, and its mark in the tree
+                Button reload = (Button)window.Controls.Find("buttonAutholityReload", true)[0];
+                TestEnvironment.Answer(reload.PerformClick, TestEnvironment.Press("Cancel"));
+                Assert.Equal(System.Drawing.Color.Crimson, window.Tree.SelectedNode.ForeColor);
+            }
+
             EditingRoot editing = new EditingRoot();
             EditingExtensions.RemoveInheritance(editing, m_file, RemoveInheritanceOption.Remove);
             Assert.True(EditingExtensions.HasDiff(editing, m_file));

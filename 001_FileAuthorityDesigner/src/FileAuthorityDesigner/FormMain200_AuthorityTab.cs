@@ -1655,12 +1655,12 @@ namespace FileAuthorityDesigner
 
         // A superseded tree load has its results dropped instead of filling the file list with
         // a folder that is no longer selected.
-        private int m_nTreeLoadGeneration;
+        protected int m_nTreeLoadGeneration;
         /// <summary>
         /// Generation whose results were last applied; IsTreeLoading is true while it lags
         /// m_nTreeLoadGeneration.
         /// </summary>
-        private int m_nTreeLoadShownGeneration;
+        protected int m_nTreeLoadShownGeneration;
 
         // Refreshes the file list when the shown folder changes.
         private FileSystemWatcher m_folderWatcher;
@@ -4762,15 +4762,6 @@ namespace FileAuthorityDesigner
 
         protected void buttonAutholityReload_Click_Sub(object sender, EventArgs e)
         {
-            if (m_batchMode)
-            {
-                // Discard the batch edits of the shown item and recolor the tree.
-                EditingExtensions.ClearEditingData(m_editing, m_textBoxAutholityFolderPath.Text);
-                // Batch mode discards the shown item's batch edits and marks the tree again from
-                // the edits that remain.
-                resetNodeColor();
-                setAllNodeColor();
-            }
             m_buttonAutholityAddBuff = false;
             EnableSplitContainerAutolity(false);
 
@@ -4779,6 +4770,15 @@ namespace FileAuthorityDesigner
                 // The grid is reloaded only on OK.
                 if ((MessageDialog.Show(this, Messages.Message(363), Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Question)) == DialogResult.OK)
                 {
+                    if (m_batchMode)
+                    {
+                        // Discard the batch edits of the shown item and recolor the tree.
+                        EditingExtensions.ClearEditingData(m_editing, m_textBoxAutholityFolderPath.Text);
+                        // Batch mode discards the shown item's batch edits and marks the tree again
+                        // from the edits that remain.
+                        resetNodeColor();
+                        setAllNodeColor();
+                    }
                     dgv_ListDGVAuthority(m_textBoxAutholityFolderPath.Text);
                 }
             }
@@ -5017,6 +5017,8 @@ namespace FileAuthorityDesigner
                 // Skipped while m_Skip_ExecutetvFolders is set.
                 if (m_Skip_ExecutetvFolders) return;
                 Cursor = Cursors.WaitCursor;
+                // A new selection supersedes any folder load still running.
+                m_nTreeLoadShownGeneration = ++m_nTreeLoadGeneration;
                 // The domain servers node is recognised by identity; all other nodes by their
                 // selected icon.
                 if (IsDomainServersNode(treeNodeCurrent))
@@ -5223,14 +5225,17 @@ namespace FileAuthorityDesigner
         private void ThreadPoolSetAccessRuleProtected(object state)
         {
             FormMain200_AuthorityTab.PropertySetAccessRuleProtected propertySetAccessRuleProtected = null;
-            // State before the change, for the event log.
-            AccessRule BeforeAccessRule = new AccessRule(m_accessRule.GetFullPath(), m_accessRule.IsDirectory);
-            // The state before the change is read from the item for the event log.
-            BeforeAccessRule.ForceLoad_AccessControl();
+            AccessRule BeforeAccessRule = null;
 
             try
             {
                 propertySetAccessRuleProtected = (PropertySetAccessRuleProtected)state;
+                // State before the change, for the event log.
+                AccessRule readRule = new AccessRule(m_accessRule.GetFullPath(), m_accessRule.IsDirectory);
+                // The state before the change is read from the item for the event log.
+                readRule.ForceLoad_AccessControl();
+                // Kept only once read, so a failed read leaves it null.
+                BeforeAccessRule = readRule;
 
                 SetAccessRuleProtected(propertySetAccessRuleProtected);
             }
@@ -5244,10 +5249,24 @@ namespace FileAuthorityDesigner
             finally
             {
                 // Always followed by the UI callback, which reloads the grid and clears the
-                // re-entry flag.
+                // re-entry flag; after a failed read, by the checkbox put back instead.
                 Dispatcher.Invoke(this, (MethodInvoker)delegate()
                 {
-                    CallBackSetAccessRuleProtected(propertySetAccessRuleProtected, BeforeAccessRule);
+                    if (BeforeAccessRule == null)
+                    {
+                        // Nothing was changed: put the checkbox back and release the screen.
+                        if (propertySetAccessRuleProtected != null)
+                        {
+                            m_checkAreAccessRulesProtected.Checked = !propertySetAccessRuleProtected.IsChecked;
+                        }
+                        IsDoingcheckAreAccessRulesProtected_CheckedChanged_Sub = false;
+                        ScreenEanbled(true);
+                        ThreadProgressBarStop();
+                    }
+                    else
+                    {
+                        CallBackSetAccessRuleProtected(propertySetAccessRuleProtected, BeforeAccessRule);
+                    }
                 });
             }
         }

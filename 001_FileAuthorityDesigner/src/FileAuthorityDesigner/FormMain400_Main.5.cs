@@ -292,6 +292,8 @@ namespace FileAuthorityDesigner
                 if (m_Skip_ExecutetvFolders) return;
 
                 Cursor = Cursors.WaitCursor;
+                // A new selection supersedes any folder load still running.
+                m_nTreeLoadShownGeneration = ++m_nTreeLoadGeneration;
 
                 // The first permission tab is selected and the owner label is cleared before
                 // loading, so a node that fails to load never shows the owner of the previous one.
