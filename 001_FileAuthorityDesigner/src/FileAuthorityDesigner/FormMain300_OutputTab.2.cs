@@ -2577,7 +2577,11 @@ namespace FileAuthorityDesigner
       try
       {
         // Missing parent folders are created; this has no effect when they exist.
-        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+        string strDir = System.IO.Path.GetDirectoryName(path);
+        if (!string.IsNullOrEmpty(strDir))
+        {
+          System.IO.Directory.CreateDirectory(strDir);
+        }
         // 出力スレッドが書き込んだデータはActiveWorkbookSet（=m_wbvに描かれている集合）に入る
         m_wbv.ActiveWorkbookSet.Workbooks[0].SaveAs(path, fileFormat);
       }
