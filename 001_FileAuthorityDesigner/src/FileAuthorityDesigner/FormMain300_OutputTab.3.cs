@@ -1875,7 +1875,11 @@ namespace FileAuthorityDesigner
             m_wbv.GetLock();
             try
             {
-                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+                string strDirectory = System.IO.Path.GetDirectoryName(path);
+                if (!string.IsNullOrEmpty(strDirectory))
+                {
+                    System.IO.Directory.CreateDirectory(strDirectory);
+                }
                 m_wbv.ActiveWorkbookSet.Workbooks[0].SaveAs(path, fileFormat);
             }
             finally
