@@ -549,9 +549,10 @@ namespace FileAuthorityDesigner
 			{
 				buttonAutholityCommit.Enabled =
 				buttonAutholityReload.Enabled =
-				buttonAutholityReplaceChild.Enabled = buttonTakeOwner.Enabled =
+				buttonAutholityReplaceChild.Enabled =
 				checkAreAccessRulesProtected.Enabled = buttonAutholityAdd.Enabled = buttonAutholityDelete.Enabled =
 				checkBoxbuttonAutholityDetail.Enabled = true;
+				buttonTakeOwner.Enabled = !m_batchMode;
 			}
 		}
 
