@@ -573,7 +573,7 @@ namespace FileAuthorityDesigner
 				buttonAutholityCommit.Enabled = true;
 				buttonAutholityReload.Enabled = true;
 				buttonAutholityReplaceChild.Enabled = true;
-				buttonTakeOwner.Enabled = true;
+				buttonTakeOwner.Enabled = !m_batchMode;
 				checkAreAccessRulesProtected.Enabled = true;
 				buttonAutholityAdd.Enabled = true;
 				buttonAutholityDelete.Enabled = true;
