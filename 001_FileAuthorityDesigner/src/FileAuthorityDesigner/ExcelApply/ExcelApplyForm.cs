@@ -499,7 +499,7 @@ namespace FileAuthorityDesigner.ExcelApply
             m_grid.CellFormatting += (sender, e) =>
             {
                 // Only the kind column is coloured.
-                if (((m_plan == null) || (e.RowIndex >= m_plan.Items.Count) || (e.ColumnIndex != COL_KIND)))
+                if (((m_plan == null) || (e.RowIndex < 0) || (e.RowIndex >= m_plan.Items.Count) || (e.ColumnIndex != COL_KIND)))
                 {
                     return;
                 }

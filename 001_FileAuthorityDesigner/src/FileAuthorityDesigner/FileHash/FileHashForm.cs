@@ -514,7 +514,7 @@ namespace FileAuthorityDesigner.FileHash
         private void grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             // Only the state column is colored.
-            if (e.RowIndex >= m_rows.Count || e.ColumnIndex != COL_STATE)
+            if (e.RowIndex < 0 || e.RowIndex >= m_rows.Count || e.ColumnIndex != COL_STATE)
             {
                 return;
             }

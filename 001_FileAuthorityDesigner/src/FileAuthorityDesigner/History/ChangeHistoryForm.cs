@@ -187,9 +187,9 @@ namespace FileAuthorityDesigner.History
             m_grid.CellValueNeeded += grid_CellValueNeeded;
             m_grid.CellFormatting += (s, e) =>
             {
-                // The count check skips requests for rows m_rows no longer holds; failed entries
-                // are drawn in dark red.
-                if (e.RowIndex < m_rows.Count && m_rows[e.RowIndex].IsFailure)
+                // The checks skip the header cells (row -1) and rows m_rows no longer holds;
+                // failed entries are drawn in dark red.
+                if (e.RowIndex >= 0 && e.RowIndex < m_rows.Count && m_rows[e.RowIndex].IsFailure)
                 {
                     e.CellStyle.ForeColor = Color.FromArgb(192, 0, 0);
                 }
