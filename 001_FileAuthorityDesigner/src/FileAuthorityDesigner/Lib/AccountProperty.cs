@@ -508,7 +508,16 @@ namespace FileAuthorityDesigner.Lib
 						// S-1-5-21-xxxx-xxxx-xxxx-500 → Administrator
 						// S-1-5-21-xxxx-xxxx-xxxx-1001 → TestUser
 						SecurityIdentifier sid = new SecurityIdentifier(v);
-						string Account_Name = sid.Translate(typeof(NTAccount)).Value;
+						string Account_Name;
+						try
+						{
+							Account_Name = sid.Translate(typeof(NTAccount)).Value;
+						}
+						catch (IdentityNotMappedException)
+						{
+							array.Add(v + "; " + Messages.Message(MESSAGE_0000001007_Error_CannotADSearch) + "; (@TorvoLio_NTAccountProperty.DispalyGroupName.UserMatrix_AddRoSetAD_PropertyMember)");
+							continue;
+						}
 
 						// A null result means the lookup found nothing, and the entry becomes an
 						// error text instead of a path.
