@@ -319,10 +319,11 @@ namespace FileAuthorityDesigner.PasswordCheck
             timer.Tick += delegate(object s, EventArgs ev)
             {
                 m_lElapsed = sw.ElapsedMilliseconds;
+                bool bAlive = thread.IsAlive;
                 RefreshRows();
                 // While the worker is alive, the tick only shows the progress counts and returns;
                 // the finishing steps run once, on the first tick after the thread has ended.
-                if (thread.IsAlive)
+                if (bAlive)
                 {
                     m_labelSummary.Text = string.Format(Msg(10423),
                         m_nChecked.ToString("#,0"), m_nProtected.ToString("#,0"));
