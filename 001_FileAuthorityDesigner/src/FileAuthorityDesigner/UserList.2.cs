@@ -370,6 +370,8 @@ namespace FileAuthorityDesigner
 
         private void listViewUserList_DoubleClick(object sender, EventArgs e)
         {
+            // OKが使えなければ、何もしない。
+            if (!buttonOK.Enabled) return;
             try
             {
                 if (listViewUserList.SelectedItems.Count != 0)
