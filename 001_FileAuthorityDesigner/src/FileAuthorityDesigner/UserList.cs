@@ -526,12 +526,16 @@ namespace FileAuthorityDesigner
         /// <summary>
         /// Copies the selection into the account box the same way ItemSelectionChanged does, then
         /// tries to accept it; with nothing selected it still validates whatever the box already
-        /// holds.
+        /// holds. Like Enter, it acts only while OK is enabled, so not during a search.
         /// </summary>
         private void listViewUserList_DoubleClick(object sender, EventArgs e)
         {
             try
             {
+                if (!this.buttonOK.Enabled)
+                {
+                    return;
+                }
                 if (this.listViewUserList.SelectedItems.Count != 0)
                 {
                     if (this.listViewUserList.SelectedItems.Count == 1)
