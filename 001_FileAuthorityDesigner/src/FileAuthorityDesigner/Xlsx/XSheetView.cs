@@ -574,6 +574,7 @@ namespace FileAuthorityDesigner.Xlsx
             }
             MeasureDefaultFont();
             LayoutFormulaBar();
+            RefreshView();
         }
 
         /// <summary>既定のセル書式のフォントで数字 1 文字の最大幅を測る（列幅の換算に使う）。</summary>
