@@ -476,7 +476,7 @@ namespace Weldaria.Win.UserControl
                                     int intpwdLastSet = int.Parse(objpwdLastSet.ToString());
                                     if (intpwdLastSet == 0 || intpwdLastSet == 1)
                                     {
-                                        entry.Properties["pwdLastSet"].Value = intpwdLastSet;
+                                        entry.Properties["pwdLastSet"].Value = (intpwdLastSet == 1) ? -1 : 0;
                                     }
                                     else 
                                     {
