@@ -55,11 +55,12 @@ namespace Lsa
         public static List<SecurityIdentifier> TokenGroups(SecurityIdentifier sid, string domainPath)
         {
             List<SecurityIdentifier> groups = new List<SecurityIdentifier>();
-            Queue<string> pending = new Queue<string>(Values(FindOne(domainPath, "objectSid", sid.Value, "memberOf"), "memberOf"));
-            if (sid.AccountDomainSid != null && Values(FindOne(domainPath, "objectSid", sid.Value, "objectClass"), "objectClass").Contains("user", StringComparer.OrdinalIgnoreCase))
+            SearchResult account = FindOne(domainPath, "objectSid", sid.Value, "objectSid", "memberOf", "objectClass", "primaryGroupID");
+            Queue<string> pending = new Queue<string>(Values(account, "memberOf"));
+            if (sid.AccountDomainSid != null && Values(account, "objectClass").Contains("user", StringComparer.OrdinalIgnoreCase))
             {
                 SecurityIdentifier primary = new SecurityIdentifier(sid.AccountDomainSid.Value + "-"
-                    + (Values(FindOne(domainPath, "objectSid", sid.Value, "primaryGroupID"), "primaryGroupID").FirstOrDefault() ?? "513"));
+                    + (Values(account, "primaryGroupID").FirstOrDefault() ?? "513"));
                 groups.Add(primary);
                 foreach (string parent in Values(FindOne(domainPath, "objectSid", primary.Value, "memberOf"), "memberOf")) pending.Enqueue(parent);
             }
@@ -87,13 +88,14 @@ namespace Lsa
             return values == null ? Enumerable.Empty<string>() : values.Cast<object>().Select(v => v.ToString()).ToList();
         }
 
-        private static SearchResult FindOne(string domainPath, string attribute, string value, string load)
+        /// <summary>The entry whose attribute has this value, with the attributes to load; null when none has the first of them.</summary>
+        private static SearchResult FindOne(string domainPath, string attribute, string value, params string[] load)
         {
             using (DirectoryEntry root = new DirectoryEntry(domainPath))
-            using (DirectorySearcher searcher = new DirectorySearcher(root, "(" + attribute + "=" + Escape(value) + ")", new[] { load }))
+            using (DirectorySearcher searcher = new DirectorySearcher(root, "(" + attribute + "=" + Escape(value) + ")", load))
             {
                 SearchResult result = searcher.FindOne();
-                return result != null && result.Properties[load] != null && result.Properties[load].Count > 0 ? result : null;
+                return result != null && result.Properties[load[0]] != null && result.Properties[load[0]].Count > 0 ? result : null;
             }
         }
 
