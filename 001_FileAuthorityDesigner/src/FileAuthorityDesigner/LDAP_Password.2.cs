@@ -6,6 +6,7 @@ using Weldaria.Win.Class;
 using Weldaria.Win.Class.HID;
 using Weldaria.Common.Object;
 using Weldaria.Win.Forms;
+using FileAuthorityDesigner.Lib;
 
 namespace FileAuthorityDesigner
 {
@@ -106,9 +107,9 @@ namespace FileAuthorityDesigner
                 STRUCT_LDAPPassword a = A;
                 m_LDAPPassword_Textboxs[n].textBoxDNSDomainName.Text = a.strDNSDomainName.value;
                 m_LDAPPassword_Textboxs[n].textBoxNTAccount_LongName_Fixed.Text = a.strNTAccount_LongName_Fixed.value;
-                // The stored password is decrypted with the same key and IV that RegButton_Click
-                // passes to Encrypt; changing either call alone leaves saved passwords unreadable.
-                m_LDAPPassword_Textboxs[n].textBoxNTAccount_Password.Text = TorvoLio_AESCryption.Decrypt(a.strNTAccount_Password.value, "YOUR_AES_KEY_16B", "YOUR_AES_IV_16B_");
+                // The stored password is unprotected for the current user, as RegButton_Click
+                // protected it; changing either call alone leaves saved passwords unreadable.
+                m_LDAPPassword_Textboxs[n].textBoxNTAccount_Password.Text = LdapPasswordStore.Unprotect(a.strNTAccount_Password.value);
                 n++;
             }
         }
@@ -149,9 +150,9 @@ namespace FileAuthorityDesigner
                     STRUCT_LDAPPassword aa = new STRUCT_LDAPPassword();
                     aa.strDNSDomainName.value = LDAPPassword_Textboxs.textBoxDNSDomainName.Text;
                     aa.strNTAccount_LongName_Fixed.value = LDAPPassword_Textboxs.textBoxNTAccount_LongName_Fixed.Text;
-                    // The password is encrypted before it goes into the settings; the constructor
-                    // reverses this with the same key and IV when the dialog opens.
-                    aa.strNTAccount_Password.value = TorvoLio_AESCryption.Encrypt(LDAPPassword_Textboxs.textBoxNTAccount_Password.Text, "YOUR_AES_KEY_16B", "YOUR_AES_IV_16B_");
+                    // The password is protected for the current user before it goes into the
+                    // settings; the constructor reverses this when the dialog opens.
+                    aa.strNTAccount_Password.value = LdapPasswordStore.Protect(LDAPPassword_Textboxs.textBoxNTAccount_Password.Text);
                     a.Add(aa);
                 }
             }

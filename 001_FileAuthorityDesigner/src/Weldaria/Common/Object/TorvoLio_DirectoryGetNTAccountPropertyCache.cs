@@ -45,7 +45,7 @@ namespace Weldaria.Common.Object
                             LDAPPasswordITem = new STRUCT_LDAPPassword();
                             LDAPPasswordITem.strDNSDomainName.value = LDAPPassword.strDNSDomainName.value.ToLower();
                             LDAPPasswordITem.strNTAccount_LongName_Fixed.value = LDAPPassword.strNTAccount_LongName_Fixed.value;
-                            LDAPPasswordITem.strNTAccount_Password.value = TorvoLio_AESCryption.Decrypt(LDAPPassword.strNTAccount_Password.value, "<AES_KEY>", "<AES_IV>");
+                            LDAPPasswordITem.strNTAccount_Password.value = FileAuthorityDesigner.Lib.LdapPasswordStore.Unprotect(LDAPPassword.strNTAccount_Password.value);
                             // The key is lowercased, so domain names differing only in case share
                             // one entry; the ContainsKey check above uses the unlowered name, so a
                             // mixed-case duplicate can overwrite an earlier entry.
