@@ -9,7 +9,7 @@
 using System;
 using System.Drawing;
 using FileAuthorityDesigner.Lib;
-using SpreadGear = FileAuthorityDesigner.Xlsx;
+using FileAuthorityDesigner.Xlsx;
 
 namespace FileAuthorityDesigner.Core
 {
@@ -20,7 +20,7 @@ namespace FileAuthorityDesigner.Core
     {
         public const int ERROR_GROUPORUSER = 99;
 
-        public static void WriteHeader(SpreadGear.XSheet sheet, int nColumn, AccountProperty account, Exception ex, bool IsNoColor)
+        public static void WriteHeader(XSheet sheet, int nColumn, AccountProperty account, Exception ex, bool IsNoColor)
         {
             if (ex == null)
             {

@@ -4,7 +4,7 @@
  * to produce, reverse-lookup data, server names and the user matrix parameters.
  */
 using System.Collections.Generic;
-using SpreadGear = FileAuthorityDesigner.Xlsx;
+using FileAuthorityDesigner.Xlsx;
 
 namespace FileAuthorityDesigner.Core
 {
@@ -17,7 +17,7 @@ namespace FileAuthorityDesigner.Core
         /// </summary>
         public int nKeepLevel = 2;
         public string strFullPath;
-        public SpreadGear.XSheetInfo xsInfo = new SpreadGear.XSheetInfo();
+        public XSheetInfo xsInfo = new XSheetInfo();
 
         public bool IscheckBoxOutputFile;
         public bool IscheckBoxOutputAutholity;

@@ -13,7 +13,7 @@ using System.Drawing;
 using System.Security.Principal;
 using System.Threading;
 using FileAuthorityDesigner.Lib;
-using SpreadGear = FileAuthorityDesigner.Xlsx;
+using FileAuthorityDesigner.Xlsx;
 
 namespace FileAuthorityDesigner.Core
 {
@@ -317,8 +317,8 @@ namespace FileAuthorityDesigner.Core
         {
             int nCOL_END = SpreadGearFunc.GetColumnEnd(m_param.htUserSids, COL_ACCOUNT, MAX_COL_ACCOUNT);
             if (IsRowSort)
-                SpreadGearFunc.SortNtAccount(m_param.xsInfo, SpreadGear.XSortOrientation.Rows, m_param.xsInfo.ntemplateHeaderRangeRowCount, 0, nCOL_END);
-            SpreadGearFunc.SortNtAccount(m_param.xsInfo, SpreadGear.XSortOrientation.Columns, 5, COL_ACCOUNT, nCOL_END);
+                SpreadGearFunc.SortNtAccount(m_param.xsInfo, XSortOrientation.Rows, m_param.xsInfo.ntemplateHeaderRangeRowCount, 0, nCOL_END);
+            SpreadGearFunc.SortNtAccount(m_param.xsInfo, XSortOrientation.Columns, 5, COL_ACCOUNT, nCOL_END);
         }
     }
 }
