@@ -15,6 +15,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.DirectoryServices;
+using FileSystemRights = System.Security.AccessControl.FileSystemRights;
 
 using FileAuthorityDesigner.Lib;
 using FileAuthorityDesigner.Core;
@@ -630,21 +631,21 @@ namespace FileAuthorityDesigner
 				}
 				// Masks are tried widest first, and the first whose bits are all present
 				// decides the three checkboxes. For example, rights holding every bit of
-				// 2032127 set cells 2 to 4 true. Rights matching only 131241 set only cell 4
-				// true. Rights matching none leave the cells unset.
-				if (2032127 == (2032127 & (int)ace.fileSystemRights))
+				// FullControl set cells 2 to 4 true. Rights matching only ReadAndExecute set only
+				// cell 4 true. Rights matching none leave the cells unset.
+				if ((int)FileSystemRights.FullControl == ((int)FileSystemRights.FullControl & (int)ace.fileSystemRights))
 				{
 					dgvShare.Rows[nLen].Cells[2].Value = true;
 					dgvShare.Rows[nLen].Cells[3].Value = true;
 					dgvShare.Rows[nLen].Cells[4].Value = true;
 				}
-				else if (197055 == (197055 & (int)ace.fileSystemRights))
+				else if ((int)FileSystemRights.Modify == ((int)FileSystemRights.Modify & (int)ace.fileSystemRights))
 				{
 					dgvShare.Rows[nLen].Cells[2].Value = false;
 					dgvShare.Rows[nLen].Cells[3].Value = true;
 					dgvShare.Rows[nLen].Cells[4].Value = true;
 				}
-				else if (131241 == (131241 & (int)ace.fileSystemRights))
+				else if ((int)FileSystemRights.ReadAndExecute == ((int)FileSystemRights.ReadAndExecute & (int)ace.fileSystemRights))
 				{
 					dgvShare.Rows[nLen].Cells[2].Value = false;
 					dgvShare.Rows[nLen].Cells[3].Value = false;
