@@ -619,9 +619,9 @@ namespace FileAuthorityDesigner
 			{
 				dgvShare.Rows.Add();
 				dgvShare.Rows[nLen].Cells[0].Value = ace.Name;
-				// An aceType of 0 selects message 311 for the type column; every other type
+				// An aceType of Allow selects message 311 for the type column; every other type
 				// selects message 312.
-				if ((byte)ace.aceType == 0)
+				if (ace.aceType == AceType.Allow)
 				{
 					dgvShare.Rows[nLen].Cells[1].Value = Lib.Messages.Message(311);
 				}
