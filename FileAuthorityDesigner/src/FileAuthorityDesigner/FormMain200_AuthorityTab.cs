@@ -881,7 +881,7 @@ namespace FileAuthorityDesigner
             // dropped.
             m_tvFolders.Nodes.Clear();
             Cursor = Cursors.WaitCursor;
-            m_treeNodeMyComputer = new TreeNode(MYCOMPUTER, 0, 0);
+            m_treeNodeMyComputer = new TreeNode(MYCOMPUTER, CONST_TVF_nMyComputerImage, CONST_TVF_nMyComputerImageSelect);
             m_treeNodeMyComputer.ContextMenuStrip = getContextMenuStripFolder();
             m_tvFolders.Nodes.Add(m_treeNodeMyComputer);
             // My Computer has SelectedImageIndex 0, so ExecutetvFolders lists the drives at once
@@ -889,7 +889,7 @@ namespace FileAuthorityDesigner
             ExecutetvFolders(m_treeNodeMyComputer);
 
             // My Network starts empty; LoadNetworkTree fills it with the saved places.
-            m_treeNodeMyNetwork = new TreeNode(MYNETWORK, 6, 6);
+            m_treeNodeMyNetwork = new TreeNode(MYNETWORK, CONST_TVF_nMyNetworkImage, CONST_TVF_nMyNetworkImageSelect);
             m_treeNodeMyNetwork.ContextMenuStrip = getContextMenuStripConnect();
             m_tvFolders.Nodes.Add(m_treeNodeMyNetwork);
 
@@ -914,9 +914,9 @@ namespace FileAuthorityDesigner
                     FADLog.Error("", ex);
                 }
                 string strDomainServers = FileAuthorityDesigner.Lib.Messages.Message(10279) + (Domains != "" ? " (" + Domains + ")" : "");
-                m_treeNodeDomainServers = new TreeNode(strDomainServers, 6, 6);//server image
+                m_treeNodeDomainServers = new TreeNode(strDomainServers, CONST_TVF_nMyNetworkImage, CONST_TVF_nMyNetworkImageSelect);//server image
                 // A dummy child gives the node its expand arrow until the servers are listed.
-                m_treeNodeDomainServers.Nodes.Add("", DMY_DIR, 25, 25);
+                m_treeNodeDomainServers.Nodes.Add("", DMY_DIR, CONST_TVF_nWaitImage, CONST_TVF_nWaitImage);
                 // The node is added after the local nodes, so it is the third top node.
                 m_tvFolders.Nodes.Add(m_treeNodeDomainServers);
             }
@@ -1137,7 +1137,7 @@ namespace FileAuthorityDesigner
         {
             try
             {
-                if (treeNodeCurrent.ImageIndex == 8)
+                if (treeNodeCurrent.ImageIndex == CONST_TVF_nMyNetworkComputerBlackImage)
                 {
                     // Substring removes the leading "\\", so the message shows the bare server
                     // name.
@@ -1239,8 +1239,8 @@ namespace FileAuthorityDesigner
             {
                 // The node ends with the network computer icon whether or not the shares were
                 // read.
-                treeNodeCurrent.ImageIndex = 7;  //Network computer icon
-                treeNodeCurrent.SelectedImageIndex = 7;
+                treeNodeCurrent.ImageIndex = CONST_TVF_nMyNetworkComputerImage;  //Network computer icon
+                treeNodeCurrent.SelectedImageIndex = CONST_TVF_nMyNetworkComputerImageSelect;
                 // An address bar navigation waiting on this server node continues now.
                 if (m_navigateWaitNode != null && treeNodeCurrent == m_navigateWaitNode)
                 {
@@ -1430,11 +1430,11 @@ namespace FileAuthorityDesigner
                 root.Nodes.Clear();
                 foreach (string server in servers)
                 {
-                    TreeNode node = new TreeNode(@"\\" + server, 7, 7);//server image
+                    TreeNode node = new TreeNode(@"\\" + server, CONST_TVF_nMyNetworkComputerImage, CONST_TVF_nMyNetworkComputerImageSelect);//server image
                     node.ContextMenuStrip = getContextMenuStripFolder();
                     // Each server gets its own dummy child so it can be expanded. Its icon 7
                     // routes it through ThreadListTreeTop_MyNetworkComputer when it is selected.
-                    node.Nodes.Add("", DMY_DIR, 25, 25);
+                    node.Nodes.Add("", DMY_DIR, CONST_TVF_nWaitImage, CONST_TVF_nWaitImage);
                     root.Nodes.Add(node);
                 }
                 if (m_batchMode)
@@ -2013,7 +2013,7 @@ namespace FileAuthorityDesigner
             tn.ContextMenuStrip = getContextMenuStripFolder();
             if (FADConfig.fadConval.FETCHDIR && CheckChild(directoryInfo.FullName))
             {
-                tn.Nodes.Add("", DMY_DIR, 25, 25);
+                tn.Nodes.Add("", DMY_DIR, CONST_TVF_nWaitImage, CONST_TVF_nWaitImage);
             }
             return tn;
         }
@@ -3290,7 +3290,7 @@ namespace FileAuthorityDesigner
             try
             {
                 // SelectedImageIndex 0 is the My Computer node, which has no file list.
-                if (treeNodeCurrent.SelectedImageIndex != 0)
+                if (treeNodeCurrent.SelectedImageIndex != CONST_TVF_nMyComputerImageSelect)
                 {
                     try
                     {
@@ -3372,16 +3372,16 @@ namespace FileAuthorityDesigner
                                     {
                                         if (IsAccessRuleAutholizationRemove)
                                         {
-                                            listViewItem.ImageIndex = 9;
+                                            listViewItem.ImageIndex = CONST_LVF_nFolderShaerImagePartInheritance;
                                         }
                                         else
                                         {
-                                            listViewItem.ImageIndex = 3;
+                                            listViewItem.ImageIndex = CONST_LVF_nFolderShaerImage;
                                         }
                                     }
                                     else
                                     {
-                                        listViewItem.ImageIndex = 6;
+                                        listViewItem.ImageIndex = CONST_LVF_nFolderShaerImageNonInheritance;
                                     }
                                 }
                                 else if ((directoryInfos[pctr].Attributes & FileAttributes.Hidden) == FileAttributes.Hidden)
@@ -3390,16 +3390,16 @@ namespace FileAuthorityDesigner
                                     {
                                         if (IsAccessRuleAutholizationRemove)
                                         {
-                                            listViewItem.ImageIndex = 8;
+                                            listViewItem.ImageIndex = CONST_LVF_nFolderHiddenImagePartInheritance;
                                         }
                                         else
                                         {
-                                            listViewItem.ImageIndex = 2;
+                                            listViewItem.ImageIndex = CONST_LVF_nFolderHiddenImage;
                                         }
                                     }
                                     else
                                     {
-                                        listViewItem.ImageIndex = 5;
+                                        listViewItem.ImageIndex = CONST_LVF_nFolderHiddenImageNonInheritance;
                                     }
                                 }
                                 else
@@ -3408,16 +3408,16 @@ namespace FileAuthorityDesigner
                                     {
                                         if (IsAccessRuleAutholizationRemove)
                                         {
-                                            listViewItem.ImageIndex = 7;
+                                            listViewItem.ImageIndex = CONST_LVF_nFolderImagePartInheritance;
                                         }
                                         else
                                         {
-                                            listViewItem.ImageIndex = 0;
+                                            listViewItem.ImageIndex = CONST_LVF_nFolderImage;
                                         }
                                     }
                                     else
                                     {
-                                        listViewItem.ImageIndex = 4;
+                                        listViewItem.ImageIndex = CONST_LVF_nFolderImageNonInheritance;
                                     }
                                 }
                                 lvuff[pctr] = listViewItem;
@@ -3591,7 +3591,7 @@ namespace FileAuthorityDesigner
                                 {
                                     FADLog.Error("", ex);
                                     // Any icon failure falls back to image 1.
-                                    listViewItem.ImageIndex = 1;
+                                    listViewItem.ImageIndex = CONST_LVF_nUnknown;
                                 }
                                 lvuff[pctr] = listViewItem;
                             }

@@ -643,7 +643,7 @@ namespace FileAuthorityDesigner
                 // In the GUI a folder must be selected; no selection, or a node with image index
                 // 0, 6 or 7, is refused with a message. Command-line runs skip this test, because
                 // ExecuteGuiSettingCommand has already filled in the folder path.
-                if (m_tvFolders.SelectedNode==null || m_tvFolders.SelectedNode.ImageIndex == 0 || m_tvFolders.SelectedNode.ImageIndex == 6 || m_tvFolders.SelectedNode.ImageIndex == 7)
+                if (m_tvFolders.SelectedNode==null || m_tvFolders.SelectedNode.ImageIndex == CONST_TVF_nMyComputerImage || m_tvFolders.SelectedNode.ImageIndex == CONST_TVF_nMyNetworkImage || m_tvFolders.SelectedNode.ImageIndex == CONST_TVF_nMyNetworkComputerImage)
                 {
                     MessageDialog.Show(this, Messages.Message(418), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;

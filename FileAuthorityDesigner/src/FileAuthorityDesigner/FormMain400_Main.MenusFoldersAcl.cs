@@ -311,14 +311,14 @@ namespace FileAuthorityDesigner
                 // computers. Every other index is treated as a folder.
                 switch (treeNodeCurrent.SelectedImageIndex)
                 {
-                    case 0://マイコンピュータの場合
+                    case CONST_TVF_nMyComputerImageSelect://マイコンピュータの場合
                         ListTreeTop_MyComputer();
                         break;
-                    case 6://マイネットワークの場合
+                    case CONST_TVF_nMyNetworkImageSelect://マイネットワークの場合
                         ListTreeTop_MyNetwork();
                         break;
-                    case 7://ネットワークコンピュータの場合
-                    case 8:
+                    case CONST_TVF_nMyNetworkComputerImageSelect://ネットワークコンピュータの場合
+                    case CONST_TVF_nMyNetworkComputerBlackImageSelect:
                         // Network computers are listed through a separate threaded routine, unlike
                         // the other node kinds, which load synchronously.
                         ThreadListTreeTop_MyNetworkComputer(treeNodeCurrent);
