@@ -950,8 +950,8 @@ namespace FileAuthorityDesigner
                     int imageIndex2 = 0;
                     if (start == -1)
                     {
-                        imageIndex = 7;
-                        imageIndex2 = 7;
+                        imageIndex = CONST_TVF_nMyNetworkComputerImage;
+                        imageIndex2 = CONST_TVF_nMyNetworkComputerImageSelect;
                     }
                     else
                     {
@@ -1077,20 +1077,20 @@ namespace FileAuthorityDesigner
                     int intDriveType = drive.Value;
                     switch (intDriveType)
                     {
-                        case 2: //removable
-                            image = 3; selectedImage = 3;
+                        case CONST_TVF_nFolderDiskDriveType: //removable
+                            image = CONST_TVF_nFolderDiskImage; selectedImage = CONST_TVF_nFolderDiskImageSelect;
                             break;
-                        case 3: //local disk
-                            image = 3; selectedImage = 3;
+                        case CONST_TVF_nLocalDiskDriveType: //local disk
+                            image = CONST_TVF_nLocalDiskImage; selectedImage = CONST_TVF_nLocalDiskImageSelect;
                             break;
-                        case 4: //network drive
-                            image = 5; selectedImage = 5;
+                        case CONST_TVF_nNetworkDriveType: //network drive
+                            image = CONST_TVF_nNetworkImage; selectedImage = CONST_TVF_nNetworkImageSelect;
                             break;
-                        case 5: //CD-ROM
-                            image = 4; selectedImage = 4;
+                        case CONSD_TVF_nCDDriveType: //CD-ROM
+                            image = CONSD_TVF_nCDImage; selectedImage = CONSD_TVF_nCDImageSelect;
                             break;
                         default:
-                            image = 1; selectedImage = 2;
+                            image = CONST_TVF_nFolderImage; selectedImage = CONST_TVF_nFolderImageSelect;
                             break;
                     }
 
@@ -1468,7 +1468,7 @@ namespace FileAuthorityDesigner
             int[] imageIndexes;
             if (IsServer)
             {
-                imageIndexes = new int[2] { 7, 7 };
+                imageIndexes = new int[2] { CONST_TVF_nMyNetworkComputerImage, CONST_TVF_nMyNetworkComputerImageSelect };
             }
             else
             {
@@ -1544,19 +1544,19 @@ namespace FileAuthorityDesigner
             {
                 if (bAccessDenied)
                 {
-                    imageIndex = 23;
-                    imageIndex2 = 24;
+                    imageIndex = CONST_TVF_nFolderShaerImagePartInheritance;
+                    imageIndex2 = CONST_TVF_nFolderShaerImageSelectPartInheritance;
                 }
                 else
                 {
-                    imageIndex = 11;
-                    imageIndex2 = 12;
+                    imageIndex = CONST_TVF_nFolderShaerImage;
+                    imageIndex2 = CONST_TVF_nFolderShaerImageSelect;
                 }
             }
             else
             {
-                imageIndex = 17;
-                imageIndex2 = 18;
+                imageIndex = CONST_TVF_nFolderShaerImageNonInheritance;
+                imageIndex2 = CONST_TVF_nFolderShaerImageSelectNonInheritance;
             }
             return new int[] { imageIndex, imageIndex2 };
         }
@@ -2361,19 +2361,19 @@ namespace FileAuthorityDesigner
                 {
                     if (bAccessDenied)
                     {
-                        imageIndex = 23;
-                        imageIndex2 = 24;
+                        imageIndex = CONST_TVF_nFolderShaerImagePartInheritance;
+                        imageIndex2 = CONST_TVF_nFolderShaerImageSelectPartInheritance;
                     }
                     else
                     {
-                        imageIndex = 11;
-                        imageIndex2 = 12;
+                        imageIndex = CONST_TVF_nFolderShaerImage;
+                        imageIndex2 = CONST_TVF_nFolderShaerImageSelect;
                     }
                 }
                 else
                 {
-                    imageIndex = 17;
-                    imageIndex2 = 18;
+                    imageIndex = CONST_TVF_nFolderShaerImageNonInheritance;
+                    imageIndex2 = CONST_TVF_nFolderShaerImageSelectNonInheritance;
                 }
             }
             else
@@ -2384,19 +2384,19 @@ namespace FileAuthorityDesigner
                     {
                         if (bAccessDenied)
                         {
-                            imageIndex = 21;
-                            imageIndex2 = 22;
+                            imageIndex = CONST_TVF_nFolderHiddenImagePartInheritance;
+                            imageIndex2 = CONST_TVF_nFolderHiddenImageSelectPartInheritance;
                         }
                         else
                         {
-                            imageIndex = 9;
-                            imageIndex2 = 10;
+                            imageIndex = CONST_TVF_nFolderHiddenImage;
+                            imageIndex2 = CONST_TVF_nFolderHiddenImageSelect;
                         }
                     }
                     else
                     {
-                        imageIndex = 15;
-                        imageIndex2 = 16;
+                        imageIndex = CONST_TVF_nFolderHiddenImageNonInheritance;
+                        imageIndex2 = CONST_TVF_nFolderHiddenImageSelectNonInheritance;
                     }
                 }
                 else
@@ -2405,19 +2405,19 @@ namespace FileAuthorityDesigner
                     {
                         if (bAccessDenied)
                         {
-                            imageIndex = 19;
-                            imageIndex2 = 20;
+                            imageIndex = CONST_TVF_nFolderImagePartInheritance;
+                            imageIndex2 = CONST_TVF_nFolderImageSelectPartInheritance;
                         }
                         else
                         {
-                            imageIndex = 1;
-                            imageIndex2 = 2;
+                            imageIndex = CONST_TVF_nFolderImage;
+                            imageIndex2 = CONST_TVF_nFolderImageSelect;
                         }
                     }
                     else
                     {
-                        imageIndex = 13;
-                        imageIndex2 = 14;
+                        imageIndex = CONST_TVF_nFolderImageNonInheritance;
+                        imageIndex2 = CONST_TVF_nFolderImageSelectNonInheritance;
                     }
                 }
             }
@@ -3972,7 +3972,7 @@ namespace FileAuthorityDesigner
                 // are opened, by selecting the tree child with the same name.
                 TreeNode treeNodeCurrent = m_tvFolders.SelectedNode;
                 //Folder icons: select the folder in the tree.
-                if (new int[] { 2, 5, 8, 0, 4, 7, 3, 6, 9 }.Where(x => listview.FocusedItem.ImageIndex.Equals(x)).Count() > 0)
+                if (new int[] { CONST_LVF_nFolderHiddenImage, CONST_LVF_nFolderHiddenImageNonInheritance, CONST_LVF_nFolderHiddenImagePartInheritance, CONST_LVF_nFolderImage, CONST_LVF_nFolderImageNonInheritance, CONST_LVF_nFolderImagePartInheritance, CONST_LVF_nFolderShaerImage, CONST_LVF_nFolderShaerImageNonInheritance, CONST_LVF_nFolderShaerImagePartInheritance }.Where(x => listview.FocusedItem.ImageIndex.Equals(x)).Count() > 0)
                 {
                     for (int intCtrl = treeNodeCurrent.Nodes.Count, nNode = 0; nNode < intCtrl; nNode++)
                     {
