@@ -147,7 +147,7 @@ namespace FileAuthorityDesigner
             }
 
             // the IsOmitInherited flag (an empty cell reads as false)
-            output.IsOmitInherited = ToText( worksheet.Cells[3, 53].Value ) != "";
+            output.IsOmitInherited = ToText( worksheet.Cells[ROW_OMITINHERITED, 53].Value ) != "";
             output.IncompleteMark = ToText( worksheet.Cells[ROW_INCOMPLETE, COL_INCOMPLETE].Value );
 
             // The used range starts at row 0: the last row and the last column holding a cell.

@@ -511,8 +511,8 @@ namespace FileAuthorityDesigner
             {
                 NTAccountViewer nTAccountViewer = new NTAccountViewer();
                 string strNTAccount_PriFix = "", strNTAccount_Sub = "", strServerName = "";
-                strNTAccount_PriFix = this.listViewUserList.SelectedItems[0].SubItems[1].Text;
-                strNTAccount_Sub = this.listViewUserList.SelectedItems[0].SubItems[0].Text;
+                strNTAccount_PriFix = this.listViewUserList.SelectedItems[0].SubItems[LISTVIEW_COLUMN_NTACCOUNT_PRIFIX].Text;
+                strNTAccount_Sub = this.listViewUserList.SelectedItems[0].SubItems[LISTVIEW_COLUMN_NTACCOUNT_SHORTNAME].Text;
                 strServerName = m_strServerName_Fixed;
                 string strNTAccount_LongName_Fixed = FileAuthorityDesigner.Lib.AccountName.FromParts(strNTAccount_PriFix, strNTAccount_Sub, strServerName).LongNameFixed;
                 string strServerName_Fixed = strServerName;

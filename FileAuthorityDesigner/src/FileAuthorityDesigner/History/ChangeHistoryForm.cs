@@ -312,12 +312,12 @@ namespace FileAuthorityDesigner.History
             ChangeHistory.Entry entry = m_rows[e.RowIndex];
             switch (e.ColumnIndex)
             {
-                case 0: e.Value = entry.Time.ToString("yyyy/MM/dd HH:mm:ss"); break;
-                case 1: e.Value = entry.User; break;
-                case 2: e.Value = entry.Operation; break;
-                case 3: e.Value = entry.Target; break;
-                case 4: e.Value = entry.Detail; break;
-                case 5: e.Value = entry.Machine; break;
+                case COL_TIME: e.Value = entry.Time.ToString("yyyy/MM/dd HH:mm:ss"); break;
+                case COL_USER: e.Value = entry.User; break;
+                case COL_OPERATION: e.Value = entry.Operation; break;
+                case COL_TARGET: e.Value = entry.Target; break;
+                case COL_DETAIL: e.Value = entry.Detail; break;
+                case COL_MACHINE: e.Value = entry.Machine; break;
             }
         }
 
