@@ -208,8 +208,8 @@ namespace FileAuthorityDesigner
                 //サーバ名のない絶対パスを得る
                 String strNetPath = NetShares.GetSharePath(m_strFullPath).NetFullPath;
                 // Returned when both the normal lookup and the server fallback fail.
-                String retOwner = (String)"Unknown";
-                String ServerName = (String)NetShares.GetServerName(strNetPath).ToUpper();
+                String retOwner = "Unknown";
+                String ServerName = NetShares.GetServerName(strNetPath).ToUpper();
                 try  
                 {
                     //取り方の種類によって\\ServerName\を返す場合有り。マスク不能。

@@ -172,7 +172,7 @@ namespace FileAuthorityDesigner
 
         protected FileSystemSecurity Security
         {
-            get { return Merged != null ? Merged.FileSystemSecurity.Core : m_IsDirectory ? (FileSystemSecurity)directorySecurity : fileSecurity; }
+            get { return Merged != null ? Merged.FileSystemSecurity.Core : m_IsDirectory ? directorySecurity : fileSecurity; }
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace FileAuthorityDesigner
         //============================================================
         private void Browse(TextBox textBox, bool IsSave)
         {
-            using (FileDialog dialog = IsSave ? (FileDialog)new SaveFileDialog() : new OpenFileDialog())
+            using (FileDialog dialog = IsSave ? new SaveFileDialog() : new OpenFileDialog())
             {
                 dialog.Filter = Messages.Message(10164); 
                 if (textBox.Text != "")

@@ -1309,9 +1309,9 @@ namespace FileAuthorityDesigner
             dialog.StartPosition = FormStartPosition.CenterParent;
             dialog.ShowDialog(this);
 
-            // A zero connection type or an empty path means nothing was entered, and the tree is
-            // left as it is.
-            if (((int)dialog.m_TypeNetworkConnect != 0) && (dialog.m_strNetwork != ""))
+            // A connection type of None or an empty path means nothing was entered, and the tree
+            // is left as it is.
+            if ((dialog.m_TypeNetworkConnect != NetworkConnect.TypeNetworkConnect.None) && (dialog.m_strNetwork != ""))
             {
                 Cursor = Cursors.WaitCursor;
                 // The new place is selected and the tree focused, so it becomes the current node.
@@ -1648,7 +1648,7 @@ namespace FileAuthorityDesigner
                     + Environment.NewLine
                     + Messages.Message(352) + treeNodeCurrent.Text.ToString() + ", PG=ListTree 2)";
 
-                FADLog.Error(strMessage, (Exception)null);
+                FADLog.Error(strMessage, null);
                 MessageDialog.Show(this, strMessage, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
@@ -2421,8 +2421,7 @@ namespace FileAuthorityDesigner
                     }
                 }
             }
-            int[] imageIndexes = new int[2] { imageIndex, imageIndex2 };
-            return imageIndexes;
+            return new int[2] { imageIndex, imageIndex2 };
         }
 
         //Returns true if the folder has a subfolder.
@@ -3680,7 +3679,7 @@ namespace FileAuthorityDesigner
                 for (int nPtr = 0; nPtr < pixel.Length; nPtr = nPtr + 4)
                 {
                     // Average of the pixel and the marker color, per channel
-                    nPixSrc = ((uint)pixel[nPtr + 3] << 24) + ((uint)pixel[nPtr + 2] << 16) + ((uint)pixel[nPtr + 1] << 8) + ((uint)pixel[nPtr]);
+                    nPixSrc = ((uint)pixel[nPtr + 3] << 24) + ((uint)pixel[nPtr + 2] << 16) + ((uint)pixel[nPtr + 1] << 8) + pixel[nPtr];
                     // The bytes are packed into one ARGB word, and all four channels are averaged
                     // at once without carries between them: the low bit of each is dropped before
                     // halving and added back when both had it. For example, 0x80 and 0x40 give
@@ -3702,7 +3701,7 @@ namespace FileAuthorityDesigner
             finally
             {
                 if (bmp != null)
-                    ((IDisposable)bmp).Dispose();
+                    bmp.Dispose();
             }
 
             return icoR;

@@ -91,17 +91,17 @@ namespace FileAuthorityDesigner
       if((nRights & 0x20000000u) != 0) { nRights = nRights | FILE_GENERIC_EXECUTE; }
       // Clears SYNCHRONIZE (0x00100000) and the four generic bits, so only specific and standard
       // rights are compared; FILE_ALL_ACCESS 0x001F01FF becomes 0x000F01FF below.
-      nRights = nRights & (uint)0x00EFFFFF;
+      nRights = nRights & 0x00EFFFFF;
 
       // The masks below are compared exactly, so any extra or missing bit falls through to the
       // last message.
-      if(nRights == (uint)0x000F01FF)
+      if(nRights == 0x000F01FF)
         return Msg(10254);
 
-      if(nRights == (uint)0x000301BF)
+      if(nRights == 0x000301BF)
         return Msg(10255);
 
-      if(nRights == (uint)0x000200A9)
+      if(nRights == 0x000200A9)
       {
         // The same mask gets the second name only on a directory whose entry is inherited by
         // containers and not by files.
@@ -110,7 +110,7 @@ namespace FileAuthorityDesigner
         return Msg(10257);
       }
 
-      if(nRights == (uint)0x00020089)
+      if(nRights == 0x00020089)
         return Msg(10258);
 
       if(nRights == (uint)FileSystemRights.Write)

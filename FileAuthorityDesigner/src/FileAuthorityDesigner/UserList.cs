@@ -996,8 +996,7 @@ namespace FileAuthorityDesigner
             // their state while it runs.
             if (typeUserListSearchType == TypeUserListSearchType.OK)
             {
-                int nCount = SearchAccount_Sub();
-                return nCount;
+                return SearchAccount_Sub();
             }
             else
             {

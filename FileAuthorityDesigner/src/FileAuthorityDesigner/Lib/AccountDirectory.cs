@@ -164,20 +164,20 @@ namespace FileAuthorityDesigner.Lib
         private static readonly object s_propertyByAccountLock = new object();
 
         // Winntに関する情報
-        private const int SAM_DOMAIN_OBJECT = unchecked((int)0x00000000);
+        private const int SAM_DOMAIN_OBJECT = 0x00000000;
         /// <summary>
         /// samAccountType codes matched in GetSamAccountTypeString and written into filters by
         /// GetADCondition.
         /// </summary>
-        private const int SAM_GROUP_OBJECT = unchecked((int)0x10000000);
-        private const int SAM_NON_SECURITY_GROUP_OBJECT = unchecked((int)0x10000001);
-        private const int SAM_ALIAS_OBJECT = unchecked((int)0x20000000);
-        private const int SAM_NON_SECURITY_ALIAS_OBJECT = unchecked((int)0x20000001);
-        private const int SAM_USER_OBJECT = unchecked((int)0x30000000);
-        private const int SAM_MACHINE_ACCOUNT = unchecked((int)0x30000001);
-        private const int SAM_TRUST_ACCOUNT = unchecked((int)0x30000002);
-        private const int SAM_APP_BASIC_GROUP = unchecked((int)0x40000000);
-        private const int SAM_APP_QUERY_GROUP = unchecked((int)0x40000001);
+        private const int SAM_GROUP_OBJECT = 0x10000000;
+        private const int SAM_NON_SECURITY_GROUP_OBJECT = 0x10000001;
+        private const int SAM_ALIAS_OBJECT = 0x20000000;
+        private const int SAM_NON_SECURITY_ALIAS_OBJECT = 0x20000001;
+        private const int SAM_USER_OBJECT = 0x30000000;
+        private const int SAM_MACHINE_ACCOUNT = 0x30000001;
+        private const int SAM_TRUST_ACCOUNT = 0x30000002;
+        private const int SAM_APP_BASIC_GROUP = 0x40000000;
+        private const int SAM_APP_QUERY_GROUP = 0x40000001;
         // 種類
         private const uint ADS_GROUP_TYPE_BUILTIN_LOCAL_GROUP = 0x00000001;
         /// <summary>

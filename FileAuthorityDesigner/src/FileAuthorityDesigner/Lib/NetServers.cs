@@ -276,7 +276,7 @@ namespace FileAuthorityDesigner.Lib
 						// Entries lie back to back in the buffer, so entry j starts at pBuf plus j
 						// times the struct size; the third entry, for example, starts at 2 × size.
 						NetNative.LOCALGROUP_MEMBERS_INFO_2 objSTRUC =
-							(NetNative.LOCALGROUP_MEMBERS_INFO_2)Marshal.PtrToStructure((IntPtr)((long)pBuf + (long)(nStructSize * j)), new NetNative.LOCALGROUP_MEMBERS_INFO_2().GetType());
+							(NetNative.LOCALGROUP_MEMBERS_INFO_2)Marshal.PtrToStructure((IntPtr)((long)pBuf + nStructSize * j), new NetNative.LOCALGROUP_MEMBERS_INFO_2().GetType());
 
 						// Level 2 entries carry the member as domain\name.
 						members.Add(objSTRUC.lgrmi2_domainandname);
@@ -315,7 +315,7 @@ namespace FileAuthorityDesigner.Lib
 					for (int j = 0; j < EntriesRead; j++)
 					{
 						NetNative.LOCALGROUP_USERS_INFO_0 objSTRUC = (NetNative.LOCALGROUP_USERS_INFO_0)Marshal.PtrToStructure(
-							(IntPtr)((long)pBuf + (long)(nStructSize * j)), (new NetNative.LOCALGROUP_USERS_INFO_0()).GetType());
+							(IntPtr)((long)pBuf + nStructSize * j), (new NetNative.LOCALGROUP_USERS_INFO_0()).GetType());
 
 						// Group names come back without a prefix, so the server name is added in
 						// front, e.g. server PC01 and group Users give PC01\Users.

@@ -16,7 +16,7 @@ namespace FileAuthorityDesigner.Lib
             {
                 return NtfsSecurity.Read(path, isDirectory);
             }
-            return isDirectory ? (FileSystemSecurity)new DirectoryInfo(path).GetAccessControl(sections) : new FileInfo(path).GetAccessControl(sections);
+            return isDirectory ? new DirectoryInfo(path).GetAccessControl(sections) : new FileInfo(path).GetAccessControl(sections);
         }
 
         public static void Write(string path, bool isDirectory, FileSystemSecurity security)

@@ -19,7 +19,7 @@ namespace FileAuthorityDesigner.Xlsx
 		{
 			XSheet sheet = workbook.ActiveSheet ?? (workbook.Sheets.Count > 0 ? workbook.Sheets[0] : null);
 			var colors = workbook.Colors;
-			using (var writer = new StreamWriter(strPath, false, IsUnicode ? (Encoding)new UnicodeEncoding(false, true) : new UTF8Encoding(true)))
+			using (var writer = new StreamWriter(strPath, false, IsUnicode ? new UnicodeEncoding(false, true) : new UTF8Encoding(true)))
 			{
 				if (sheet == null)
 					return;

@@ -303,7 +303,7 @@ namespace FileAuthorityDesigner.Xlsx
 					return strValue == "1" || strValue == "true";
 				case "d":
 					DateTime date;
-					return DateTime.TryParse(strValue, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out date) ? (object)date : strValue;
+					return DateTime.TryParse(strValue, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out date) ? date : strValue;
 			}
 			if (strValue == null)
 				return null;

@@ -42,7 +42,7 @@ namespace FileAuthorityDesigner.Xlsx
 			// Leading letters give the column regardless of case, so "c5" gives column 2, row 4.
 			// With no digits, nRow is -1.
 			for (; i < strRef.Length && char.IsLetter(strRef[i]); i++)
-				nColumn = nColumn * 26 + (((int)char.ToUpperInvariant(strRef[i])) - 0x41 + 1);
+				nColumn = nColumn * 26 + (char.ToUpperInvariant(strRef[i]) - 0x41 + 1);
 			nColumn--;
 
 			nRow = i < strRef.Length ? int.Parse(strRef.Substring(i)) - 1 : -1;

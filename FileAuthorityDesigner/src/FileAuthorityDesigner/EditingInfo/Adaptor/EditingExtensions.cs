@@ -174,7 +174,7 @@ namespace FileAuthorityDesigner.EditingInfo.Adaptor
         /// as a file.
         /// </summary>
         public IFileSystemInfo GetCurrentFileSystemInfo(string path)
-            => IsDirectory(path) ? (IFileSystemInfo)(new RealDirectoryInfo(path)) : (IFileSystemInfo)(new RealFileInfo(path));
+            => IsDirectory(path) ? new RealDirectoryInfo(path) : new RealFileInfo(path);
 
         public IFileSystemSecurity CreateEmptySystemSecurity(string path)
         {
