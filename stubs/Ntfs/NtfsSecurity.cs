@@ -44,7 +44,7 @@ namespace Ntfs
             string full = Normalize(path);
             if (isDirectory ? !Directory.Exists(full) : !File.Exists(full))
             {
-                throw isDirectory ? (Exception)new DirectoryNotFoundException(path) : new FileNotFoundException(path, path);
+                throw isDirectory ? new DirectoryNotFoundException(path) : new FileNotFoundException(path, path);
             }
             lock (s_lock)
             {
@@ -60,7 +60,7 @@ namespace Ntfs
                     ControlFlags.DiscretionaryAclPresent | ControlFlags.SelfRelative, owner, null, null, dacl);
                 byte[] binary = new byte[descriptor.BinaryLength];
                 descriptor.GetBinaryForm(binary, 0);
-                FileSystemSecurity security = isDirectory ? (FileSystemSecurity)new DirectorySecurity() : new FileSecurity();
+                FileSystemSecurity security = isDirectory ? new DirectorySecurity() : new FileSecurity();
                 security.SetSecurityDescriptorBinaryForm(binary);
                 // Mono drops the protected flag when it parses a descriptor: it is kept apart.
                 if (isProtected)

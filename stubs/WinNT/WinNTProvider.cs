@@ -43,7 +43,7 @@ namespace WinNT
         /// </summary>
         public static IList SchemaFilter(DirectoryEntry entry)
         {
-            return Active ? (IList)s_schemaFilters.GetOrCreateValue(entry) : entry.Children.SchemaFilter;
+            return Active ? s_schemaFilters.GetOrCreateValue(entry) : entry.Children.SchemaFilter;
         }
 
         public static IEnumerable Children(DirectoryEntry entry)

@@ -26,7 +26,7 @@ namespace FileAuthorityDesigner.Tests
             Parallel.ForEach(Enumerable.Range(0, 20).Reverse(), i =>
             {
                 Thread.Sleep(i % 3);
-                completion.Complete(tickets[i], i == 7 ? (Action)null : () => { lock (written) { written.Add(i); } if (i == 9) throw new InvalidOperationException(); });
+                completion.Complete(tickets[i], i == 7 ? null : () => { lock (written) { written.Add(i); } if (i == 9) throw new InvalidOperationException(); });
             });
             Assert.Equal(Enumerable.Range(0, 20).Where(i => i != 7), written);
             Assert.IsType<InvalidOperationException>(Assert.Single(errors));

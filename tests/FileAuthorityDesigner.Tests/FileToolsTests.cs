@@ -183,7 +183,7 @@ namespace FileAuthorityDesigner.Tests
                     File.WriteAllText(Path.Combine(files, "changed.txt"), "after, longer");
                     File.Delete(Path.Combine(files, "deleted.txt"));
                     // the earlier result is chosen with the second "..." button
-                    form.BeginInvoke((Action)Button(form, "...", 1).PerformClick);
+                    form.BeginInvoke(Button(form, "...", 1).PerformClick);
                     return true;
                 },
                 TestEnvironment.ChooseFile(first),

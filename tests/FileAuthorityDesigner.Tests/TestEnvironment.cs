@@ -91,7 +91,7 @@ namespace FileAuthorityDesigner.Tests
                     boxes[i].Text = texts[i];
                 }
                 // clicked after this tick, so a window the click opens does not hold the timer
-                form.BeginInvoke((Action)button.PerformClick);
+                form.BeginInvoke(button.PerformClick);
                 return true;
             };
         }
@@ -104,7 +104,7 @@ namespace FileAuthorityDesigner.Tests
                 ComboBox name = AllControls(form).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
                 if (name == null || form.AcceptButton == null) return false;
                 name.Text = file;
-                form.BeginInvoke((Action)((Button)form.AcceptButton).PerformClick);
+                form.BeginInvoke(((Button)form.AcceptButton).PerformClick);
                 return true;
             };
         }
