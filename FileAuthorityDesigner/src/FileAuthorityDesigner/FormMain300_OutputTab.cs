@@ -526,13 +526,13 @@ namespace FileAuthorityDesigner
             // The range is set before Value, and the saved value is clamped into it, because
             // NumericUpDown throws when Value is outside Minimum and Maximum. For example, a saved
             // 0 becomes 1 and a saved 60 becomes 41.
-            m_numericUpDownOutputKeepLevel.Minimum = 1;
-            m_numericUpDownOutputKeepLevel.Maximum = 41;
+            m_numericUpDownOutputKeepLevel.Minimum = MIN_COL_TREELEVEL;
+            m_numericUpDownOutputKeepLevel.Maximum = MAX_COL_TREELEVEL;
             m_numericUpDownOutputKeepLevel.Width = 48;
             m_numericUpDownOutputKeepLevel.Top = m_checkBoxOutputReverseLookupInherited.Top +
                 (m_numericUpDownOutputTreeLevel.Top - m_checkBoxOutputSize.Top);
-            m_numericUpDownOutputKeepLevel.Value = Math.Max(1,
-                Math.Min(41,
+            m_numericUpDownOutputKeepLevel.Value = Math.Max(MIN_COL_TREELEVEL,
+                Math.Min(MAX_COL_TREELEVEL,
                     FADConfig.fadConval.NumericUpDownOutputKeepLevel));
 
             // Placed in group 2 for now; InitOptionLayout later moves these three controls to
@@ -798,7 +798,7 @@ namespace FileAuthorityDesigner
                 // cell of the run is written.
                 XlsxHeaderCopy(m_ThreadParamFAD.xsInfo,
                     OutputTemplate.Path(Messages.Message(420)),
-                     20,
+                     CONST_OUTPUT_EXCEL_COLUMN_FreezePane,
                     ProcType_SpreadGearHeaderCopy.WorkbooksClose_AddNewSheetToAddNewWorkbook,
                     Messages.Message(419));
 
@@ -808,16 +808,16 @@ namespace FileAuthorityDesigner
                 try
                 {
                     // 右端の設定情報ブロック（対象フォルダ・実行日時・段数）を記入する
-                    m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[0, 54].Value = LongPath.RemovePrefix(m_ThreadParamFAD.strFullPath);
-                    m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[1, 54].Value = System.DateTime.Now;
-                    m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[2, 54].Value = m_ThreadParamFAD.nTreeLevel;
+                    m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[0, CONST_OUTPUT_EXCEL_COLUMN_Condition].Value = LongPath.RemovePrefix(m_ThreadParamFAD.strFullPath);
+                    m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[1, CONST_OUTPUT_EXCEL_COLUMN_Condition].Value = System.DateTime.Now;
+                    m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[2, CONST_OUTPUT_EXCEL_COLUMN_Condition].Value = m_ThreadParamFAD.nTreeLevel;
                     // 継承権限のみのとき、打ち切り段数を注記する
                     if (m_ThreadParamFAD.IsOmitInherited)
                     {
                         // Only when branches are cut off: the label goes in column 53 and the keep
                         // level next to it in column 54, below the path, time and tree level.
                         m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[3, CONST_OUTPUT_EXCEL_COLUMN_FileCount].Value = Messages.Message(10295);
-                        m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[3, 54].Value = m_ThreadParamFAD.nKeepLevel;
+                        m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[3, CONST_OUTPUT_EXCEL_COLUMN_Condition].Value = m_ThreadParamFAD.nKeepLevel;
                     }
                     // 実行したPCのマシン名・ドメイン名を記入する
                     m_ThreadParamFAD.xsInfo.listWorkSheet.Cells[0, 28].Value = AccountDirectory.ThisPCMachineName;
