@@ -1,8 +1,9 @@
 /*
  * The main window's fields and its start and end: the controls that InitializeComponent
  * (FormMain400_Main.InitializeComponent.cs) creates, the Tool-menu entries and logging submenu
- * that SetMenu adds at run time, and the network paths kept between tree rebuilds. The constructor binds the controls
- * to the tabs' fields and sets every text; closing saves the settings.
+ * that SetMenu adds at run time, and the network paths kept between tree rebuilds. The
+ * constructor binds the controls to the tabs' fields and sets every text; closing saves the
+ * settings.
  */
 using System;
 using System.Drawing;
